@@ -1,0 +1,14 @@
+using JALNEDOR.Json;
+
+namespace JALNEDOR.FeedBack {
+	[System.Serializable]
+	public class FeedBackJson : JsonBase
+	{
+        public int result;
+
+        public FeedBackJson(int result)
+        {
+            this.result = result;
+        }
+	}
+}
