@@ -1,6 +1,6 @@
 using System;
 using JALNEDOR;
-using CF.Json;
+using JALNEDOR.Json;
 using UnityEngine;
 
 public class BuyManager : MonoBehaviour {
@@ -140,7 +140,7 @@ public class BuyManager : MonoBehaviour {
 	/// <summary>
 	/// オブジェクトの追加
 	/// </summary>
-	public static void AddItem( Category category, int itemId, int num )
+	public static void AddItem( Category category, int itemId, int num = 1 )
 	{
 		switch ( category ) {
 		//---------------------------------

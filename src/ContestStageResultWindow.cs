@@ -1127,7 +1127,7 @@ public class ContestStageResultWindow : JALNEDOR.Ad.AdEventBase
 				if (SaveData.Instance.shareContestResultRewardCount < 10 && this.shareRewardObject.activeSelf)
 				{
 					SaveData.Instance.padPoint += 3;
-					GetPadPointWindow.Open((long)3);
+					GetPadPointWindow.Open(3);
 					flag = true;
 				}
 				this.shareRewardObject.SetActive(false);

@@ -17,7 +17,7 @@ public class LackWindow : MonoBehaviour {
     [SerializeField]
     private CoinShop coinShop;
 
-    public bool CheckCurrency(int coin, int diamond, int padPoint, int stageStar)
+    public bool CheckCurrency(int coin, int diamond, int padPoint = 0, int stageStar = 0)
     {
         coinCover.SetActive(BuyManager.CheckCurrency(BuyManager.CurrencyType.Coin, coin));
         diamondCover.SetActive(BuyManager.CheckCurrency(BuyManager.CurrencyType.Diamond, diamond));

@@ -128,7 +128,7 @@ using UnityEngine.UI;
             {
                 before = SaveData.Instance.heart;
             }
-            if (BuyManager.BuyItem(type == Type.Life ? BuyManager.Category.Life : BuyManager.Category.Heart, 0, currentStrokeLifeProduct.life, BuyManager.CurrencyType.Diamond, currentStrokeLifeProduct.price))
+            if (BuyManager.BuyItem(type == Type.Life ? BuyManager.Category.StorokeLife : BuyManager.Category.Heart, 0, currentStrokeLifeProduct.life, BuyManager.CurrencyType.Diamond, currentStrokeLifeProduct.price))
             {
                 confirmWindow.openFlag = false;
                 OpenResult(before);

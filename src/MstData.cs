@@ -60,6 +60,7 @@ public class MstData {
 	public const int ConvertDiamond						= 1;							// 材料1枚1回の価格
 
 	public const int UseFriendCountMax					= 30;							// フレンドを使う上限
+	public enum BuildingType { Normal = 1 }								// 建物タイプ（1は全カテゴリにある）
 	public enum BuildingCategory {
 		Toy,
 		Furniture,

@@ -96,7 +96,7 @@ public class RateDialog : MonoBehaviour
 
         inputWindow.openFlag = false;
         finishWindow.openFlag = true;
-        FeedBackManager.Send(MainManager.User.GenerateId, 0, inputField.text, Application.version);
+        JALNEDOR.FeedBack.FeedBackManager.Send(MainManager.User.GenerateId, 0, inputField.text, Application.version);
     }
 
     public void DialogDebugButton() {

@@ -105,6 +105,8 @@ public class SaveData : MonoBehaviour
 	public int studioTutorial;
 	public int contestTutorial;
 
+	public enum PlatformType { IOS = 0, Android = 1 }	// Post.IOS と同じ番号
+
 	public enum IntDataEnum
 	{
 		Coin,

@@ -67,7 +67,7 @@ public class SecondRateDialog : MonoBehaviour {
 
         dialog2.gameObject.SetActive(false);
         dialog3.gameObject.SetActive(true);
-        FeedBackManager.Send(MainManager.User.GenerateId, 0, inputField.text, Application.version);
+        JALNEDOR.FeedBack.FeedBackManager.Send(MainManager.User.GenerateId, 0, inputField.text, Application.version);
     }
 
     public void Dialognegative2() {

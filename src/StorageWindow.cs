@@ -984,7 +984,7 @@ public class StorageWindow : MonoBehaviour
 			before = SaveData.Instance.furnitureCapacityStudio;
 		}
 
-		if(BuyManager.BuyItem(isHouse ? BuyManager.Category.HouseFurnitureCapacity : BuyManager.Category.StudioFurnitureCapacity, 0, 1, BuyManager.CurrencyType.Diamond, limitPrice.price, true))
+		if(BuyManager.BuyItem(isHouse ? BuyManager.Category.FurnitureCapacityHouse : BuyManager.Category.FurnitureCapacityStudio, 0, 1, BuyManager.CurrencyType.Diamond, limitPrice.price, true))
 		{
 			capacityConfirmWindow.openFlag = false;
 			SuccessBuyCapacity(before);

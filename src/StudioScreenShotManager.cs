@@ -171,7 +171,7 @@ public class StudioScreenShotManager : ScreenShotManager
 
             CloseCancel();
 
-            BuyManager.SendHst(1007);
+            BuyManager.SendHst(1007, 0, 0, 0, 0, 0);
         });
 
         CreateFolder();

@@ -7,7 +7,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using CF.Json;
+using JALNEDOR.Json;
 
 public class SupportRewardWindow : AutoOpenWindow
 {

@@ -5,7 +5,7 @@
  * set markers for their role. Clicks are passed back to ToyPolishWindow, which owns the selection.
  * Material entries also keep the chosen base so they can report how much charm they would add.
  */
-using CF.Json;
+using JALNEDOR.Json;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -8,4 +8,6 @@ public enum UseFlag {
   // 自分以外が所有しているアイテムなので使ってはいけない
   Get = -1,
   Relinquish = -2,
+  // 呼び出し側で使う別名
+  House = Use, Normal = Use, Room = Studio, Only = Studio, Free = Studio, None = Get, Inventory = Get,
 }

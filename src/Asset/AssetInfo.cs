@@ -1,0 +1,9 @@
+/*
+ * The Asset namespace, which CatManager imports; nothing in it is used yet.
+ */
+namespace Asset
+{
+    public static class AssetInfo
+    {
+    }
+}

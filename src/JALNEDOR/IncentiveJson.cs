@@ -1,0 +1,12 @@
+/*
+ * Server answer of Incentive.SetDefaultIncentive.
+ */
+using JALNEDOR.Json;
+
+namespace JALNEDOR
+{
+    public class IncentiveJson : JsonBase
+    {
+        public IncentiveDto incentive;
+    }
+}

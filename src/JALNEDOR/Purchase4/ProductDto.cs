@@ -1,0 +1,15 @@
+/*
+ * A diamond product: the store id, the number of diamonds and the price tier of its icon.
+ */
+using System;
+
+namespace JALNEDOR.Purchase4
+{
+    [Serializable]
+    public class ProductDto
+    {
+        public string productId;
+        public int volume;
+        public int price;
+    }
+}

@@ -1,0 +1,77 @@
+// Stand-in for the Unity engine: the missing scene and prefab content. A null serialized reference is filled as a
+// loaded scene would have it: a blank engine object, or the scene's instance of a game component, else a new
+// placeholder object. Placeholder GameObjects start inactive (hidden dialogs, list templates); GetComponent on a
+// placeholder adds the component. Arrays of references get EngineHost.DefaultArrayLength placeholders unless
+// EngineHost.ArrayLengths names the field.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Placeholders
+    {
+        static readonly Dictionary<Type, bool> parts = new Dictionary<Type, bool>();
+
+        /// <summary>A game type of which some class holds two or more references is a part of each holder, not a scene singleton.</summary>
+        static bool IsPart(Type t)
+        {
+            if (parts.TryGetValue(t, out var p)) return p;
+            p = t.Assembly.GetTypes().Where(x => typeof(Component).IsAssignableFrom(x) || typeof(ScriptableObject).IsAssignableFrom(x))
+                .Any(x => Serialization.Fields(x).Count(f => f.DeclaringType == x && (f.FieldType == t || Serialization.ElementType(f.FieldType) == t)) >= 2);
+            return parts[t] = p;
+        }
+
+        internal static void Fill(Component owner)
+        {
+            foreach (var f in Serialization.Fields(owner.GetType()))
+            {
+                var t = f.FieldType;
+                if (f.GetValue(owner) is object v && !(v is Array a && a.Length == 0 && typeof(Object).IsAssignableFrom(t.GetElementType())))
+                    continue;
+                var elem = Serialization.ElementType(t);
+                if (elem != null && typeof(Object).IsAssignableFrom(elem))
+                {
+                    int n = EngineHost.ArrayLengths.TryGetValue(owner.GetType().Name + "." + f.Name, out var len) ? len : EngineHost.DefaultArrayLength;
+                    var items = Enumerable.Range(0, n).Select(i => Make(elem, owner, f.Name + i, true)).ToArray();
+                    if (t.IsArray) { var arr = Array.CreateInstance(elem, n); for (int i = 0; i < n; i++) arr.SetValue(items[i], i); f.SetValue(owner, arr); }
+                    else { var list = (IList)Activator.CreateInstance(t); foreach (var x in items) list.Add(x); f.SetValue(owner, list); }
+                }
+                else if (typeof(Object).IsAssignableFrom(t)) f.SetValue(owner, Make(t, owner, f.Name, false));
+            }
+        }
+
+        static Object Make(Type t, Component owner, string name, bool inArray)
+        {
+            var parent = owner.transform;
+            if (t == typeof(GameObject)) return New(name, parent, false);
+            if (typeof(Transform).IsAssignableFrom(t)) return New(name, parent, true).transform;
+            if (typeof(Component).IsAssignableFrom(t))
+            {
+                if (t.IsAbstract || t.IsInterface) return null;
+                if (Serialization.IsEngineType(t) || t.Namespace == "UnityEngine.UI") return New(name, parent, true).AddComponent(t);
+                if (!inArray && !IsPart(t))
+                {
+                    var existing = EngineHost.SceneObjects().SelectMany(g => g.components).FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
+                    if (existing != null) return existing;
+                    return New(t.Name, null, false).AddComponent(t);
+                }
+                return New(name, parent, !inArray).AddComponent(t);
+            }
+            return Assets.Blank(t, name);
+        }
+
+        internal static GameObject New(string name, Transform parent, bool active)
+        {
+            var go = new GameObject(name, true, active) { placeholder = true };
+            if (parent != null)
+            {
+                go.sceneHandle = parent.gameObject.sceneHandle;
+                go.transform.SetParent(parent, false);
+            }
+            return go;
+        }
+    }
+}

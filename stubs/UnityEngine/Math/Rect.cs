@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine: Rect, an axis-aligned rectangle.
+namespace UnityEngine
+{
+    public struct Rect
+    {
+        public float x, y, width, height;
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public float xMin => x;
+        public float yMin => y;
+        public float xMax => x + width;
+        public float yMax => y + height;
+    }
+}
