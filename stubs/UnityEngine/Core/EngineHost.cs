@@ -14,6 +14,8 @@ namespace UnityEngine
         public string Name;
         public Type[] Components;
         public bool Active = true;
+        /// <summary>Field values set in the scene (the inspector's), by field name.</summary>
+        public readonly Dictionary<string, object> Fields = new Dictionary<string, object>();
         public SceneObject(string name, bool active, params Type[] components) { Name = name; Active = active; Components = components; }
         public SceneObject(params Type[] components) : this(components[0].Name, true, components) { }
     }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: the missing scene and prefab content. A null serialized reference is filled as a
 // loaded scene would have it: a blank engine object, or the scene's instance of a game component, else a new
 // placeholder object. Placeholder GameObjects start inactive (hidden dialogs, list templates); GetComponent on a
-// placeholder adds the component. Arrays of references get EngineHost.DefaultArrayLength placeholders unless
+// placeholder adds the component. A game component is looked for on the holder's object, then in the scene. Arrays of references get EngineHost.DefaultArrayLength placeholders unless
 // EngineHost.ArrayLengths names the field.
 using System;
 using System.Collections;
@@ -54,9 +54,10 @@ namespace UnityEngine
                 if (Serialization.IsEngineType(t) || t.Namespace == "UnityEngine.UI") return New(name, parent, true).AddComponent(t);
                 if (!inArray && !IsPart(t))
                 {
-                    var existing = EngineHost.SceneObjects().SelectMany(g => g.components).FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
+                    var existing = owner.gameObject.components.Concat(EngineHost.SceneObjects().OrderBy(g => g.sceneHandle < 0).SelectMany(g => g.components))
+                        .FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
                     if (existing != null) return existing;
-                    return New(t.Name, null, false).AddComponent(t);
+                    return New(t.Name, owner.gameObject.placeholder ? null : parent, false).AddComponent(t);
                 }
                 return New(name, parent, !inArray).AddComponent(t);
             }

@@ -84,13 +84,17 @@ namespace UnityEngine.SceneManagement
             var camera = new GameObject("Main Camera", false, true) { tag = "MainCamera" };
             camera.transform.position = new Vector3(0, 0, -10);
             camera.AddComponent<Camera>();
-            var created = new List<Component>();
+            var created = new List<(Component c, SceneObject o)>();
             foreach (var o in objects)
             {
                 var go = new GameObject(o.Name, false, o.Active);
-                foreach (var t in o.Components) created.Add(go.AddComponent(t));
+                foreach (var t in o.Components) created.Add((go.AddComponent(t), o));
             }
-            foreach (var c in created) Placeholders.Fill(c);
+            foreach (var (c, o) in created)
+            {
+                Placeholders.Fill(c);
+                foreach (var f in o.Fields) Serialization.Fields(c.GetType()).FirstOrDefault(x => x.Name == f.Key)?.SetValue(c, f.Value);
+            }
             Runtime.Loading = false;
             Runtime.FlushDeferred();
             sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);

@@ -50,7 +50,16 @@ namespace UnityEngine.UI
         }
 
         public List<OptionData> options = new List<OptionData>();
-        public Text captionText;
+        [SerializeField] Text m_CaptionText;
+        public Text captionText
+        {
+            get
+            {
+                if (m_CaptionText == null) { var label = new GameObject("Label"); label.transform.SetParent(transform, false); m_CaptionText = label.AddComponent<Text>(); }
+                return m_CaptionText;
+            }
+            set => m_CaptionText = value;
+        }
         [SerializeField] int m_Value;
         public int value
         {
@@ -59,7 +68,7 @@ namespace UnityEngine.UI
             {
                 if (options.Count == 0) return;
                 m_Value = System.Math.Clamp(value, 0, options.Count - 1);
-                if (captionText != null) captionText.text = options[m_Value].text;
+                captionText.text = options[m_Value].text;
             }
         }
     }
