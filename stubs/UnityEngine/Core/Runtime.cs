@@ -31,7 +31,7 @@ namespace UnityEngine
             return ctor != null ? ctor.Invoke(null) : RuntimeHelpers.GetUninitializedObject(type);
         }
 
-        internal static bool NeedsRect(Type t) => (t.Namespace ?? "").StartsWith("UnityEngine.UI") || typeof(Canvas).IsAssignableFrom(t) || typeof(CanvasGroup).IsAssignableFrom(t);
+        internal static bool NeedsRect(Type t) => typeof(EventSystems.UIBehaviour).IsAssignableFrom(t) || typeof(Canvas).IsAssignableFrom(t) || typeof(CanvasGroup).IsAssignableFrom(t);
 
         internal static MethodInfo FindMethod(Type type, string name, object arg = null)
         {
