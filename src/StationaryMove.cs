@@ -95,17 +95,21 @@ public class StationaryMove : MonoBehaviour
     {
         if (!catchFlag) return;
 
-        if (Input.touchCount > 0 || Input.GetMouseButton(0))
+        bool isTouch = Input.touchCount > 0;
+        if (!isTouch && !Input.GetMouseButton(0))
         {
-            // 指に付いていく
-            Vector3 pos = touchCamera.ScreenToWorldPoint(Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition);
-            Transform t = furnitureManager.transform;
-            pos = t.parent.InverseTransformPoint(pos);
-            pos.z = t.localPosition.z;
-            t.localPosition = pos;
-            isHold = true;
+            if (isHold) Put();
+            return;
         }
-        else if (isHold)
+
+        // 指に付いていき、離れたら置く
+        Vector3 pos = touchCamera.ScreenToWorldPoint(isTouch ? (Vector3)Input.GetTouch(0).position : Input.mousePosition);
+        Transform t = furnitureManager.transform;
+        pos = t.parent.InverseTransformPoint(pos);
+        pos.z = t.localPosition.z;
+        t.localPosition = pos;
+        isHold = true;
+        if (isTouch ? Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled : Input.GetMouseButtonUp(0))
         {
             Put();
         }

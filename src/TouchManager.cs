@@ -13,31 +13,42 @@ public class TouchManager : MonoBehaviour
     Camera touchCamera;
 
     GameObject target;
-    bool isTouch;
     Vector3 lastPos;
 
     void Update()
     {
-        bool touch = Input.touchCount > 0 || Input.GetMouseButton(0);
-        Vector3 pos = Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
-
-        if (touch && !isTouch)
+        TouchPhase phase;
+        Vector3 pos = Input.mousePosition;
+        if (Input.touchCount > 0)
         {
-            RaycastHit hit;
-            target = Physics.Raycast(touchCamera.ScreenPointToRay(pos), out hit) ? hit.collider.gameObject : null;
-            Send("TouchEventDown");
+            Touch touch = Input.GetTouch(0);
+            phase = touch.phase;
+            pos = touch.position;
         }
-        else if (touch)
-        {
-            Send(pos != lastPos ? "TouchEventMove" : "TouchEventStationary");
-        }
-        else if (isTouch)
-        {
-            Send("TouchEventUp");
-            target = null;
-        }
-        isTouch = touch;
+        else if (Input.GetMouseButtonDown(0)) phase = TouchPhase.Began;
+        else if (Input.GetMouseButtonUp(0)) phase = TouchPhase.Ended;
+        else if (Input.GetMouseButton(0)) phase = pos != lastPos ? TouchPhase.Moved : TouchPhase.Stationary;
+        else return;
         lastPos = pos;
+
+        switch (phase)
+        {
+            case TouchPhase.Began:
+                RaycastHit hit;
+                target = Physics.Raycast(touchCamera.ScreenPointToRay(pos), out hit) ? hit.collider.gameObject : null;
+                Send("TouchEventDown");
+                break;
+            case TouchPhase.Moved:
+                Send("TouchEventMove");
+                break;
+            case TouchPhase.Stationary:
+                Send("TouchEventStationary");
+                break;
+            default:
+                Send("TouchEventUp");
+                target = null;
+                break;
+        }
     }
 
     void Send(string methodName)

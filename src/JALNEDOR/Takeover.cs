@@ -61,6 +61,8 @@ namespace JALNEDOR
         {
             new JsonController<TakeoverJson>(Url.Takeover(api), json =>
             {
+                // JsonUtility leaves an empty record for "takeover": null.
+                if (json.takeover != null && string.IsNullOrEmpty(json.takeover.uid)) json.takeover = null;
                 if (json.result != 0)
                 {
                     if (error != null) error(json);

@@ -51,7 +51,13 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(t))
             {
                 if (t.IsAbstract || t.IsInterface) return null;
-                if (Serialization.IsEngineType(t) || t.Namespace == "UnityEngine.UI") return New(name, parent, true).AddComponent(t);
+                if (Serialization.IsEngineType(t))
+                {
+                    // A lone collider, renderer, animator... sits on the holder's own object; UI parts and the rest are children.
+                    bool own = !inArray && !typeof(EventSystems.UIBehaviour).IsAssignableFrom(t) && !typeof(Camera).IsAssignableFrom(t)
+                        && Serialization.Fields(owner.GetType()).Count(x => x.FieldType == t) == 1;
+                    return own ? owner.gameObject.GetComponent(t) ?? owner.gameObject.AddComponent(t) : New(name, parent, true).AddComponent(t);
+                }
                 if (!inArray && !IsPart(t))
                 {
                     var existing = owner.gameObject.components.Concat(EngineHost.SceneObjects().OrderBy(g => g.sceneHandle < 0).SelectMany(g => g.components))

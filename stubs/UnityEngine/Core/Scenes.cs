@@ -93,7 +93,13 @@ namespace UnityEngine.SceneManagement
             foreach (var (c, o) in created)
             {
                 Placeholders.Fill(c);
-                foreach (var f in o.Fields) Serialization.Fields(c.GetType()).FirstOrDefault(x => x.Name == f.Key)?.SetValue(c, f.Value);
+                foreach (var f in o.Fields)
+                    foreach (var x in c.gameObject.GetComponents<Component>())
+                    {
+                        const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+                        x.GetType().GetField(f.Key, all)?.SetValue(x, f.Value);
+                        x.GetType().GetProperty(f.Key, all)?.SetValue(x, f.Value);
+                    }
             }
             Runtime.Loading = false;
             Runtime.FlushDeferred();

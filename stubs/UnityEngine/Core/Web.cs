@@ -14,6 +14,7 @@ namespace UnityEngine
     public sealed class WWWForm
     {
         readonly List<(string name, string value)> fields = new List<(string, string)>();
+        readonly string boundary = Guid.NewGuid().ToString("N");
         readonly List<(string name, byte[] data, string file, string mime)> files = new List<(string, byte[], string, string)>();
         public void AddField(string fieldName, string value) => fields.Add((fieldName, value ?? ""));
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
@@ -23,7 +24,7 @@ namespace UnityEngine
         internal HttpContent Content()
         {
             if (files.Count == 0) return new FormUrlEncodedContent(fields.Select(f => new KeyValuePair<string, string>(f.name, f.value)));
-            var m = new MultipartFormDataContent();
+            var m = new MultipartFormDataContent(boundary);
             foreach (var f in fields) m.Add(new StringContent(f.value), f.name);
             foreach (var f in files) { var b = new ByteArrayContent(f.data); b.Headers.ContentType = MediaTypeHeaderValue.Parse(f.mime); m.Add(b, f.name, f.file); }
             return m;
