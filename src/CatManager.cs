@@ -290,7 +290,7 @@ public class CatManager : MonoBehaviour
 				}
 			}
 
-			this.SpriteRenderer.sprite = _sprite;
+			if(this.SpriteRenderer != null) this.SpriteRenderer.sprite = _sprite;
 		}
 	}
 

@@ -40,7 +40,7 @@ public class CatPutAwayWindow : MonoBehaviour
         nodeBase.gameObject.SetActive(true);
         for (int i = 0, n = list.Count; i < n; i++)
         {
-            if (list[i].useFlag != (int)useFlag && MstData.GetMstCat(list[i].catNo)!=null) continue;
+            if (list[i].useFlag != (int)useFlag || MstData.GetMstCat(list[i].catNo)==null) continue;
             if (nodeList.Count <= counter)
             {
                 //作成

@@ -17,6 +17,7 @@ public class ContestStageResultNode : MonoBehaviour
     Action<int> middleAction;
     Action finishAction;
     float animCount;
+    float targetScale = 1f;
 
     public bool isFinish { get; private set; }
 
@@ -29,7 +30,7 @@ public class ContestStageResultNode : MonoBehaviour
     public void InitializeCat(MstCat mstCat, int exp, int size)
     {
         itemImage.sprite = SpriteAtlasHolder.Instance.GetCatIcon(mstCat.id);
-        itemImage.transform.SetLocalScale((size == 0) ? 1f : 0.75f);
+        targetScale = (size == 0) ? 1f : 0.75f;
         var mstLevel = MstData.GetMstLevelFromExp(exp);
         value = mstLevel.charm;
         valueText.text = "+" + value;
@@ -71,10 +72,10 @@ public class ContestStageResultNode : MonoBehaviour
         while (animCount < 0.5f)
         {
             animCount += Time.deltaTime;
-            itemImage.transform.SetLocalScale(Ease.OutBack(0f, 1f, (animCount / 0.5f)));
+            itemImage.transform.SetLocalScale(Ease.OutBack(0f, targetScale, (animCount / 0.5f)));
             yield return null;
         }
-        itemImage.transform.SetLocalScale(1f);
+        itemImage.transform.SetLocalScale(targetScale);
         middleAction?.Invoke(value);
         animCount = 0f;
 

@@ -105,7 +105,7 @@ public class DiamondShop : MonoBehaviour
 		}
 
 		SaveData.Instance.diamond += currentShopNode.productDto.volume;
-		AppsFlyerCustom.Purchase(currentShopNode.productDto.volume);
+		AppsFlyerCustom.Purchase(currentShopNode.productDto.price);
 
 		JALNEDOR.GoogleAnalytics.LogTransaction(currentShopNode.productDto.productId, currentShopNode.productDto.productId, (double)currentShopNode.product.metadata.localizedPrice, 0.0, 0.0, currentShopNode.product.metadata.isoCurrencyCode);
 

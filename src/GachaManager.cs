@@ -175,6 +175,8 @@ public class GachaManager : MonoBehaviour {
                     categoryData.item_category = (int)categoryPiece[pieceAmount].category[maxId];
                     categoryData.item_id = categoryPiece[pieceAmount].itemId[maxId];
                     categoryData.item_volume = categoryPiece[pieceAmount].itemNum[maxId];
+                    categoryData.piece_id = categoryPiece[pieceAmount].piece_id;
+                    categoryData.piece_weight = categoryPiece[pieceAmount].piece_weight[maxId];
                     categoryData.weight = (int)categoryPiece[pieceAmount].percentage;
                     categoryList.Add(categoryData);
                 

@@ -92,7 +92,7 @@ public class HouseManager : MonoBehaviour {
             datas = SaveData.Instance.UserCat.data;
         }
         for (int i = 0, max = datas.Count; i < max; i++) {
-            if (datas[i].useFlag != 0 && MstData.GetMstCat(datas[i].catNo) != null) { continue; }
+            if (datas[i].useFlag != 0 || MstData.GetMstCat(datas[i].catNo) == null) { continue; }
             catList[num].Initialize(datas[i]);
             catList[num].transform.SetLocalPosition(GetRandomPos());
             catList[num].gameObject.SetActive(true);

@@ -230,7 +230,7 @@ public class ProfileWindow : MonoBehaviour
 					if(SaveData.Instance.shareProfileRewardCount < 3 && shareRewardObject.activeSelf)
 					{
 						SaveData.Instance.padPoint++;
-						GetPadPointWindow.Open(3);
+						GetPadPointWindow.Open(1);
 						isPad = true;
 					}
 					SaveData.Instance.shareProfileRewardCount++;

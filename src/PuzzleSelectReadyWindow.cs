@@ -314,6 +314,7 @@ public class PuzzleSelectReadyWindow : MonoBehaviour {
 					SetStarObject (0, dropStars2);
 				}
 			} else {
+				exchangeLimitObject.SetActive (false);
 				dropObject.SetActive (true);
 				normalDropText.gameObject.SetActive (false);
 				rareDropText.gameObject.SetActive (true);

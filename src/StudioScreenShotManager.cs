@@ -320,6 +320,12 @@ public class StudioScreenShotManager : ScreenShotManager
         deleteFinishWindow.openFlag = true;
     }
 
+    protected override void Start()
+    {
+        base.Start();
+        InitializeShareButton();
+    }
+
     private void InitializeShareButton()
     {
         bool shareFlag = (MainManager.Instance.twitterController != null);

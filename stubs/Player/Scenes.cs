@@ -10,31 +10,61 @@ static class Scenes
     static O[] Common => new[] { new O(typeof(LoadingWindow)), new O(typeof(GetPadPointWindow)), new O(typeof(ShareResultWindow)), new O(typeof(UINoticeSupporter)) };
     static O[] With(params O[] own) { var all = new O[own.Length + 4]; own.CopyTo(all, 0); Common.CopyTo(all, own.Length); return all; }
     // 画面全体の当たり判定（何もない所へのタッチ）、猫と家具より奥
-    static O Empty => new O("EmptyCollision", true, typeof(EmptyCollision), typeof(BoxCollider)) { Fields = { ["size"] = new Vector3(100, 100, 1), ["position"] = new Vector3(0, 0, 50) } };
+    static O Empty => new O("EmptyCollision", true, typeof(EmptyCollision), typeof(BoxCollider)) { Fields = { ["size"] = new Vector3(720, 1280, 1), ["position"] = new Vector3(0, 0, 50) } };
+    // インスペクターで登録されていたイベント
+    static UnityEngine.Events.UnityEvent On(Action call) { var e = new UnityEngine.Events.UnityEvent(); e.AddListener(() => call()); return e; }
     static O Escape(string scene) => new O(typeof(EscapeManager)) { Fields = { ["sceneName"] = scene } };
+    // 広告の部品: 同じオブジェクトの AdLauncher がサーバーの広告枠 (1 バナー, 2 インタースティシャル, 3 動画) を読む
+    static O Ad(Type t, int spot) => new O(t.Name, true, t, typeof(JALNEDOR.Ad.AdLauncher)) { Fields = { ["_spot"] = spot } };
+    // 通知バッジ (ボタンの上の新着マーク): All はほかのバッジの合計
+    static O Notice(UINoticeType t) => new O("Notice" + t, true, typeof(UINotice)) { Fields = { ["_uiNoticeType"] = t, ["_allCount"] = t != UINoticeType.All } };
 
     internal static void Register()
     {
         // 固定の添字で使われる配列の長さ（プレハブにあった数）
         EngineHost.ArrayLengths["PuzzleSelectStageGroup.stageNodes"] = 100;
+        foreach (var pair in new[] { "couplingCatImages", "couplingNameTexts", "couplingLevelTexts", "confirmCatImages", "completeCatImages" })
+            EngineHost.ArrayLengths["CouplingWindow." + pair] = 2;
+        // 交配ウィンドウのプレハブにある自前の一覧テンプレート
+        EngineHost.PartFields["CouplingWindow.typeNodeBase"] = new() { ["active"] = false };
+        EngineHost.PartFields["CouplingWindow.catIdentityNodeBase"] = new() { ["active"] = false };
+        // プレハブで表示されていた部品、開く時にアニメーションするウィンドウ
+        foreach (var part in new[] { "PuzzleSelectStageNode.starObject", "ResultWindow.nextButtonObject", "ResultWindow.dropCloseButtonObject", "RouletteManager.rouletteButtonObject", "RouletteManager.board" })
+            EngineHost.PartFields[part] = new() { ["active"] = true };
+        EngineHost.PartFields["ResultWindow.resultWindow"] = new() { ["openAnimType"] = Window.AnimType.Scale };
+        foreach (var w in new[] { "catCharmWindow", "friendCharmWindow", "toyCharmWindow", "backCharmWindow", "totalWindow" })
+            EngineHost.PartFields["ContestStageResultWindow." + w] = new() { ["openAnimType"] = Window.AnimType.Scale, ["closeAnimType"] = Window.AnimType.Scale };
 
-        EngineHost.AddScene("Main", new O("MainManager", true, typeof(MainManager), typeof(SaveData)));
-        EngineHost.AddScene("Title", With(new O(typeof(TitleManager)), new O(typeof(GeneralController)), new O(typeof(MarketInduction)),
+        EngineHost.AddScene("Main", new O("MainManager", true, typeof(MainManager), typeof(SaveData), typeof(AdVideo), typeof(JALNEDOR.Ad.AdLauncher)) { Fields = { ["_spot"] = 3 } });
+        EngineHost.AddScene("Title", With(new O(typeof(TitleManager)), new O(typeof(ExitDialog)), new O(typeof(GeneralController)), new O(typeof(MarketInduction)),
             new O(typeof(IncentiveManager2)), new O(typeof(AppsFlyerCustom)), new O(typeof(TakeoverTransferWindow)), new O(typeof(SceneChangeButton))));
         EngineHost.AddScene("House", With(new O(typeof(HouseManager)), new O(typeof(HouseHeader)), new O(typeof(HouseFooter)), new O(typeof(HouseMenuWindow)),
             new O(typeof(TouchManager)), Empty, new O(typeof(RouletteManager)), new O(typeof(LimitedCatWindow)), new O(typeof(AchieveManager)),
             new O(typeof(SettingWindow)), new O(typeof(TakeoverRegisterWindow)), new O(typeof(FeedBackManager)), new O(typeof(RateDialog)),
             new O(typeof(LifeRecoveryWindow)), new O(typeof(InventoryWindow)), new O(typeof(StorageWindow)), new O(typeof(CollectionWindow)),
-            new O(typeof(CoinShop)), new O(typeof(DiamondShop)), new O(typeof(SelectBack))));
+            new O(typeof(CoinShop)), new O(typeof(DiamondShop)), new O(typeof(LackWindow)), new O(typeof(SelectBack)),
+            new O("catBase", false, typeof(HouseCatManager)) { Parent = "HouseManager", Fields = { ["size"] = new Vector3(100, 100, 1) } },
+            new O(typeof(CatStrokeGauge)), new O(typeof(CatVisualDictionaryWindow)), new O(typeof(CouplingWindow)),
+            new O(typeof(CatSaleWindow)) { Fields = { ["finishAction"] = On(() => UnityEngine.Object.FindObjectOfType<CouplingWindow>().SetName()) } },
+            new O(typeof(CatPutAwayWindow)) { Fields = { ["finishAction"] = On(() => UnityEngine.Object.FindObjectOfType<CouplingWindow>().Placement()) } },
+            new O(typeof(CatLimitWindow)) { Fields = { ["buyCompleteEvent"] = On(() => UnityEngine.Object.FindObjectOfType<CatPutAwayWindow>().UpgradeLimit()) } },
+            new O(typeof(CatSizeWindow)), new O(typeof(CatStatusWindow)), new O(typeof(CatNameInputWindow)), new O(typeof(CatCharmUpWindow)), new O(typeof(HelpWindow)),
+            new O(typeof(LoginBonusWindow)), new O(typeof(SupportRewardWindow)), new O(typeof(NewsManager)),
+            new O(typeof(ProfileWindow)), new O(typeof(BadgeChangeWindow)), new O(typeof(FriendWindow)), new O(typeof(UserNameInputWindow)), new O(typeof(MainTutorial)),
+            Notice(UINoticeType.GrowthBaby), Notice(UINoticeType.FinishCoupling), Notice(UINoticeType.Achieve), Notice(UINoticeType.UnreadNews), Notice(UINoticeType.UnapprovedFriend), Notice(UINoticeType.All)));
         EngineHost.AddScene("Studio", With(new O(typeof(StudioManager)), new O(typeof(StudioFooter)), new O(typeof(StudioScreenShotManager)),
-            new O(typeof(TouchManager)), Empty, new O(typeof(InventoryWindow)), new O(typeof(StorageWindow)), new O(typeof(SelectBack)), Escape("House")));
-        EngineHost.AddScene("PuzzleSelect", With(new O(typeof(PuzzleSelectManager)), new O(typeof(PuzzleStageSelectFooter)), Escape("House")));
-        EngineHost.AddScene("PuzzleStage", With(new O(typeof(ResultWindow)), new O(typeof(SecondRateDialog))));
-        EngineHost.AddScene("ContestSelect", With(new O(typeof(ContestSelectManager)), Escape("House")));
-        EngineHost.AddScene("ContestStage", With(new O(typeof(ContestStageManager)), new O(typeof(TouchManager)), Empty));
+            new O(typeof(TouchManager)), Empty, new O(typeof(InventoryWindow)), new O(typeof(StorageWindow)), new O(typeof(SelectBack)), Escape("House"), new O(typeof(StudioTutorial))));
+        EngineHost.AddScene("PuzzleSelect", With(new O(typeof(PuzzleSelectManager)), new O(typeof(PuzzleStageSelectFooter)), Escape("House"), new O(typeof(MainTutorial)),
+            new O(typeof(PuzzleSelectReadyWindow)), new O(typeof(LackWindow)), new O(typeof(LifeRecoveryWindow)) { Fields = { ["type"] = LifeRecoveryWindow.Type.Heart } }));
+        EngineHost.AddScene("PuzzleStage", With(Ad(typeof(ResultWindow), 2), new O(typeof(SecondRateDialog)), new O(typeof(MainTutorial))));
+        EngineHost.AddScene("ContestSelect", With(new O(typeof(ContestSelectManager)), Escape("House"), new O(typeof(ContestTutorial))));
+        EngineHost.AddScene("ContestStage", With(new O(typeof(ContestStageManager)), new O(typeof(TouchManager)), Empty, new O(typeof(ContestTutorial)),
+            new O(typeof(ContestStageThemeWindow)), Ad(typeof(ContestStageResultWindow), 2), new O(typeof(CatVisualDictionaryWindow)), new O(typeof(StorageWindow)),
+            new O(typeof(SelectBack)), new O("Room", true, typeof(CreateFurniture)) { Fields = { ["isContest"] = true, ["localScale"] = new Vector3(0.01f, 0.01f, 1) } },
+            new O("Building", false, typeof(FurnitureManager), typeof(StationaryMove), typeof(BoxCollider)) { Parent = "Room", Fields = { ["isContest"] = true, ["size"] = new Vector3(100, 100, 1) } }));
         EngineHost.AddScene("GameSetting", With());
         EngineHost.AddScene("StageSelect", With());
-        EngineHost.AddScene("AdSample", new O(typeof(AdMainSample)), new O(typeof(AdBanner)));
+        EngineHost.AddScene("AdSample", Ad(typeof(AdMainSample), 3), Ad(typeof(AdBanner), 1), Ad(typeof(AdLoading), 2));
         EngineHost.AddScene("AssetBundleSample", new O(typeof(AssetBundleManagerSample)), new O(typeof(AssetBundleSample)), new O(typeof(AssetBundleAudioSample)));
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity player: boots the game, runs the frame loop, and takes typed lines as the player's touches
-// and eyes: tap <Type>[<n>].<Method> [args], key <KeyCode>, touch <x> <y>, release, frames <n>, wait <seconds>,
-// show [<Type>], quit.
+// and eyes: tap <Type>[<n>][.<field>[<i>]...].<Method> [args], type <Type>[<n>].<field> <text>, key <KeyCode>, touch <x> <y>,
+// release, frames <n>, wait <seconds>, show [<Type>], quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -56,6 +56,7 @@ public static class UnityPlayer
         switch (w[0])
         {
             case "tap": Tap(w[1], w.Skip(2).ToArray()); Settle(); break;
+            case "type": ((InputField)Find(w[1])).text = string.Join(" ", w.Skip(2)); Settle(); break;
             case "key": EngineHost.PressKey(Enum.Parse<KeyCode>(w[1], true)); Settle(); break;
             case "touch": EngineHost.Touch(new Vector2(F(w[1]), F(w[2]))); EngineHost.Frame(); break;
             case "release": EngineHost.Release(); EngineHost.Frame(); break;
@@ -81,19 +82,32 @@ public static class UnityPlayer
             .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1);
     static Type Base(Type t, int n) { for (int i = 0; i < n && t != null; i++) t = t.BaseType; return t; }
 
+    /// <summary>The live component Type[n], or what its fields hold: Type[n].field, Type[n].listField[i].field...</summary>
+    static object Find(string path)
+    {
+        object c = null;
+        foreach (var part in path.Split('.'))
+        {
+            int br = part.IndexOf('['), index = br > 0 ? int.Parse(part.Substring(br + 1).TrimEnd(']')) : 0;
+            var name = br > 0 ? part.Substring(0, br) : part;
+            object v = c == null ? Live(name).Skip(index).FirstOrDefault() : c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(c);
+            if (c != null && br > 0) v = (v as System.Collections.IList)?[index];
+            c = v ?? throw new ArgumentException("no " + part + (c == null ? " in the scene" : " in " + c.GetType().Name));
+        }
+        return c;
+    }
+
     static void Tap(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
         var typeName = target.Substring(0, dot);
-        int index = 0, br = typeName.IndexOf('[');
-        if (br > 0) { index = int.Parse(typeName.Substring(br + 1).TrimEnd(']')); typeName = typeName.Substring(0, br); }
-        var c = Live(typeName).Skip(index).FirstOrDefault() ?? throw new ArgumentException("no " + typeName + " in the scene");
+        var c = Find(typeName);
         var name = target.Substring(dot + 1);
         foreach (var m in c.GetType().GetMethods().Where(m => m.Name == name && m.GetParameters().Length == args.Length))
         {
             var ps = m.GetParameters();
             var values = new object[args.Length];
-            try { for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType, c); }
+            try { for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType, c as Component); }
             catch (Exception) { continue; }
             m.Invoke(c, values);
             return;

@@ -113,11 +113,12 @@ namespace Server
                     new() { id = 4, active = true, string1 = "おすすめアプリ", string2 = "https://apps.example/more", string3 = "More apps", int1 = 1 },
                     new() { id = 5, active = true, string1 = "https://twitter.com/sample_app", string2 = "https://twitter.com/sample_app" },
                 },
+                // 商品 id の末尾の数字がストアの価格 (円), volume がダイヤの数
                 Products = new()
                 {
-                    new() { productId = "diamond_10", volume = 10, price = 120 },
-                    new() { productId = "diamond_55", volume = 55, price = 600 },
-                    new() { productId = "diamond_120", volume = 120, price = 1200 },
+                    new() { productId = "diamond_120", volume = 10, price = 120 },
+                    new() { productId = "diamond_600", volume = 55, price = 600 },
+                    new() { productId = "diamond_1200", volume = 120, price = 1200 },
                 },
                 // ルーレット (gacha_id 1): piece_id が盤の一区画, weight が区画の割合
                 Gacha = new()

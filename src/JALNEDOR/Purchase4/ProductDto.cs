@@ -1,5 +1,5 @@
 /*
- * A diamond product: the store id, the number of diamonds and the price tier of its icon.
+ * A diamond product: the store id, the number of diamonds and its price in yen (which names its icon).
  */
 using System;
 

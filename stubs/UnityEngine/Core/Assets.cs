@@ -120,11 +120,13 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
         public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = clip != null;
+        public void Play() { isPlaying = clip != null; Heard(clip); }
         public void Play(ulong delay) => Play();
         public void PlayDelayed(float delay) => Play();
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        public void PlayOneShot(AudioClip clip) => Heard(clip);
+        public void PlayOneShot(AudioClip clip, float volumeScale) => Heard(clip);
+        // 聞こえた音（ミュートでない音源の再生）を記録する
+        void Heard(AudioClip c) { if (c != null && !mute) { EngineHost.Played.Add(c.name); EngineHost.Output("sound: " + c.name); } }
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
         public void UnPause() => isPlaying = clip != null;

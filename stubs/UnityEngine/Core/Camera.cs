@@ -14,7 +14,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 6.4f;
+        public float orthographicSize { get; set; } = 640f; // one world unit per screen pixel, as the game's 2D scenes are laid out
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
@@ -166,7 +166,7 @@ namespace UnityEngine
     {
         static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        static IEnumerable<Collider2D> Live() => EngineHost.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled);
+        static IEnumerable<Collider2D> Live() { Runtime.Colliders2D.RemoveAll(c => c.destroyed); return Runtime.Colliders2D.Where(c => c.enabled && c.gameObject.activeInHierarchy); }
         public static Collider2D OverlapPoint(Vector2 point) => OverlapPointAll(point).FirstOrDefault();
         public static Collider2D[] OverlapPointAll(Vector2 point) => Live().Where(c => c.OverlapPoint(point)).OrderBy(c => c.transform.position.z).ToArray();
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity) =>

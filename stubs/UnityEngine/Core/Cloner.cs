@@ -73,7 +73,7 @@ namespace UnityEngine
             if (Serialization.IsEngineType(src.GetType()))
             {
                 foreach (var f in AllFields(src.GetType()))
-                    if (f.DeclaringType != typeof(Behaviour) && f.DeclaringType != typeof(MonoBehaviour)) f.SetValue(dst, Copy(f.GetValue(src), map));
+                    if (f.DeclaringType != typeof(Behaviour) && f.DeclaringType != typeof(MonoBehaviour) && f.DeclaringType != typeof(Transform)) f.SetValue(dst, Copy(f.GetValue(src), map));
                 return;
             }
             foreach (var f in Serialization.Fields(src.GetType())) f.SetValue(dst, Copy(f.GetValue(src), map));

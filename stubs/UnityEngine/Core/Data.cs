@@ -35,6 +35,17 @@ namespace UnityEngine
                 var so = ScriptableObject.CreateInstance(type);
                 so.name = name;
                 JsonUtility.FromJsonOverwrite(json, so);
+                // 参照の欄に書かれた名前（またはその配列）は, その名前の空の資産
+                foreach (var p in JObject.Parse(json).Properties())
+                {
+                    var f = Array.Find(Serialization.Fields(type), x => x.Name == p.Name);
+                    var et = f == null ? null : Serialization.ElementType(f.FieldType) ?? f.FieldType;
+                    if (et == null || !typeof(Object).IsAssignableFrom(et)) continue;
+                    if (p.Value.Type == JTokenType.String) { f.SetValue(so, Assets.Blank(et, (string)p.Value)); continue; }
+                    var arr = Array.CreateInstance(et, ((JArray)p.Value).Count);
+                    for (int i = 0; i < arr.Length; i++) arr.SetValue(Assets.Blank(et, (string)p.Value[i]), i);
+                    f.SetValue(so, f.FieldType.IsArray ? arr : Activator.CreateInstance(f.FieldType, arr));
+                }
                 o = so;
             }
             else o = Assets.Blank(type, name);

@@ -16,6 +16,8 @@ namespace UnityEngine
         public bool Active = true;
         /// <summary>Field values set in the scene (the inspector's), by field name.</summary>
         public readonly Dictionary<string, object> Fields = new Dictionary<string, object>();
+        /// <summary>The name of an earlier object of the scene that this one sits under (at its origin).</summary>
+        public string Parent;
         public SceneObject(string name, bool active, params Type[] components) { Name = name; Active = active; Components = components; }
         public SceneObject(params Type[] components) : this(components[0].Name, true, components) { }
     }
@@ -34,10 +36,14 @@ namespace UnityEngine
         /// <summary>How many placeholders fill a null array of references; "Type.field" entries override it.</summary>
         public static int DefaultArrayLength = 3;
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
+        /// <summary>What the prefab set on a placeholder part, by "Type.field" of its holder (a field named here is its own part, not the scene's): "active" shows a GameObject, other names are the part's fields.</summary>
+        public static readonly Dictionary<string, Dictionary<string, object>> PartFields = new Dictionary<string, Dictionary<string, object>>();
         public static Action<LogType, string> LogSink = (t, m) => Console.Error.WriteLine(t + ": " + m);
         public static Action<string> Output = Console.WriteLine;
         public static readonly List<string> Errors = new List<string>();
         public static readonly List<string> OpenedUrls = new List<string>();
+        /// <summary>The clips heard so far (played by a source that is not muted).</summary>
+        public static readonly List<string> Played = new List<string>();
         public static bool QuitRequested { get; private set; }
         internal static readonly List<(string name, SceneObject[] objects)> Scenes = new List<(string, SceneObject[])>();
 

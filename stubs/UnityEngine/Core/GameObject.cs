@@ -35,7 +35,7 @@ namespace UnityEngine
             Runtime.Objects.Add(this);
         }
 
-        internal void Attach(Component c) { c.gameObject = this; components.Add(c); }
+        internal void Attach(Component c) { c.gameObject = this; components.Add(c); if (c is Collider2D c2) Runtime.Colliders2D.Add(c2); }
 
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
@@ -44,7 +44,7 @@ namespace UnityEngine
         public bool CompareTag(string t) => tag == t;
         public Scene scene => new Scene(sceneHandle);
         public bool activeSelf => active;
-        public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => active && !destroyed && sceneHandle != Runtime.AssetScene && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public bool isStatic { get; set; }
 
         internal void SetScene(int handle)

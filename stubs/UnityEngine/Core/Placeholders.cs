@@ -39,8 +39,17 @@ namespace UnityEngine
                     if (t.IsArray) { var arr = Array.CreateInstance(elem, n); for (int i = 0; i < n; i++) arr.SetValue(items[i], i); f.SetValue(owner, arr); }
                     else { var list = (IList)Activator.CreateInstance(t); foreach (var x in items) list.Add(x); f.SetValue(owner, list); }
                 }
-                else if (typeof(Object).IsAssignableFrom(t)) f.SetValue(owner, Make(t, owner, f.Name, false));
+                else if (typeof(Object).IsAssignableFrom(t)) f.SetValue(owner, Prefab(Make(t, owner, f.Name, false), owner.GetType().Name + "." + f.Name));
             }
+        }
+
+        static Object Prefab(Object o, string key)
+        {
+            if (o != null && EngineHost.PartFields.TryGetValue(key, out var values))
+                foreach (var (name, v) in values)
+                    if (name == "active") ((o as Component)?.gameObject ?? (GameObject)o).SetActive((bool)v);
+                    else o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.SetValue(o, v);
+            return o;
         }
 
         static Object Make(Type t, Component owner, string name, bool inArray)
@@ -51,14 +60,17 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(t))
             {
                 if (t.IsAbstract || t.IsInterface) return null;
+                if (typeof(Camera).IsAssignableFrom(t) && Camera.main is Camera main) return main; // the scene's camera
                 if (Serialization.IsEngineType(t))
                 {
-                    // A lone collider, renderer, animator... sits on the holder's own object; UI parts and the rest are children.
+                    // A lone collider, renderer, animator... sits on the holder's own object; UI parts and the rest are children,
+                    // a label on its own panel (a badge, a button) as prefabs have them.
                     bool own = !inArray && !typeof(EventSystems.UIBehaviour).IsAssignableFrom(t) && !typeof(Camera).IsAssignableFrom(t)
                         && Serialization.Fields(owner.GetType()).Count(x => x.FieldType == t) == 1;
+                    if (t == typeof(UI.Text) && !inArray) parent = New(name + "Panel", parent, true).transform;
                     return own ? owner.gameObject.GetComponent(t) ?? owner.gameObject.AddComponent(t) : New(name, parent, true).AddComponent(t);
                 }
-                if (!inArray && !IsPart(t))
+                if (!inArray && !IsPart(t) && !EngineHost.PartFields.ContainsKey(owner.GetType().Name + "." + name))
                 {
                     var existing = owner.gameObject.components.Concat(EngineHost.SceneObjects().OrderBy(g => g.sceneHandle < 0).SelectMany(g => g.components))
                         .FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);

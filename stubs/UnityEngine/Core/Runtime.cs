@@ -15,6 +15,9 @@ namespace UnityEngine
         internal static int ActiveSceneHandle = 1;
         internal static bool Loading;
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        static readonly string[] loopMessages = { "FixedUpdate", "Update", "LateUpdate" };
+        static readonly List<MonoBehaviour>[] loops = { new List<MonoBehaviour>(), new List<MonoBehaviour>(), new List<MonoBehaviour>() };
+        internal static readonly List<Collider2D> Colliders2D = new List<Collider2D>();
         static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
         static readonly List<MonoBehaviour> deferred = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -72,6 +75,8 @@ namespace UnityEngine
         {
             if (!(c is MonoBehaviour mb)) return;
             behaviours.Add(mb);
+            mb.loop = loopMessages.Select(n => FindMethod(mb.GetType(), n) is MethodInfo m && m.GetParameters().Length == 0 ? (Action)Delegate.CreateDelegate(typeof(Action), mb, m, false) : null).ToArray();
+            for (int i = 0; i < 3; i++) if (mb.loop[i] != null) loops[i].Add(mb);
             if (c.gameObject.sceneHandle == AssetScene) return;
             if (Loading) { deferred.Add(mb); return; }
             if (c.gameObject.activeInHierarchy) Activate(mb);
@@ -148,6 +153,7 @@ namespace UnityEngine
                 StopCoroutines(mb, x => true);
                 CancelInvoke(mb, null);
                 behaviours.Remove(mb);
+                foreach (var l in loops) l.Remove(mb);
                 startQueue.Remove(mb);
             }
             c.destroyed = true;
@@ -246,26 +252,26 @@ namespace UnityEngine
             foreach (var mb in starting)
                 if (!mb.destroyed && !mb.started && mb.enabled && mb.gameObject.activeInHierarchy) { mb.started = true; CallMessage(mb, "Start"); }
             Physics2D.Step();
-            Each("FixedUpdate");
-            Each("Update");
+            Each(0);
+            Each(1);
             foreach (var inv in invokes.Where(i => i.Time <= Time.time).ToList())
             {
                 if (inv.Repeat > 0) inv.Time += inv.Repeat; else invokes.Remove(inv);
                 if (inv.Target && inv.Target.isActiveAndEnabled) CallByName(inv.Target, inv.Method, null);
             }
             RunCoroutines(false);
-            Each("LateUpdate");
+            Each(2);
             RunCoroutines(true);
             foreach (var d in destroyQueue.Where(d => d.time <= Time.time).ToList()) { destroyQueue.Remove(d); DestroyNow(d.obj); }
             SceneManagement.SceneManager.ProcessLoads();
             Input.EndFrame();
         }
 
-        static void Each(string message)
+        static void Each(int which)
         {
-            foreach (var mb in behaviours.ToArray())
-                if (mb.started && !mb.destroyed && mb.enabled && FindMethod(mb.GetType(), message) != null && mb.gameObject.activeInHierarchy)
-                    CallMessage(mb, message);
+            foreach (var mb in loops[which].ToArray())
+                if (mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy)
+                    try { mb.loop[which](); } catch (Exception e) { Debug.LogException(e); }
         }
 
         internal static void Broadcast(string message, object arg)

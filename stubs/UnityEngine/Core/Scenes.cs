@@ -88,6 +88,7 @@ namespace UnityEngine.SceneManagement
             foreach (var o in objects)
             {
                 var go = new GameObject(o.Name, false, o.Active);
+                if (o.Parent != null) go.transform.SetParent(created.Last(x => x.c.gameObject.name == o.Parent).c.transform, false);
                 foreach (var t in o.Components) created.Add((go.AddComponent(t), o));
             }
             foreach (var (c, o) in created)

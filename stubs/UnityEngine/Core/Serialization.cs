@@ -54,7 +54,7 @@ namespace UnityEngine
                     continue;
                 }
                 if (t == typeof(string)) { if (strings) f.SetValue(obj, ""); }
-                else if (t.IsArray && !typeof(Object).IsAssignableFrom(t.GetElementType())) f.SetValue(obj, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsArray) f.SetValue(obj, Array.CreateInstance(t.GetElementType(), 0));
                 else if (IsList(t)) f.SetValue(obj, Activator.CreateInstance(t));
                 else if (IsPlainClass(t) && t != obj.GetType())
                 {

@@ -38,7 +38,8 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public string text = "";
+        [SerializeField] string m_Text = "";
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 
     public class Dropdown : Selectable
