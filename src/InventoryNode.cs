@@ -240,11 +240,11 @@ public class InventoryNode : MonoBehaviour
             }
             else
             {
-                if (mstBuilding.category == 3)
+                if (mstBuilding.type == 1)
                 {
                     putObject.gameObject.SetActive(inventoryWindow.contestThemeWindow.selectWall == mstBuilding);
                 }
-                else if (mstBuilding.category == 4)
+                else if (mstBuilding.type == 2)
                 {
                     putObject.gameObject.SetActive(inventoryWindow.contestThemeWindow.selectFloor == mstBuilding);
                 }

@@ -1,8 +1,9 @@
 /*
  * The first window of the daily chain. On the first House start of a day it counts the login
- * (SaveData.LoginBonusAction), gives that day's reward of the seven-day cycle and shows all days
- * as LoginBonusNodes: the days before are checked and today's node plays its stamp. The date of
- * the last bonus is kept in PlayerPrefs. Closing the window hands on to the next window.
+ * (SaveData.LoginBonusAction), gives that day's reward of the cycle of daily rewards the scene sets
+ * and shows all days as LoginBonusNodes: the days before are checked and today's node plays its
+ * stamp. The date of the last bonus is kept in PlayerPrefs. Closing the window hands on to the next
+ * window.
  */
 using System;
 using System.Collections.Generic;
@@ -16,9 +17,9 @@ public class LoginBonusWindow : AutoOpenWindow
     private Window window;
     [SerializeField]
     private LoginBonusNode nodeBase;
-    // 日ごとの報酬(カテゴリ_ID_数 : BuyManager.Item.Create)
+    // 日ごとの報酬(カテゴリ_ID_数 : BuyManager.Item.Create)、シーンで設定
     [SerializeField]
-    private string[] bonusItems = { "14_0_100", "5_0_1", "14_0_200", "20_0_1", "14_0_300", "5_0_2", "2_0_1" };
+    private string[] bonusItems;
 
     private readonly List<LoginBonusNode> nodeList = new List<LoginBonusNode>();
 

@@ -138,6 +138,9 @@ public class DailyTests
     {
         var sd = House();
         sd.SetAchieveStep(AchieveManager.AchieveType.LoginCount, 1);
+        Play.Do("tap HouseMenuWindow.ClickProfileWindow");
+        var badge = (Component)F(Play.Get<ProfileWindow>(), "badgeImage");
+        Assert.False(badge.gameObject.activeSelf);
         Play.Do("tap BadgeChangeWindow.Open");
         var nodes = (System.Collections.Generic.List<BadgeChangeNode>)F(Play.Get<BadgeChangeWindow>(), "nodeList");
         Assert.Equal(90, nodes.Count(n => n.gameObject.activeSelf));
@@ -147,6 +150,7 @@ public class DailyTests
         Play.Do("tap BadgeChangeWindow.nodeList[75].Click");
         Assert.Equal(76, sd.selectBadge);
         Assert.True(((GameObject)F(nodes[75], "selectObject")).activeSelf);
+        Assert.True(badge.gameObject.activeSelf);                        // the profile shows it
     }
 
     [Fact] public void J53_EditMyProfile() { using var d = new Device(); d.Run(J53Body); }
@@ -160,7 +164,7 @@ public class DailyTests
         Type(Play.Get<ProfileWindow>(), "nameInputField", "　　");     // blank (ideographic spaces)
         Play.Do("tap ProfileWindow.UpdateInputName");
         Play.Do("tap ProfileWindow.CloseUserProfile");
-        Assert.Contains("ProfileWindow: window=open catLvText=\"Lv.1\" nameJudgeText=\"Failed\"", Play.Do("show"));
+        Assert.Contains("ProfileWindow: window=open catLvText=\"Lv.1\" nameInputField=\"　　\" nameJudgeText=\"Failed\"", Play.Do("show"));
         Assert.Equal("Tama", sd.userName);
         Play.Do("tap ProfileWindow.ClickChangeFavorite");
         Play.Do("tap CatTypeNode[1].Click");
@@ -183,7 +187,7 @@ public class DailyTests
         Play.Do("tap SettingWindow.ClickTwitter");
         Play.Do("tap HouseMenuWindow.ClickProfileWindow");
         var pw = Play.Get<ProfileWindow>();
-        int tweets = Play.Server.Tweets.Count;
+        int tweets = Play.Server.Tweets.Count, pad = sd.padPoint;
         pw.ClickShareButton();
         pw.ClickShareButton();                            // refused while the first share runs
         Play.Do("wait 1");
@@ -193,7 +197,7 @@ public class DailyTests
         Assert.StartsWith("iVBORw0KGgo", Play.Server.Media.Single(m => m.Id == tweet.MediaIds).Png);
         Assert.Contains("ShareResultWindow: resultWindow=open text=\"t355\"", Play.Do("show"));
         Play.Do("tap ShareResultWindow.resultWindow.Close");
-        Assert.Equal((1, 1), (sd.padPoint, sd.shareProfileRewardCount));
+        Assert.Equal((pad + 1, 1), (sd.padPoint, sd.shareProfileRewardCount));
         Assert.Contains("GetPadPointWindow: window=open text=\"1t63\"", Play.Do("show"));
         Assert.Equal(("5", "1", "1"), (Hst(1008).Fields["item_id"], Hst(1008).Fields["volume"], Hst(1008).Fields["price"]));
 
@@ -205,7 +209,7 @@ public class DailyTests
         Assert.Contains("ShareResultWindow: resultWindow=open text=\"t356\"", Play.Do("show"));
         Assert.Equal(tweets + 1, Play.Server.Tweets.Count);
         Play.Do("tap ShareResultWindow.resultWindow.Close");
-        Assert.Equal(1, sd.padPoint);
+        Assert.Equal(pad + 1, sd.padPoint);
 
         PlayerPrefs.SetString(key, token);
         sd.shareProfileRewardCount = 3;                  // today's rewards are used up
@@ -213,7 +217,7 @@ public class DailyTests
         Play.Do("tap ProfileWindow.ClickShareButton");
         Play.Do("wait 1");
         Play.Do("tap ShareResultWindow.resultWindow.Close");
-        Assert.Equal((tweets + 2, 1, 4), (Play.Server.Tweets.Count, sd.padPoint, sd.shareProfileRewardCount));
+        Assert.Equal((tweets + 2, pad + 1, 4), (Play.Server.Tweets.Count, sd.padPoint, sd.shareProfileRewardCount));
         Assert.Equal("s5_1", Play.Server.Tweets.Last().Text);    // the failed share took "s5_2"
     }
 

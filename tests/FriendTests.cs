@@ -24,7 +24,7 @@ public class FriendTests
     static void Background() { EngineHost.Pause(true); EngineHost.Pause(false); Play.Do("frames 30"); }
 
     /// <summary>Types the lines on the phone; what the last one printed.</summary>
-    static string Lines(string lines) => lines.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(Play.Do).Last();
+    static string Lines(string lines) { string o = ""; foreach (var l in lines.Split('\n', StringSplitOptions.RemoveEmptyEntries)) o = Play.Do(l); return o; }
     static string R(Device d, string lines) => (string)d.Run(Lines, lines);
 
     static string Code(int id) => Play.Server.Users.Find(u => u.Id == id).FriendId;

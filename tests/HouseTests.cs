@@ -201,14 +201,13 @@ public class HouseTests
     [Fact] public void J13_J14_MenuAndHelp() { using var d = new Device(); d.Run(J13Body); }
     static void J13Body()
     {
-        Home(0, 1, "");
-        foreach (var (tap, type, window) in new[] { ("ClickCatWindow", "CatVisualDictionaryWindow", "allListWindow"), ("ClickProfileWindow", "ProfileWindow", "window"),
-            ("ClickFriendWindow", "FriendWindow", "friendListWindow"), ("ClickCouplingWindow", "CouplingWindow", "mainWindow"), ("ClickNewsManager", "NewsManager", "window"),
-            ("ClickHelpWindow", "HelpWindow", "listWindow") })
-        {
-            Play.Do("tap HouseMenuWindow." + tap);
-            Assert.Contains(window + "=open", Show(type));
-        }
+        Home(0, 1, "1:-1");
+        var menu = new[] { ("ClickCatWindow", "CatVisualDictionaryWindow: allListWindow"), ("ClickProfileWindow", "ProfileWindow: window"),
+            ("ClickFriendWindow", "FriendWindow: friendListWindow"), ("ClickCouplingWindow", "CouplingWindow: mainWindow"), ("ClickNewsManager", "NewsManager: window"),
+            ("ClickHelpWindow", "HelpWindow: listWindow") };
+        foreach (var (tap, _) in menu) Play.Do("tap HouseMenuWindow." + tap);
+        var screen = Play.Do("show");
+        foreach (var (_, window) in menu) Assert.Contains(window + "=open", screen);
         // help: one node per category, page dots, prev/next stop at the ends
         Assert.Equal(21, Show("HelpNode").Split('\n').Count(l => l.StartsWith("HelpNode: nameTet=\"h")));
         var help = Play.Get<HelpWindow>();
@@ -237,7 +236,7 @@ public class HouseTests
         var types = Show("CatTypeNode");
         Assert.Contains("nameText=\"a12\"", types);
         Assert.DoesNotContain("nameText=\"a16\"", types);
-        Assert.Contains("nameText=\"a1\" putInfoText=\"1/2\"", types);
+        Assert.Matches("nameText=\"a1\".* putInfoText=\"1/2\"", types);
         Assert.Contains("capacityTexts[0]=\"1/2\"", Show("CatVisualDictionaryWindow"));
         Assert.Equal(1, UINotice.GetNotice(UINoticeType.GrowthBaby));
         Cat(2).wait = 60;
@@ -307,7 +306,7 @@ public class HouseTests
     {
         Home(3, 1, "1:0");
         Play.Do("tap CatVisualDictionaryWindow.OpenLimitWindow");
-        Assert.Contains("houseToggle=on studioToggle=off selectText=\"t19\" selectPriceTexts[0]=\"5\"", Show("CatLimitWindow"));
+        Assert.Matches("houseToggle=on studioToggle=off selectText=\"t19\" .*selectPriceTexts\\[0\\]=\"5\"", Show("CatLimitWindow"));
         Play.Do("tap CatLimitWindow.OpenConfirm");
         Play.Do("tap CatLimitWindow.ClickBuy");
         Assert.Contains("lackWindow=open", Show("LackWindow"));
@@ -319,7 +318,7 @@ public class HouseTests
         Assert.Contains("selectPriceTexts[0]=\"10\"", Show("CatLimitWindow"));
         Assert.Equal(1, Hst((int)BuyManager.Category.CatCapacityHouse));
         Play.Do("tap CatLimitWindow.ToggleHouse false");
-        Assert.Contains("selectText=\"t105\" selectPriceTexts[0]=\"5\"", Show("CatLimitWindow"));
+        Assert.Matches("selectText=\"t105\" .*selectPriceTexts\\[0\\]=\"5\"", Show("CatLimitWindow"));
         SD.catCapacityHouse = 10;
         Play.Do("tap CatLimitWindow.ToggleHouse true");
         Assert.Contains("selectMaxObject=shown", Show("CatLimitWindow"));
@@ -329,11 +328,15 @@ public class HouseTests
     [Fact] public void J22_J23_J24_Breeding() { using var d = new Device(); d.Run(J22Body); }
     static void J22Body()
     {
-        Home(100, 2, "1:0 2:-1 3:-1", () => SD.studioTutorial = 0);
+        Home(100, 2, "1:0 2:-1 3:-1 4:-1:2:100", () => SD.studioTutorial = 0);
         Play.Do("tap HouseMenuWindow.ClickCouplingWindow");
         Assert.Contains("errorWindow=open mainWindow=closed", Show("CouplingWindow"));
         SD.studioTutorial = 1;
         Play.Do("tap HouseMenuWindow.ClickCouplingWindow");
+        // J16: a growing kitten cannot breed
+        Play.Do("tap CatTypeNode[3].Click");
+        Play.Do("tap CatIdentityNode[0].Click");
+        Assert.Contains("informationText=\"t379\"", Show("CouplingWindow"));
         // a placed cat is taken out first; a third pick is refused, a second tap drops a pick
         Play.Do("tap CatTypeNode[0].Click");
         Play.Do("tap CatIdentityNode[0].Click");
@@ -359,9 +362,8 @@ public class HouseTests
         Play.Do("tap CouplingWindow.ClickStartConfirm");
         Assert.All(new[] { Cat(2), Cat(3) }, c => Assert.Equal((1, true), (c.mix, c.wait > 86390)));
         Assert.Matches("couplingTimeText=\"23:59:5.\" startButtonObject=hidden skipButtonObject=shown completeButtonObject=hidden", Show("CouplingWindow"));
-        Play.Do("tap CouplingWindow.CloseTypeWindow");
-        Play.Do("tap CatTypeNode[0].Click");
-        Assert.Contains("typeListWindow=closed", Show("CouplingWindow"));
+        Play.Do("tap CatTypeNode[1].Click");
+        Assert.Contains("typeListText=\"a3\"", Show("CouplingWindow"));
         // J24: skip for 5 diamonds an hour started; short opens the lack window
         Play.Do("tap CouplingWindow.ClickSkip");
         Assert.Contains("skipNeedDiamondText=\"x120\"", Show("CouplingWindow"));
@@ -379,7 +381,7 @@ public class HouseTests
     [Fact] public void J25_J18_Baby() { using var d = new Device(); d.Run(J25Body); }
     static void J25Body()
     {
-        Home(0, 1, "1:0 2:-1:1:0 3:-1:1:0");
+        Home(0, 1, "1:0 2:-1:1:0 3:-1:1:0", () => SD.UserCat.data.Add(new UserCatData(999, 0, -1, 0)));
         Play.Do("tap HouseMenuWindow.ClickCouplingWindow");
         Play.Do("tap CouplingWindow.ClickComplete");
         Assert.Contains("completeWindow=open", Show("CouplingWindow"));
@@ -388,7 +390,7 @@ public class HouseTests
         Assert.Equal((0, 0), (Cat(2).mix, Cat(3).mix));
         // two parents are needed: a second collect adds nothing
         Play.Do("tap CouplingWindow.ClickComplete");
-        Assert.Equal(4, SD.UserCat.data.Count);
+        Assert.Equal(5, SD.UserCat.data.Count);
         Play.Do("tap CouplingWindow.CloseComplete");
         Play.Do("type CatNameInputWindow.nameInputField   ");
         Play.Do("tap CatNameInputWindow.Close");
@@ -397,7 +399,8 @@ public class HouseTests
         Play.Do("tap CatNameInputWindow.Close");
         Assert.Equal("Mimi", baby.name);
         // J18: the House is full: the put-away list (cats placed here) frees a slot, then the baby is placed
-        Assert.Contains("window=open limitText=\"1/1\"", Show("CatPutAwayWindow"));
+        Assert.Matches("window=open .*limitText=\"1/1\"", Show("CatPutAwayWindow"));
+        Assert.Single(Get<System.Collections.Generic.List<CatPutAwayNode>>(Play.Get<CatPutAwayWindow>(), "nodeList"), n => n.gameObject.activeSelf);
         Play.Do("tap CatPutAwayWindow.Click");
         Assert.Contains("window=open", Show("CatPutAwayWindow"));
         Tap(n => n.userCat == Cat(1));
@@ -405,20 +408,6 @@ public class HouseTests
         Assert.Equal((-1, 0), (Cat(1).useFlag, baby.useFlag));
         Assert.Same(baby, Cats().Single().userCat);
         Assert.Contains("window=closed", Show("CatPutAwayWindow"));
-    }
-
-    [Fact] public void Dbg() { using var d = new Device(); throw new Exception((string)d.Run(DbgBody)); }
-    static string DbgBody()
-    {
-        Home(0, 1, "1:-1 2:-1 3:1 4:-1:1");
-        var s = Play.Do("tap HouseMenuWindow.ClickCatWindow");
-        s += Play.Do("show CatTypeNode");
-        s += Play.Do("tap CatTypeNode[0].Click");
-        s += Play.Do("show CatIdentityNode");
-        s += Play.Do("tap CatIdentityNode[0].Click");
-        s += Play.Do("show");
-        s += Play.Do("tap HouseMenuWindow.ClickHelpWindow") + Play.Do("show HelpWindow") + Play.Do("show CatSizeWindow")+ Play.Do("show CatLimitWindow");
-        return s + string.Join("\n", EngineHost.Errors);
     }
 
     [Fact] public void J26_Stroke() { using var d = new Device(); d.Run(J26Body); }
@@ -430,6 +419,7 @@ public class HouseTests
         int Stroke(bool full, bool right)
         {
             Play.Do("wait 1.5");
+            cat.ChangeMotion(CatManager.MotionType.Look);
             int before = cat.userCat.stroke;
             Touch(cat);
             if (full)
@@ -442,6 +432,7 @@ public class HouseTests
             }
             else Play.Do("wait 1");
             Play.Do("release");
+            Play.Do("frames 1");
             return cat.userCat.stroke - before;
         }
         Assert.Equal(1, Stroke(false, false));
@@ -461,5 +452,10 @@ public class HouseTests
         cat.userCat.stroke = MstData.GetLastMstLevel().exp - 1;
         Assert.Equal(1, Stroke(true, true));
         Assert.Contains("expText=\"MAX\"", Show("CatStrokeGauge"));
+        // only a single cat is stroked
+        SD.life = 1;
+        cat.userCat.mix = 2;
+        Assert.Equal(0, Stroke(false, false));
+        Assert.Equal(1, SD.life);
     }
 }

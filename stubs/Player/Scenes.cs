@@ -13,6 +13,8 @@ static class Scenes
     static O Empty => new O("EmptyCollision", true, typeof(EmptyCollision), typeof(BoxCollider)) { Fields = { ["size"] = new Vector3(720, 1280, 1), ["position"] = new Vector3(0, 0, 50) } };
     // インスペクターで登録されていたイベント
     static UnityEngine.Events.UnityEvent On(Action call) { var e = new UnityEngine.Events.UnityEvent(); e.AddListener(() => call()); return e; }
+    // 部屋の家具のひな形（タッチを受ける当たり判定付き、置いた位置を保存する）
+    static O Building(bool house) => new O("Building", false, typeof(FurnitureManager), typeof(StationaryMove), typeof(BoxCollider)) { Parent = "Room", Fields = { ["isHouse"] = house, ["posUpdateFlag"] = true, ["size"] = new Vector3(100, 100, 1) } };
     static O Escape(string scene) => new O(typeof(EscapeManager)) { Fields = { ["sceneName"] = scene } };
     // 広告の部品: 同じオブジェクトの AdLauncher がサーバーの広告枠 (1 バナー, 2 インタースティシャル, 3 動画) を読む
     static O Ad(Type t, int spot) => new O(t.Name, true, t, typeof(JALNEDOR.Ad.AdLauncher)) { Fields = { ["_spot"] = spot } };
@@ -34,6 +36,10 @@ static class Scenes
         EngineHost.PartFields["ResultWindow.resultWindow"] = new() { ["openAnimType"] = Window.AnimType.Scale };
         foreach (var w in new[] { "catCharmWindow", "friendCharmWindow", "toyCharmWindow", "backCharmWindow", "totalWindow" })
             EngineHost.PartFields["ContestStageResultWindow." + w] = new() { ["openAnimType"] = Window.AnimType.Scale, ["closeAnimType"] = Window.AnimType.Scale };
+        EngineHost.ArrayLengths["InventoryWindow.needMoneyTexts"] = EngineHost.ArrayLengths["InventoryWindow.buyConfirmMoneyTexts"] = 4;
+        // おもちゃ磨きの素材枠: 5 枠、魅力・星・属性の表示は無い
+        EngineHost.ArrayLengths["ToyPolishWindow.selectToyNodes"] = 5;
+        EngineHost.PartFields["ToyPolishWindow.selectToyNodes"] = new() { ["charmText"] = null, ["starObjects"] = null, ["elementImage"] = null };
 
         EngineHost.AddScene("Main", new O("MainManager", true, typeof(MainManager), typeof(SaveData), typeof(AdVideo), typeof(JALNEDOR.Ad.AdLauncher)) { Fields = { ["_spot"] = 3 } });
         EngineHost.AddScene("Title", With(new O(typeof(TitleManager)), new O(typeof(ExitDialog)), new O(typeof(GeneralController)), new O(typeof(MarketInduction)),
@@ -49,11 +55,15 @@ static class Scenes
             new O(typeof(CatPutAwayWindow)) { Fields = { ["finishAction"] = On(() => UnityEngine.Object.FindObjectOfType<CouplingWindow>().Placement()) } },
             new O(typeof(CatLimitWindow)) { Fields = { ["buyCompleteEvent"] = On(() => UnityEngine.Object.FindObjectOfType<CatPutAwayWindow>().UpgradeLimit()) } },
             new O(typeof(CatSizeWindow)), new O(typeof(CatStatusWindow)), new O(typeof(CatNameInputWindow)), new O(typeof(CatCharmUpWindow)), new O(typeof(HelpWindow)),
-            new O(typeof(LoginBonusWindow)), new O(typeof(SupportRewardWindow)), new O(typeof(NewsManager)),
-            new O(typeof(ProfileWindow)), new O(typeof(BadgeChangeWindow)), new O(typeof(FriendWindow)), new O(typeof(UserNameInputWindow)), new O(typeof(MainTutorial)),
-            Notice(UINoticeType.GrowthBaby), Notice(UINoticeType.FinishCoupling), Notice(UINoticeType.Achieve), Notice(UINoticeType.UnreadNews), Notice(UINoticeType.UnapprovedFriend), Notice(UINoticeType.All)));
+            // ログインボーナスの日ごとの報酬 (コード上に値の手がかりは無い): コイン, ハート, ハートの欠片, ダイヤ
+            new O(typeof(LoginBonusWindow)) { Fields = { ["bonusItems"] = new[] { "14_0_100", "5_0_1", "14_0_200", "20_0_1", "14_0_300", "5_0_2", "2_0_1" } } },
+            new O(typeof(SupportRewardWindow)), new O(typeof(NewsManager)), new O(typeof(ProfileWindow)), new O(typeof(FriendWindow)), new O(typeof(UserNameInputWindow)),
+            new O(typeof(BadgeChangeWindow)) { Fields = { ["changeAction"] = On(() => UnityEngine.Object.FindObjectOfType<ProfileWindow>().UpdateSelectBadge()) } }, new O(typeof(MainTutorial)),
+            Notice(UINoticeType.GrowthBaby), Notice(UINoticeType.FinishCoupling), Notice(UINoticeType.Achieve), Notice(UINoticeType.UnreadNews), Notice(UINoticeType.UnapprovedFriend), Notice(UINoticeType.All),
+            new O("Room", true, typeof(CreateFurniture)), Building(true), new O(typeof(ToyPolishWindow))));
         EngineHost.AddScene("Studio", With(new O(typeof(StudioManager)), new O(typeof(StudioFooter)), new O(typeof(StudioScreenShotManager)),
-            new O(typeof(TouchManager)), Empty, new O(typeof(InventoryWindow)), new O(typeof(StorageWindow)), new O(typeof(SelectBack)), Escape("House"), new O(typeof(StudioTutorial))));
+            new O(typeof(TouchManager)), Empty, new O(typeof(InventoryWindow)), new O(typeof(StorageWindow)), new O(typeof(SelectBack)), Escape("House"), new O(typeof(StudioTutorial)),
+            new O(typeof(LackWindow)), new O("Room", true, typeof(CreateFurniture)) { Fields = { ["useFlag"] = UseFlag.Studio } }, Building(false)));
         EngineHost.AddScene("PuzzleSelect", With(new O(typeof(PuzzleSelectManager)), new O(typeof(PuzzleStageSelectFooter)), Escape("House"), new O(typeof(MainTutorial)),
             new O(typeof(PuzzleSelectReadyWindow)), new O(typeof(LackWindow)), new O(typeof(LifeRecoveryWindow)) { Fields = { ["type"] = LifeRecoveryWindow.Type.Heart } }));
         EngineHost.AddScene("PuzzleStage", With(Ad(typeof(ResultWindow), 2), new O(typeof(SecondRateDialog)), new O(typeof(MainTutorial))));

@@ -143,6 +143,9 @@ public static class UnityPlayer
                         if (s != null) parts.Add(f.Name + (i >= 0 ? "[" + i + "]" : "") + "=" + s);
                     }
                 }
+            // where a touchable object is on the screen, in the pixels `touch` takes
+            if (typeName != null && c.GetComponents<Collider>().Any(x => x.enabled) && Camera.main is Camera cam)
+            { var p = cam.WorldToScreenPoint(c.transform.position); parts.Insert(0, FormattableString.Invariant($"at={p.x:0} {p.y:0}")); }
             if (parts.Count > 0 || typeName != null) sb.Append("\n" + c.GetType().Name + (c.gameObject.activeInHierarchy ? "" : " (hidden)") + ": " + string.Join(" ", parts));
         }
         return sb.ToString();

@@ -31,12 +31,12 @@ namespace UnityEngine
         public static string PersistentDataPath = Env("UNITY_PERSISTENT_DATA_PATH", Path.Combine("player", "data"));
         public static SystemLanguage Language = Enum.TryParse(Env("UNITY_SYSTEM_LANGUAGE", "Japanese"), out SystemLanguage l) ? l : SystemLanguage.Japanese;
         public static string Version = "1.0", ProductName = "Game", Identifier = "com.example.game";
-        public static string DeviceId => Math.Abs(Path.GetFullPath(PlayerPrefsPath).GetHashCode()).ToString("x8") + "-stand-in";
+        public static string DeviceId => Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Path.GetFullPath(PlayerPrefsPath)))).Substring(0, 16).ToLowerInvariant();
         public static float FrameTime = 1f / 60f;
         /// <summary>How many placeholders fill a null array of references; "Type.field" entries override it.</summary>
         public static int DefaultArrayLength = 3;
         public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
-        /// <summary>What the prefab set on a placeholder part, by "Type.field" of its holder (a field named here is its own part, not the scene's): "active" shows a GameObject, other names are the part's fields.</summary>
+        /// <summary>What the prefab set on a placeholder part (or on each part of an array), by "Type.field" of its holder (a field named here is its own part, not the scene's): "active" shows a GameObject, other names are the part's fields.</summary>
         public static readonly Dictionary<string, Dictionary<string, object>> PartFields = new Dictionary<string, Dictionary<string, object>>();
         public static Action<LogType, string> LogSink = (t, m) => Console.Error.WriteLine(t + ": " + m);
         public static Action<string> Output = Console.WriteLine;

@@ -35,7 +35,7 @@ namespace UnityEngine
                 if (elem != null && typeof(Object).IsAssignableFrom(elem))
                 {
                     int n = EngineHost.ArrayLengths.TryGetValue(owner.GetType().Name + "." + f.Name, out var len) ? len : EngineHost.DefaultArrayLength;
-                    var items = Enumerable.Range(0, n).Select(i => Make(elem, owner, f.Name + i, true)).ToArray();
+                    var items = Enumerable.Range(0, n).Select(i => Prefab(Make(elem, owner, f.Name + i, true), owner.GetType().Name + "." + f.Name)).ToArray();
                     if (t.IsArray) { var arr = Array.CreateInstance(elem, n); for (int i = 0; i < n; i++) arr.SetValue(items[i], i); f.SetValue(owner, arr); }
                     else { var list = (IList)Activator.CreateInstance(t); foreach (var x in items) list.Add(x); f.SetValue(owner, list); }
                 }
@@ -63,9 +63,9 @@ namespace UnityEngine
                 if (typeof(Camera).IsAssignableFrom(t) && Camera.main is Camera main) return main; // the scene's camera
                 if (Serialization.IsEngineType(t))
                 {
-                    // A lone collider, renderer, animator... sits on the holder's own object; UI parts and the rest are children,
+                    // A lone collider, renderer, animator... sits on the holder's own object; UI parts (and their groups) and the rest are children,
                     // a label on its own panel (a badge, a button) as prefabs have them.
-                    bool own = !inArray && !typeof(EventSystems.UIBehaviour).IsAssignableFrom(t) && !typeof(Camera).IsAssignableFrom(t)
+                    bool own = !inArray && !typeof(EventSystems.UIBehaviour).IsAssignableFrom(t) && t != typeof(CanvasGroup) && !typeof(Camera).IsAssignableFrom(t)
                         && Serialization.Fields(owner.GetType()).Count(x => x.FieldType == t) == 1;
                     if (t == typeof(UI.Text) && !inArray) parent = New(name + "Panel", parent, true).transform;
                     return own ? owner.gameObject.GetComponent(t) ?? owner.gameObject.AddComponent(t) : New(name, parent, true).AddComponent(t);
