@@ -85,6 +85,7 @@ public class LaunchTests
         ints[(int)SaveData.IntDataEnum.AddLifeTimer] = "100";
         ints[(int)SaveData.IntDataEnum.Heart] = "9";
         ints[(int)SaveData.IntDataEnum.AddHeartTimer] = "30";
+        ints[(int)SaveData.IntDataEnum.MainTutorial] = "1";   // a player past the tutorial (a new one gets the starting coins)
         Prefs(("SaveData.IntDataKey", string.Join("_", ints)), ("SaveData.StringDataKey", "hello_Tama"),
             ("SaveData.LogOutTimeKey", DateTime.Now.AddMinutes(-10).ToString()));
         Play.Boot();
@@ -536,6 +537,7 @@ public class LaunchTests
         House();
         var sd = SaveData.Instance;
         sd.diamond = 60;
+        sd.coin = 0;
         Play.Do("tap CoinShop.Open");
         Play.Do("tap CoinShopNode[3].Click");   // 5250 coins for 50
         Play.Do("tap CoinShop.Buy");

@@ -285,7 +285,7 @@ public class PlatformTests
         SaveData.Instance.coin = 778;
         SceneChange.FadeInOut("PuzzleSelect", false);
         Play.Do("frames 500");
-        Assert.InRange(Object.FindObjectOfType<SceneChangeEffect.FadeInOut>().GetComponent<CanvasGroup>().alpha, 0.4f, 0.6f);
+        Assert.InRange(Object.FindObjectOfType<SceneChangeEffect.FadeInOut>().GetComponentInChildren<CanvasGroup>().alpha, 0.4f, 0.6f);
         while (SceneLoader.IsActive) Play.Do("frames 60");
         Assert.StartsWith("[PuzzleSelect]", Play.Do("show"));
         Assert.StartsWith("777_", PlayerPrefs.GetString("SaveData.IntDataKey"));

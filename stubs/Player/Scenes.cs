@@ -31,7 +31,7 @@ static class Scenes
         EngineHost.PartFields["CouplingWindow.typeNodeBase"] = new() { ["active"] = false };
         EngineHost.PartFields["CouplingWindow.catIdentityNodeBase"] = new() { ["active"] = false };
         // プレハブで表示されていた部品、開く時にアニメーションするウィンドウ
-        foreach (var part in new[] { "PuzzleSelectStageNode.starObject", "ResultWindow.nextButtonObject", "ResultWindow.dropCloseButtonObject", "RouletteManager.rouletteButtonObject", "RouletteManager.board" })
+        foreach (var part in new[] { "PuzzleSelectStageNode.starObject", "PuzzleSelectManager.jumpObject", "PuzzleSelectManager.jumpButton", "ResultWindow.nextButtonObject", "ResultWindow.dropCloseButtonObject", "RouletteManager.rouletteButtonObject", "RouletteManager.board" })
             EngineHost.PartFields[part] = new() { ["active"] = true };
         EngineHost.PartFields["ResultWindow.resultWindow"] = new() { ["openAnimType"] = Window.AnimType.Scale };
         foreach (var w in new[] { "catCharmWindow", "friendCharmWindow", "toyCharmWindow", "backCharmWindow", "totalWindow" })
@@ -58,14 +58,14 @@ static class Scenes
             // ログインボーナスの日ごとの報酬 (コード上に値の手がかりは無い): コイン, ハート, ハートの欠片, ダイヤ
             new O(typeof(LoginBonusWindow)) { Fields = { ["bonusItems"] = new[] { "14_0_100", "5_0_1", "14_0_200", "20_0_1", "14_0_300", "5_0_2", "2_0_1" } } },
             new O(typeof(SupportRewardWindow)), new O(typeof(NewsManager)), new O(typeof(ProfileWindow)), new O(typeof(FriendWindow)), new O(typeof(UserNameInputWindow)),
-            new O(typeof(BadgeChangeWindow)) { Fields = { ["changeAction"] = On(() => UnityEngine.Object.FindObjectOfType<ProfileWindow>().UpdateSelectBadge()) } }, new O(typeof(MainTutorial)),
+            new O(typeof(BadgeChangeWindow)) { Fields = { ["changeAction"] = On(() => UnityEngine.Object.FindObjectOfType<ProfileWindow>().UpdateSelectBadge()) } }, new O(typeof(MainTutorial)), new O(typeof(GetWindow)),
             Notice(UINoticeType.GrowthBaby), Notice(UINoticeType.FinishCoupling), Notice(UINoticeType.Achieve), Notice(UINoticeType.UnreadNews), Notice(UINoticeType.UnapprovedFriend), Notice(UINoticeType.All),
             new O("Room", true, typeof(CreateFurniture)), Building(true), new O(typeof(ToyPolishWindow))));
         EngineHost.AddScene("Studio", With(new O(typeof(StudioManager)), new O(typeof(StudioFooter)), new O(typeof(StudioScreenShotManager)),
             new O(typeof(TouchManager)), Empty, new O(typeof(InventoryWindow)), new O(typeof(StorageWindow)), new O(typeof(SelectBack)), Escape("House"), new O(typeof(StudioTutorial)),
             new O(typeof(LackWindow)), new O("Room", true, typeof(CreateFurniture)) { Fields = { ["useFlag"] = UseFlag.Studio } }, Building(false)));
         EngineHost.AddScene("PuzzleSelect", With(new O(typeof(PuzzleSelectManager)), new O(typeof(PuzzleStageSelectFooter)), Escape("House"), new O(typeof(MainTutorial)),
-            new O(typeof(PuzzleSelectReadyWindow)), new O(typeof(LackWindow)), new O(typeof(LifeRecoveryWindow)) { Fields = { ["type"] = LifeRecoveryWindow.Type.Heart } }));
+            new O(typeof(PuzzleSelectReadyWindow)), new O(typeof(LackWindow)), new O(typeof(LifeRecoveryWindow)) { Fields = { ["type"] = LifeRecoveryWindow.Type.Heart } }, new O(typeof(DiamondShop))));
         EngineHost.AddScene("PuzzleStage", With(Ad(typeof(ResultWindow), 2), new O(typeof(SecondRateDialog)), new O(typeof(MainTutorial))));
         EngineHost.AddScene("ContestSelect", With(new O(typeof(ContestSelectManager)), Escape("House"), new O(typeof(ContestTutorial))));
         EngineHost.AddScene("ContestStage", With(new O(typeof(ContestStageManager)), new O(typeof(TouchManager)), Empty, new O(typeof(ContestTutorial)),
