@@ -32,7 +32,11 @@ public class HouseTests
     static HouseCatManager[] Cats() => UnityEngine.Object.FindObjectsOfType<HouseCatManager>().Where(c => c.gameObject.activeSelf && c.userCat != null).ToArray();
     static UserCatData Cat(int no, int identity = 0) => SD.GetUserCatData(no, identity);
     static string Show(string type) => Play.Do("show " + type);
-    static T Get<T>(object o, string field) => (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
+    static T Get<T>(object o, string field)
+    {
+        for (var t = o.GetType(); ; t = t.BaseType)
+            if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo f) return (T)f.GetValue(o);
+    }
     static string Touch(Component c, float dx = 0, float dy = 0)
     {
         var p = Camera.main.WorldToScreenPoint(c.transform.position);
@@ -43,8 +47,6 @@ public class HouseTests
         var me = Play.Server.Users.First(u => u.GenerateId == MainManager.User.GenerateId).Id;
         return Play.Server.History.Count(r => r.UserId == me && r.Fields["item_category"] == category.ToString());
     }
-    static void Tap(Func<CatPutAwayNode, bool> which) =>
-        UnityEngine.Object.FindObjectsOfType<CatPutAwayNode>().First(n => n.gameObject.activeInHierarchy && n.userCat != null && which(n)).Click();
 
     [Fact] public void J07_OwnHouse() { using var d = new Device(); d.Run(J07_OwnHouseBody); }
     static void J07_OwnHouseBody()
@@ -116,24 +118,36 @@ public class HouseTests
     [Fact] public void J09_CatActor() { using var d = new Device(); d.Run(J09Body); }
     static void J09Body()
     {
-        Home(0, 1, "1:0", () => SD.life = 0);
+        var toy = MstData.BuildingList.First(b => MstData.CheckAnimationFurniture(b)).id;
+        // the toy stands just above the cats' wall, out of reach of a touch on the cat
+        Home(0, 1, "1:0", () => { SD.life = 0; SD.AddNewBuilding(toy); var b = SD.UserBuilding.data.Last(); b.useFlag = 0; b.y = 200; });
         var cat = Cats().Single();
         var seen = Enumerable.Range(0, 15).Select(i => { Play.Do("wait 1"); return cat.motionType; }).Distinct();
         Assert.True(seen.Count() > 1);
         // a pet (no life, so no stroke gauge): stroke or angry, with its sound
+        for (int i = 0; i < 30 && cat.furnitureAnimationFlag; i++) Play.Do("wait 0.5");
         cat.ChangeMotion(CatManager.MotionType.Look);
         Assert.Contains("sound: Stroke", Touch(cat));
         Assert.Contains(cat.motionType, new[] { CatManager.MotionType.Stroke, CatManager.MotionType.Angry });
-        // held 0.5 s: caught and dragged under the finger, dropped on release
+        // held 0.5 s: caught and dragged under the finger up to the wall by the toy, dropped on release
         Play.Do("wait 0.6");
         Assert.True(cat.catchFlag);
-        Play.Do("touch 360 700");
+        Play.Do("touch 360 840");
         Play.Do("frames 2");
-        Assert.Equal(new Vector3(0, 60, 0), cat.transform.localPosition);
+        Assert.Equal(new Vector3(0, 120, 0), cat.transform.localPosition);
         Play.Do("release");
         Assert.False(cat.catchFlag);
-        Assert.Equal(0, SD.life);
-        Assert.Equal(0, cat.userCat.stroke);
+        Assert.Equal((0, 0), (SD.life, cat.userCat.stroke));
+        // standing next to the toy, it sooner or later plays with it, then comes back to the room
+        for (int i = 0; i < 30 && !cat.furnitureAnimationFlag; i++)
+        {
+            cat.transform.localPosition = new Vector3(0, 120, 0);
+            cat.ChangeMotion(CatManager.MotionType.None);
+            Play.Do("wait 3.1");
+        }
+        Assert.Equal((CatManager.MotionType.FoodDish, "animationParent"), (cat.motionType, cat.transform.parent.name));
+        for (int i = 0; i < 30 && cat.furnitureAnimationFlag; i++) Play.Do("wait 0.5");
+        Assert.Equal("Room", cat.transform.parent.name);
     }
 
     [Fact] public void J10_DoubleTap() { using var d = new Device(); d.Run(J10Body); }
@@ -162,7 +176,7 @@ public class HouseTests
     {
         Home(0, 1, "");
         Assert.Contains("lifeNumText=\"20\" addLifeTimeText=\"MAX!\"", Show("HouseHeader"));
-        SD.coin += 600;
+        SD.coin = 700;
         SD.diamond = 300;
         SD.life = 5;
         SD.addLifeTimer = 125.5f;
@@ -248,7 +262,7 @@ public class HouseTests
         Play.Do("tap CatIdentityNode[0].Press");
         Assert.Contains("statusWindow=open", Show("CatStatusWindow"));
         Assert.Contains("levelText=\"Lv.3\" expText=\"exp 40/67\" charmText=\"48 point\"", Show("CatStatusWindow"));
-        Play.Do("type CatStatusWindow.nameInputField    ");
+        Play.Do("type CatStatusWindow.nameInputField 　　");
         Play.Do("tap CatStatusWindow.Close");
         Assert.Null(Cat(1).name);
         Play.Do("tap CatIdentityNode[0].Press");
@@ -268,7 +282,7 @@ public class HouseTests
         Play.Do("tap CatSaleWindow.ClickExecute");
         Assert.Contains("confirmWindow=closed", Show("CatSaleWindow"));
         Assert.Equal(0, SD.diamond);
-        Tap(n => n.userCat == Cat(1));
+        Play.Do("tap CatSaleWindow.nodeList[0].Click");
         Play.Do("tap CatSaleWindow.ClickSelect");
         Assert.Contains("confirmWindow=open", Show("CatSaleWindow"));
         Play.Do("tap CatSaleWindow.ClickExecute");
@@ -289,7 +303,7 @@ public class HouseTests
         Assert.Contains("sizeWindow=open", Show("CatSizeWindow"));
         Play.Do("tap CatSizeWindow.ClickSelect");
         Assert.Contains("sizeText=\"t302\"", Show("CatSizeWindow"));
-        Get<UnityEngine.UI.Toggle>(Play.Get<CatSizeWindow>(), "largeToggle").isOn = false;
+        Get<UnityEngine.UI.Toggle>(Play.Get<CatSizeWindow>(), "largeToggle").isOn = false; // the small size's toggle
         Play.Do("tap CatSizeWindow.ClickSelect");
         Assert.Contains("sizeText=\"t301\"", Show("CatSizeWindow"));
         Play.Do("tap CatSizeWindow.ClickConfirm");
@@ -392,7 +406,7 @@ public class HouseTests
         Play.Do("tap CouplingWindow.ClickComplete");
         Assert.Equal(5, SD.UserCat.data.Count);
         Play.Do("tap CouplingWindow.CloseComplete");
-        Play.Do("type CatNameInputWindow.nameInputField   ");
+        Play.Do("type CatNameInputWindow.nameInputField 　");
         Play.Do("tap CatNameInputWindow.Close");
         Assert.Contains("window=open", Show("CatNameInputWindow"));
         Play.Do("type CatNameInputWindow.nameInputField Mimi");
@@ -403,7 +417,7 @@ public class HouseTests
         Assert.Single(Get<System.Collections.Generic.List<CatPutAwayNode>>(Play.Get<CatPutAwayWindow>(), "nodeList"), n => n.gameObject.activeSelf);
         Play.Do("tap CatPutAwayWindow.Click");
         Assert.Contains("window=open", Show("CatPutAwayWindow"));
-        Tap(n => n.userCat == Cat(1));
+        Play.Do("tap CatPutAwayWindow.nodeList[0].Click");
         Play.Do("tap CatPutAwayWindow.Click");
         Assert.Equal((-1, 0), (Cat(1).useFlag, baby.useFlag));
         Assert.Same(baby, Cats().Single().userCat);

@@ -440,8 +440,8 @@ public class PuzzleTutorialTests
     static void J82Body()
     {
         Play.Boot();
-        // the coins and stars the tutorial's shop asks for: nothing in the code grants them to a new player (see the report)
-        (SD.coin, SD.puzzleStar) = (4000, 20);
+        // the coins and stars the tutorial's shop asks for come with the new player's first save, restored from the server
+        Assert.Equal((4000, 20), (SD.coin, SD.puzzleStar));
         Play.Do("tap TitleManager.NextScene");
         Assert.Contains("UserNameInputWindow: window=open nameInputField=", Play.Do("show"));
         var cat = (System.Func<Vector3>)(() => Camera.main.WorldToScreenPoint(Object.FindObjectsOfType<HouseCatManager>().First(c => c.gameObject.activeSelf).transform.position));

@@ -30,6 +30,8 @@ static class Scenes
         // 交配ウィンドウのプレハブにある自前の一覧テンプレート
         EngineHost.PartFields["CouplingWindow.typeNodeBase"] = new() { ["active"] = false };
         EngineHost.PartFields["CouplingWindow.catIdentityNodeBase"] = new() { ["active"] = false };
+        // 家具のアニメーション親（遊ぶ猫が入る）はプレハブで表示されている
+        EngineHost.PartFields["FurnitureManager.animationParent"] = new() { ["active"] = true };
         // プレハブで表示されていた部品、開く時にアニメーションするウィンドウ
         foreach (var part in new[] { "PuzzleSelectStageNode.starObject", "PuzzleSelectManager.jumpObject", "PuzzleSelectManager.jumpButton", "ResultWindow.nextButtonObject", "ResultWindow.dropCloseButtonObject", "RouletteManager.rouletteButtonObject", "RouletteManager.board" })
             EngineHost.PartFields[part] = new() { ["active"] = true };
@@ -49,7 +51,6 @@ static class Scenes
             new O(typeof(SettingWindow)), new O(typeof(TakeoverRegisterWindow)), new O(typeof(FeedBackManager)), new O(typeof(RateDialog)),
             new O(typeof(LifeRecoveryWindow)), new O(typeof(InventoryWindow)), new O(typeof(StorageWindow)), new O(typeof(CollectionWindow)),
             new O(typeof(CoinShop)), new O(typeof(DiamondShop)), new O(typeof(LackWindow)), new O(typeof(SelectBack)),
-            new O("catBase", false, typeof(HouseCatManager)) { Parent = "HouseManager", Fields = { ["size"] = new Vector3(100, 100, 1) } },
             new O(typeof(CatStrokeGauge)), new O(typeof(CatVisualDictionaryWindow)), new O(typeof(CouplingWindow)),
             new O(typeof(CatSaleWindow)) { Fields = { ["finishAction"] = On(() => UnityEngine.Object.FindObjectOfType<CouplingWindow>().SetName()) } },
             new O(typeof(CatPutAwayWindow)) { Fields = { ["finishAction"] = On(() => UnityEngine.Object.FindObjectOfType<CouplingWindow>().Placement()) } },
@@ -60,7 +61,12 @@ static class Scenes
             new O(typeof(SupportRewardWindow)), new O(typeof(NewsManager)), new O(typeof(ProfileWindow)), new O(typeof(FriendWindow)), new O(typeof(UserNameInputWindow)),
             new O(typeof(BadgeChangeWindow)) { Fields = { ["changeAction"] = On(() => UnityEngine.Object.FindObjectOfType<ProfileWindow>().UpdateSelectBadge()) } }, new O(typeof(MainTutorial)), new O(typeof(GetWindow)),
             Notice(UINoticeType.GrowthBaby), Notice(UINoticeType.FinishCoupling), Notice(UINoticeType.Achieve), Notice(UINoticeType.UnreadNews), Notice(UINoticeType.UnapprovedFriend), Notice(UINoticeType.All),
-            new O("Room", true, typeof(CreateFurniture)), Building(true), new O(typeof(ToyPolishWindow))));
+            new O("Room", true, typeof(CreateFurniture)), Building(true), new O(typeof(ToyPolishWindow)),
+            // 猫のひな形: 家具と同じ部屋に置かれ、なでるための当たり判定を持つ
+            new O("catBase", false, typeof(HouseCatManager)) { Parent = "Room", Fields = { ["size"] = new Vector3(100, 100, 1) } },
+            // 猫と家具の触れ合い判定（猫が近くのおもちゃで遊ぶ）
+            new O("catTrigger", true, typeof(CollisionCheck), typeof(BoxCollider2D)) { Parent = "catBase", Fields = { ["furniture"] = null, ["size"] = new Vector2(100, 100), ["isTrigger"] = true } },
+            new O("buildingTrigger", true, typeof(CollisionCheck), typeof(BoxCollider2D)) { Parent = "Building", Fields = { ["cat"] = null, ["size"] = new Vector2(100, 100), ["isTrigger"] = true } }));
         EngineHost.AddScene("Studio", With(new O(typeof(StudioManager)), new O(typeof(StudioFooter)), new O(typeof(StudioScreenShotManager)),
             new O(typeof(TouchManager)), Empty, new O(typeof(InventoryWindow)), new O(typeof(StorageWindow)), new O(typeof(SelectBack)), Escape("House"), new O(typeof(StudioTutorial)),
             new O(typeof(LackWindow)), new O("Room", true, typeof(CreateFurniture)) { Fields = { ["useFlag"] = UseFlag.Studio } }, Building(false)));

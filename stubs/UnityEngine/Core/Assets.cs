@@ -39,9 +39,6 @@ namespace UnityEngine
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
         public void Apply() { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
-        public void SetPixel(int x, int y, Color color) { }
-        public Color GetPixel(int x, int y) => new Color(0, 0, 0, 0);
-        public bool Resize(int w, int h) { width = w; height = h; return true; }
 
         /// <summary>A real PNG of this blank (black) image.</summary>
         public byte[] EncodeToPNG()
@@ -61,7 +58,6 @@ namespace UnityEngine
             Chunk(ms, "IEND", new byte[0]);
             return ms.ToArray();
         }
-        public byte[] EncodeToJPG() => EncodeToPNG();
 
         /// <summary>Takes the size of a PNG image; the pixels are not kept.</summary>
         public bool LoadImage(byte[] data)
@@ -84,8 +80,6 @@ namespace UnityEngine
         }
     }
 
-    public class RenderTexture : Texture { public static RenderTexture active { get; set; } }
-
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
@@ -99,15 +93,10 @@ namespace UnityEngine
     }
 
     public class Material : Object { public Color color { get; set; } = Color.white; }
-    public class Font : Object { }
-    public class Mesh : Object { }
 
     public sealed class AudioClip : Object
     {
         public float length { get; set; } = 1f;
-        public int samples => (int)(length * frequency);
-        public int frequency => 44100;
-        public int channels => 2;
     }
 
     public class AudioSource : Behaviour
@@ -129,7 +118,6 @@ namespace UnityEngine
         void Heard(AudioClip c) { if (c != null && !mute) { EngineHost.Played.Add(c.name); EngineHost.Output("sound: " + c.name); } }
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = clip != null;
     }
 
     public class AudioListener : Behaviour
@@ -139,11 +127,9 @@ namespace UnityEngine
     }
 
     public class RuntimeAnimatorController : Object { }
-    public class AnimatorOverrideController : RuntimeAnimatorController { }
     public struct AnimatorStateInfo
     {
         internal string state; internal float time;
-        public bool IsName(string name) => state == name;
         public float normalizedTime => time;
         public int fullPathHash => state.GetHashCode();
     }
@@ -153,20 +139,11 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
         public string CurrentState { get; private set; } = "";
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void Play(string stateName) => Play(stateName, -1, 0f);
         public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime) => CurrentState = stateName;
         public void Play(int stateNameHash, int layer, float normalizedTime) { }
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters.Remove(name);
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public void SetFloat(string name, float value) => parameters[name] = value;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = CurrentState, time = 1f };
-        public void Rebind() { }
-        public void Update(float deltaTime) { }
     }
 
     public class Renderer : Component
@@ -176,16 +153,12 @@ namespace UnityEngine
         public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
         public Material material { get; set; } = new Material();
-        public Material sharedMaterial { get => material; set => material = value; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public Vector2 size { get; set; } = Vector2.one;
     }
 
@@ -205,9 +178,7 @@ namespace UnityEngine
             catch (Exception) { Debug.LogError("Failed to decompress data for the AssetBundle"); return null; }
         }
         public string[] GetAllAssetNames() => assets.ToArray();
-        public bool Contains(string name) => assets.Contains(name);
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public Object LoadAsset(string name, Type type)
         {
             var key = name + "|" + type.Name;
@@ -216,9 +187,6 @@ namespace UnityEngine
             return o;
         }
         public T[] LoadAllAssets<T>() where T : Object => assets.Select(a => LoadAsset<T>(a)).ToArray();
-        public Object[] LoadAllAssets() => assets.Select(a => LoadAsset(a)).ToArray();
-        public void Unload(bool unloadAllLoadedObjects) => destroyed = true;
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
     }
 }
 
@@ -228,15 +196,11 @@ namespace UnityEngine.U2D
     public class SpriteAtlas : Object
     {
         readonly Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
-        public int spriteCount => sprites.Count;
-        public bool isVariant => false;
         public Sprite GetSprite(string name)
         {
             if (!sprites.TryGetValue(name, out var s)) sprites[name] = s = (Sprite)Assets.Blank(typeof(Sprite), name);
             return s;
         }
-        public int GetSprites(Sprite[] sprites) { var all = this.sprites.Values.ToArray(); Array.Copy(all, sprites, Math.Min(all.Length, sprites.Length)); return all.Length; }
-        public bool CanBindTo(Sprite sprite) => true;
     }
 }
 

@@ -8,29 +8,15 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 640f; // one world unit per screen pixel, as the game's 2D scenes are laid out
-        public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public Color backgroundColor { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public RenderTexture targetTexture { get; set; }
-        public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
-        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 
         public static Camera main => EngineHost.SceneObjects().Where(g => g.activeInHierarchy && g.tag == "MainCamera")
             .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
-        public static Camera current => main;
-        public static Camera[] allCameras => EngineHost.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).ToArray();
 
         float Unit => 2f * orthographicSize / Screen.height;
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -45,10 +31,7 @@ namespace UnityEngine
         }
         public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z));
         public Vector3 WorldToViewportPoint(Vector3 w) { var s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-        public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), Vector3.forward);
-        public void Render() { }
     }
 
     public static class RectTransformUtility
@@ -61,12 +44,6 @@ namespace UnityEngine
             localPoint = new Vector2(l.x, l.y);
             return true;
         }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null)
-        {
-            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var p);
-            var r = rect.rect; return p.x >= r.xMin && p.x <= r.xMax && p.y >= r.yMin && p.y <= r.yMax;
-        }
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
     }
 
     public class Collider : Component
@@ -104,7 +81,6 @@ namespace UnityEngine
             hit = all.FirstOrDefault();
             return all.Length > 0;
         }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) => Raycast(ray, out hit, maxDistance);
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity) =>
             EngineHost.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>())
                 .Where(c => c.enabled && c.Contains(ray.origin)).OrderBy(c => c.transform.position.z)
@@ -115,13 +91,11 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        internal virtual bool Overlaps(Collider2D o) => false;
         internal virtual (Vector2 min, Vector2 max) Box()
         {
             var p = (Vector2)transform.position + offset;
             return (p, p);
         }
-        public bool OverlapPoint(Vector2 p) { var (a, b) = Box(); return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y; }
     }
 
     public class BoxCollider2D : Collider2D
@@ -136,43 +110,11 @@ namespace UnityEngine
         }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override (Vector2 min, Vector2 max) Box()
-        {
-            var r = radius * Mathf.Abs(transform.lossyScale.x);
-            var c = (Vector2)transform.position + offset;
-            return (c - new Vector2(r, r), c + new Vector2(r, r));
-        }
-    }
-
-    public class Rigidbody2D : Component
-    {
-        public bool isKinematic { get; set; }
-        public float gravityScale { get; set; } = 1f;
-        public Vector2 velocity { get; set; }
-    }
-
-    public struct RaycastHit2D
-    {
-        public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public Transform transform => collider?.transform;
-        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
-    }
-
     public static class Physics2D
     {
         static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         static IEnumerable<Collider2D> Live() { Runtime.Colliders2D.RemoveAll(c => c.destroyed); return Runtime.Colliders2D.Where(c => c.enabled && c.gameObject.activeInHierarchy); }
-        public static Collider2D OverlapPoint(Vector2 point) => OverlapPointAll(point).FirstOrDefault();
-        public static Collider2D[] OverlapPointAll(Vector2 point) => Live().Where(c => c.OverlapPoint(point)).OrderBy(c => c.transform.position.z).ToArray();
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity) =>
-            OverlapPointAll(origin).Select(c => new RaycastHit2D { collider = c, point = origin }).FirstOrDefault();
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity) =>
-            OverlapPointAll(origin).Select(c => new RaycastHit2D { collider = c, point = origin }).ToArray();
 
         /// <summary>Trigger messages between overlapping 2D colliders (at least one a trigger), once per frame.</summary>
         internal static void Step()

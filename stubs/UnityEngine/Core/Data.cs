@@ -51,9 +51,6 @@ namespace UnityEngine
             else o = Assets.Blank(type, name);
             return loaded[key] = o;
         }
-        public static T[] LoadAll<T>(string path) where T : Object => new T[0];
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
     public static class PlayerPrefs

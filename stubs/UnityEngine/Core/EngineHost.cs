@@ -30,7 +30,7 @@ namespace UnityEngine
         public static string PlayerPrefsPath = Env("UNITY_PLAYERPREFS", Path.Combine("player", "PlayerPrefs.json"));
         public static string PersistentDataPath = Env("UNITY_PERSISTENT_DATA_PATH", Path.Combine("player", "data"));
         public static SystemLanguage Language = Enum.TryParse(Env("UNITY_SYSTEM_LANGUAGE", "Japanese"), out SystemLanguage l) ? l : SystemLanguage.Japanese;
-        public static string Version = "1.0", ProductName = "Game", Identifier = "com.example.game";
+        public static string Version = "1.0", ProductName = "Game";
         public static string DeviceId => Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Path.GetFullPath(PlayerPrefsPath)))).Substring(0, 16).ToLowerInvariant();
         public static float FrameTime = 1f / 60f;
         /// <summary>How many placeholders fill a null array of references; "Type.field" entries override it.</summary>

@@ -9,16 +9,12 @@ namespace UnityEngine
     {
         public static float deltaTime => unscaledDeltaTime * timeScale;
         public static float unscaledDeltaTime => EngineHost.FrameTime;
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = EngineHost.FrameTime;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float timeScale { get; set; } = 1f;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
         public static int frameCount { get; private set; }
-        internal static float levelLoadTime;
         internal static void Advance() { frameCount++; time += deltaTime; unscaledTime += unscaledDeltaTime; }
     }
 
@@ -51,87 +47,42 @@ namespace UnityEngine
         }
 
         public static int touchCount => touching ? 1 : 0;
-        public static bool touchSupported => true;
-        public static bool multiTouchEnabled { get; set; }
         public static Touch GetTouch(int index) => new Touch { fingerId = 0, position = touchPos, deltaPosition = touchPos - lastPos, phase = phase };
         public static Vector3 mousePosition => touchPos;
         public static bool GetMouseButton(int button) => button == 0 && touching;
         public static bool GetMouseButtonDown(int button) => button == 0 && touching && phase == TouchPhase.Began;
         public static bool GetMouseButtonUp(int button) => button == 0 && touching && phase == TouchPhase.Ended;
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool anyKeyDown => down.Count > 0 || GetMouseButtonDown(0);
-        public static bool anyKey => down.Count > 0 || touching;
-        public static float GetAxis(string axisName) => 0f;
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
         public static string persistentDataPath { get { Directory.CreateDirectory(EngineHost.PersistentDataPath); return EngineHost.PersistentDataPath; } }
-        public static string temporaryCachePath => persistentDataPath;
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static string version => EngineHost.Version;
         public static string productName => EngineHost.ProductName;
-        public static string identifier => EngineHost.Identifier;
-        public static string bundleIdentifier => identifier;
-        public static string unityVersion => "2017.4.0f1";
-        public static string companyName => "";
         public static string installerName => "com.android.vending";
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static SystemLanguage systemLanguage => EngineHost.Language;
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
-        public static bool isFocused => true;
-        public static int targetFrameRate { get; set; } = 60;
-        public static bool runInBackground { get; set; }
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static event Action<string, string, LogType> logMessageReceived;
         internal static void RaiseLog(string msg, LogType type) => logMessageReceived?.Invoke(msg, "", type);
         public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); EngineHost.Output("OpenURL: " + url); }
         public static void Quit() => EngineHost.RequestQuit();
     }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-
     public static class Screen
     {
         public static int width { get; internal set; } = 720;
         public static int height { get; internal set; } = 1280;
-        public static float dpi => 320f;
-        public static ScreenOrientation orientation
-        {
-            get => orientationValue;
-            set
-            {
-                orientationValue = value;
-                bool land = value == ScreenOrientation.LandscapeLeft || value == ScreenOrientation.LandscapeRight;
-                int a = Math.Min(width, height), b = Math.Max(width, height);
-                width = land ? b : a; height = land ? a : b;
-            }
-        }
-        static ScreenOrientation orientationValue = ScreenOrientation.Portrait;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
-        public static int sleepTimeout { get; set; }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier => EngineHost.DeviceId;
         public static string deviceModel => "Stand-in Device";
-        public static string deviceName => "stand-in";
         public static string operatingSystem => "Android OS 8.0.0 / API-26";
-        public static int systemMemorySize => 4096;
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -141,13 +92,10 @@ namespace UnityEngine
         public static bool isDebugBuild => true;
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
         public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }

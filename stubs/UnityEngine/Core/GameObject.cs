@@ -45,7 +45,6 @@ namespace UnityEngine
         public Scene scene => new Scene(sceneHandle);
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !destroyed && sceneHandle != Runtime.AssetScene && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
 
         internal void SetScene(int handle)
         {
@@ -131,10 +130,6 @@ namespace UnityEngine
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (var t = transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, null, SendMessageOptions.DontRequireReceiver);
-        }
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             foreach (var mb in GetComponentsInChildren<MonoBehaviour>()) Runtime.CallByName(mb, methodName, value);
@@ -156,8 +151,6 @@ namespace UnityEngine
             return Runtime.Objects.FirstOrDefault(g => g && g.activeInHierarchy && g.name == name);
         }
         public static GameObject FindWithTag(string tag) => Runtime.Objects.FirstOrDefault(g => g && g.activeInHierarchy && g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Runtime.Objects.Where(g => g && g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public class Component : Object

@@ -5,18 +5,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61, DontSave = 52 }
-
     public class Object
     {
         static int nextId;
         readonly int id = ++nextId;
         string objectName;
         internal bool destroyed;
-        public HideFlags hideFlags;
 
         public virtual string name { get => objectName ?? ""; set => objectName = value; }
-        public int GetInstanceID() => id;
         public override int GetHashCode() => id;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !Alive(this);
         public override string ToString() => name + " (" + GetType().FullName + ")";

@@ -22,8 +22,6 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> deferred = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
-        static readonly List<Invocation> invokes = new List<Invocation>();
-        class Invocation { public MonoBehaviour Target; public string Method; public float Time; public float Repeat; }
 
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -57,7 +55,7 @@ namespace UnityEngine
             try
             {
                 var r = m.Invoke(target, ps.Length == 0 ? null : new[] { args.Length > 0 ? args[0] : null });
-                if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, name);
+                if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e);
                 return r;
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); return null; }
@@ -151,7 +149,6 @@ namespace UnityEngine
                 if (active && mb.enabled && mb.awoken) CallMessage(mb, "OnDisable");
                 if (mb.awoken) CallMessage(mb, "OnDestroy");
                 StopCoroutines(mb, x => true);
-                CancelInvoke(mb, null);
                 behaviours.Remove(mb);
                 foreach (var l in loops) l.Remove(mb);
                 startQueue.Remove(mb);
@@ -160,7 +157,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!mb.gameObject.activeInHierarchy)
@@ -168,7 +165,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { Owner = mb, Root = routine, MethodName = name };
+            var co = new Coroutine { Owner = mb };
             co.Stack.Push(routine);
             coroutines.Add(co);
             Step(co);
@@ -235,12 +232,6 @@ namespace UnityEngine
                 if (!co.Done && co.Owner && Ready(co, endOfFrame)) Step(co);
         }
 
-        // ---- invoke ----
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) =>
-            invokes.Add(new Invocation { Target = mb, Method = method, Time = Time.time + time, Repeat = repeat });
-        internal static void CancelInvoke(MonoBehaviour mb, string method) => invokes.RemoveAll(i => i.Target == (object)mb && (method == null || i.Method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.Target == (object)mb && i.Method == method);
-
         // ---- frame ----
         internal static void Frame()
         {
@@ -254,11 +245,6 @@ namespace UnityEngine
             Physics2D.Step();
             Each(0);
             Each(1);
-            foreach (var inv in invokes.Where(i => i.Time <= Time.time).ToList())
-            {
-                if (inv.Repeat > 0) inv.Time += inv.Repeat; else invokes.Remove(inv);
-                if (inv.Target && inv.Target.isActiveAndEnabled) CallByName(inv.Target, inv.Method, null);
-            }
             RunCoroutines(false);
             Each(2);
             RunCoroutines(true);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW, WWWForm and UnityWebRequest over HttpClient. Every request goes to the server
+// Stand-in for the Unity engine: WWW and WWWForm over HttpClient. Every request goes to the server
 // stand-in (EngineHost.ServerUrl) whatever host it names, keeping path and query, and completes in a later frame.
 using System;
 using System.Collections.Generic;
@@ -46,8 +46,6 @@ namespace UnityEngine
         }
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) => new WWW(url);
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s);
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);
 
         public bool isDone => pending.Done;
         public override bool keepWaiting => !isDone;
@@ -56,7 +54,6 @@ namespace UnityEngine
         public string error => isDone ? pending.Error : null;
         public byte[] bytes => isDone ? pending.Body ?? new byte[0] : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
-        public int bytesDownloaded => bytes.Length;
         public Dictionary<string, string> responseHeaders => pending.Headers;
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public AssetBundle assetBundle => isDone && pending.Error == null ? bundle ??= AssetBundle.LoadFromMemory(bytes) : null;
@@ -80,7 +77,6 @@ namespace UnityEngine.Networking
             internal long Code;
             internal byte[] Body;
             internal Dictionary<string, string> Headers = new Dictionary<string, string>();
-            internal Action OnDone;
         }
 
         /// <summary>The same path and query on the server stand-in.</summary>
@@ -123,66 +119,7 @@ namespace UnityEngine.Networking
                 }
                 catch (Exception e) { p.Error = "Cannot connect to destination host: " + (e.InnerException ?? e).Message; }
                 p.Done = true;
-                p.OnDone?.Invoke();
             }
         }
-    }
-
-    public class DownloadHandler
-    {
-        internal byte[] bytes = new byte[0];
-        public byte[] data => bytes;
-        public string text => Encoding.UTF8.GetString(bytes);
-        public bool isDone { get; internal set; }
-    }
-    public sealed class DownloadHandlerBuffer : DownloadHandler { }
-    public class UploadHandler { internal byte[] raw; public byte[] data => raw; public string contentType { get; set; } }
-    public sealed class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { raw = data; } }
-    public sealed class UnityWebRequestAsyncOperation : AsyncOperation { public UnityWebRequest webRequest { get; internal set; } }
-
-    public class UnityWebRequest : IDisposable
-    {
-        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST";
-        readonly Dictionary<string, string> headers = new Dictionary<string, string>();
-        HttpContent content;
-        WebRequests.Pending pending;
-        public string url { get; set; }
-        public string method { get; set; }
-        public int timeout { get; set; }
-        public bool chunkedTransfer { get; set; }
-        public DownloadHandler downloadHandler { get; set; } = new DownloadHandlerBuffer();
-        public UploadHandler uploadHandler { get; set; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) : this(url, method) { this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET);
-        public static UnityWebRequest Post(string uri, WWWForm form) => new UnityWebRequest(uri, kHttpVerbPOST) { content = form.Content() };
-        public static UnityWebRequest Post(string uri, string postData) => new UnityWebRequest(uri, kHttpVerbPOST) { content = new StringContent(postData ?? "", Encoding.UTF8, "application/x-www-form-urlencoded") };
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields) => new UnityWebRequest(uri, kHttpVerbPOST) { content = new FormUrlEncodedContent(formFields) };
-        public void SetRequestHeader(string name, string value) => headers[name] = value;
-        public string GetResponseHeader(string name) => pending != null && pending.Headers.TryGetValue(name.ToUpperInvariant(), out var v) ? v : null;
-        public Dictionary<string, string> GetResponseHeaders() => pending?.Headers;
-
-        public UnityWebRequestAsyncOperation SendWebRequest()
-        {
-            if (content == null && uploadHandler?.data != null) { content = new ByteArrayContent(uploadHandler.data); if (uploadHandler.contentType != null) content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType); }
-            pending = WebRequests.Send(new HttpMethod(method ?? kHttpVerbGET), url, content, headers);
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
-            pending.OnDone = () =>
-            {
-                if (downloadHandler != null) { downloadHandler.bytes = pending.Body ?? new byte[0]; downloadHandler.isDone = true; }
-                op.Complete();
-            };
-            return op;
-        }
-        public AsyncOperation Send() => SendWebRequest();
-        public bool isDone => pending != null && pending.Done;
-        public bool isNetworkError => isDone && pending.Code == 0;
-        public bool isHttpError => isDone && pending.Code >= 400;
-        public string error => isDone ? pending.Error : null;
-        public long responseCode => isDone ? pending.Code : 0;
-        public float downloadProgress => isDone ? 1f : 0f;
-        public float uploadProgress => isDone ? 1f : 0f;
-        public void Abort() { }
-        public void Dispose() { }
     }
 }
