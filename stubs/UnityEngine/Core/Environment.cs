@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public static float deltaTime => unscaledDeltaTime * timeScale;
         public static float unscaledDeltaTime => EngineHost.FrameTime;
-        public static float fixedDeltaTime { get; set; } = EngineHost.FrameTime;
         public static float timeScale { get; set; } = 1f;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }

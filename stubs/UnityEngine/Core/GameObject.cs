@@ -150,7 +150,6 @@ namespace UnityEngine
             }
             return Runtime.Objects.FirstOrDefault(g => g && g.activeInHierarchy && g.name == name);
         }
-        public static GameObject FindWithTag(string tag) => Runtime.Objects.FirstOrDefault(g => g && g.activeInHierarchy && g.tag == tag);
     }
 
     public class Component : Object
@@ -186,6 +185,5 @@ namespace UnityEngine
                 if (go != null && go.activeInHierarchy && this is MonoBehaviour mb) Runtime.EnabledChanged(mb, value);
             }
         }
-        public bool isActiveAndEnabled => enabledValue && go != null && go.activeInHierarchy;
     }
 }

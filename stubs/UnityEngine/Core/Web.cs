@@ -50,7 +50,6 @@ namespace UnityEngine
         public bool isDone => pending.Done;
         public override bool keepWaiting => !isDone;
         public float progress => isDone ? 1f : 0f;
-        public float uploadProgress => isDone ? 1f : 0f;
         public string error => isDone ? pending.Error : null;
         public byte[] bytes => isDone ? pending.Body ?? new byte[0] : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
