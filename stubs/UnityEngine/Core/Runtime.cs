@@ -34,7 +34,7 @@ namespace UnityEngine
 
         internal static bool NeedsRect(Type t) => typeof(EventSystems.UIBehaviour).IsAssignableFrom(t) || typeof(Canvas).IsAssignableFrom(t) || typeof(CanvasGroup).IsAssignableFrom(t);
 
-        internal static MethodInfo FindMethod(Type type, string name, object arg = null)
+        internal static MethodInfo FindMethod(Type type, string name)
         {
             var key = (type, name);
             if (methods.TryGetValue(key, out var m)) return m;

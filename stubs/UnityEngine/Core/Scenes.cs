@@ -73,11 +73,11 @@ namespace UnityEngine.SceneManagement
                 if (o.Parent != null) go.transform.SetParent(created.Last(x => x.c.gameObject.name == o.Parent).c.transform, false);
                 foreach (var t in o.Components) created.Add((go.AddComponent(t), o));
             }
-            foreach (var (c, o) in created)
+            foreach (var (c, _) in created) Placeholders.Fill(c);
+            foreach (var (go, o) in created.Select(x => (x.c.gameObject, x.o)).Distinct())
             {
-                Placeholders.Fill(c);
                 foreach (var f in o.Fields)
-                    foreach (var x in c.gameObject.GetComponents<Component>())
+                    foreach (var x in go.GetComponents<Component>())
                     {
                         const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
                         x.GetType().GetField(f.Key, all)?.SetValue(x, f.Value);
