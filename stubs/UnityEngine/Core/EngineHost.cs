@@ -71,6 +71,7 @@ namespace UnityEngine
         {
             Runtime.Broadcast("OnApplicationQuit", null);
             PlayerPrefs.Save();
+            Networking.WebRequests.CompletePending(); // what the app sent while pausing still reaches the server
             QuitRequested = true;
         }
         internal static void RequestQuit() => QuitRequested = true;
