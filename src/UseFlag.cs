@@ -9,5 +9,11 @@ public enum UseFlag {
   Get = -1,
   Relinquish = -2,
   // 呼び出し側で使う別名
-  House = Use, Normal = Use, Room = Studio, Only = Studio, Free = Studio, None = Get, Inventory = Get,
+  House = Use,
+  Normal = Use,
+  Room = Studio,
+  Only = Studio,
+  Free = Studio,
+  None = Get,
+  Inventory = Get,
 }

@@ -85,7 +85,7 @@ public class LaunchTests
         ints[(int)SaveData.IntDataEnum.AddLifeTimer] = "100";
         ints[(int)SaveData.IntDataEnum.Heart] = "9";
         ints[(int)SaveData.IntDataEnum.AddHeartTimer] = "30";
-        ints[(int)SaveData.IntDataEnum.MainTutorial] = "1";   // a player past the tutorial (a new one gets the starting coins)
+        ints[(int)SaveData.IntDataEnum.MainTutorial] = "1";   // a player past the tutorial
         Prefs(("SaveData.IntDataKey", string.Join("_", ints)), ("SaveData.StringDataKey", "hello_Tama"),
             ("SaveData.LogOutTimeKey", DateTime.Now.AddMinutes(-10).ToString()));
         Play.Boot();

@@ -440,7 +440,7 @@ public class PuzzleTutorialTests
     static void J82Body()
     {
         Play.Boot();
-        // the coins and stars the tutorial's shop asks for come with the new player's first save, restored from the server
+        // a new install starts with the coins and stars the tutorial's shop asks for
         Assert.Equal((4000, 20), (SD.coin, SD.puzzleStar));
         Play.Do("tap TitleManager.NextScene");
         Assert.Contains("UserNameInputWindow: window=open nameInputField=", Play.Do("show"));

@@ -76,7 +76,7 @@ public class ShopTests
         Play.Do("tap DiamondShopNode[1].Click");                    // 10 diamonds for 120 yen
         Assert.Equal(diamond + 10, SD.diamond);
         Assert.True(Has("DiamondShop", "resultWindow=open"));
-        Assert.Contains(AppsFlyer.Events, e => e.StartsWith("trackRichEvent af_purchase") && e.Contains("af_revenue=120,"));
+        Assert.Contains("trackRichEvent af_purchase af_currency=JPY,af_revenue=120,af_quantity=1", AppsFlyer.Events);   // J99: reported in yen
         var node = UnityEngine.Object.FindObjectsOfType<DiamondShopNode>().First(x => x.productDto?.volume == 55);   // a second tap while one purchase runs is refused
         node.Click();
         node.Click();

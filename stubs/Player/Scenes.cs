@@ -43,7 +43,8 @@ static class Scenes
         EngineHost.ArrayLengths["ToyPolishWindow.selectToyNodes"] = 5;
         EngineHost.PartFields["ToyPolishWindow.selectToyNodes"] = new() { ["charmText"] = null, ["starObjects"] = null, ["elementImage"] = null };
 
-        EngineHost.AddScene("Main", new O("MainManager", true, typeof(MainManager), typeof(SaveData), typeof(AdVideo), typeof(JALNEDOR.Ad.AdLauncher)) { Fields = { ["_spot"] = 3 } });
+        // SaveData の初期値 (新しくインストールした時の持ち物): チュートリアルのショップで買う分のコインと星
+        EngineHost.AddScene("Main", new O("MainManager", true, typeof(MainManager), typeof(SaveData), typeof(AdVideo), typeof(JALNEDOR.Ad.AdLauncher)) { Fields = { ["_spot"] = 3, ["coin"] = 4000, ["puzzleStar"] = 20 } });
         EngineHost.AddScene("Title", With(new O(typeof(TitleManager)), new O(typeof(ExitDialog)), new O(typeof(GeneralController)), new O(typeof(MarketInduction)),
             new O(typeof(IncentiveManager2)), new O(typeof(AppsFlyerCustom)), new O(typeof(TakeoverTransferWindow)), new O(typeof(SceneChangeButton))));
         EngineHost.AddScene("House", With(new O(typeof(HouseManager)), new O(typeof(HouseHeader)), new O(typeof(HouseFooter)), new O(typeof(HouseMenuWindow)),

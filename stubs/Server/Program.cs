@@ -115,21 +115,11 @@ namespace Server
                 var u = r.User;
                 // 引き継ぎ直後は送られたデータで上書きせず, 保存済みのデータを復旧用に返す
                 if (u.RestorePending) return J(SaveFormat.RestoreJson(u));
-                bool first = u.Save.Count == 0 && r["main_tutorial"] == "0";
                 u.Save = r.Fields();
                 u.Save.Remove("generate_id");
                 u.Updated = Store.Now;
-                if (first)
-                {
-                    // 最初のセーブ: 開始時のコインと星を足して復旧させる (int_data の 0 番がコイン, 4 番が星)
-                    var ints = u.Save["int_data"].Split('_');
-                    ints[0] = (int.Parse(ints[0]) + r.D.Seed.StartCoin).ToString();
-                    ints[4] = (int.Parse(ints[4]) + r.D.Seed.StartStar).ToString();
-                    u.Save["int_data"] = string.Join("_", ints);
-                    u.RestorePending = true;
-                }
                 s.Commit();
-                return first ? J(SaveFormat.RestoreJson(u)) : J(new { saveDto = new { id = u.Id, restore = 0 } });
+                return J(new { saveDto = new { id = u.Id, restore = 0 } });
             });
             Post(app, s, "/Save/Restore", r => { r.User.RestorePending = false; s.Commit(); return J(null); });
 

@@ -35,8 +35,6 @@ namespace Server
     public class SeedData
     {
         public int MaxFriend = 50, RecommendCount = 10, SupportCoin = 10, SupportHeart = 1;
-        // 新しいプレイヤーが最初に持つコインと星（チュートリアルのショップで使う分）
-        public int StartCoin = 4000, StartStar = 20;
         public List<GeneralRow> General;
         public List<Product> Products;
         public List<GachaRow> Gacha;
