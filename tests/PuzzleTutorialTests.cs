@@ -111,7 +111,7 @@ public class PuzzleTutorialTests
         Play.Do("tap PuzzleSelectReadyWindow.ClickCross");
         Play.Do("tap PuzzleSelectReadyWindow.ClickPlay");
         Assert.StartsWith("[PuzzleStage]", Play.Do("show"));
-        Assert.Equal((5, 1, 1, 9), (SD.diamond, SD.puzzleBomb, SD.puzzleCross, SD.heart));
+        Assert.Equal((5, 0, 0, 9), (SD.diamond, SD.puzzleBomb, SD.puzzleCross, SD.heart));   // bought, then placed on the board
         Assert.Equal(new[] { BlockManager.Type.Bomb, BlockManager.Type.CrossRelease }, BlockManager.startCreateBlocks);
         Assert.Equal(1, PuzzleSelectManager.StageNo);
         Play.Do("wait 1");
@@ -138,7 +138,7 @@ public class PuzzleTutorialTests
         ToSelect();
         var (coin, diamond, star) = (SD.coin, SD.diamond, SD.puzzleStar);
         PlayStage(1);
-        Play.Do("tap ResultWindow.OpenClear 1 3 12345");
+        Play.Do("tap PuzzleBoard.Clear 3 12345");
         Play.Do("wait 4");
         var s = Play.Do("show");
         Assert.Contains("ResultWindow: resultWindow=open titleTexts[0]=\"Stage1\"", s);
@@ -155,7 +155,7 @@ public class PuzzleTutorialTests
         Assert.Contains("readyTitleText=\"Stage 2\"", Play.Do("show PuzzleSelectReadyWindow"));
         PlayStage(1);
         (coin, diamond) = (SD.coin, SD.diamond);
-        Play.Do("tap ResultWindow.OpenClear 1 2 10");
+        Play.Do("tap PuzzleBoard.Clear 2 10");
         Play.Do("wait 4");
         Assert.Contains("normalClearText=\"+14\"", s = Play.Do("show ResultWindow"));
         Assert.Contains("dropWindow=closed", s);
@@ -174,7 +174,7 @@ public class PuzzleTutorialTests
         // stage 10 repeats a building drop: the 22nd try drops for sure; owned 10 times, it turns into pad points up to 30
         var pad = SD.padPoint;
         PlayStage(10);
-        Play.Do("tap ResultWindow.OpenClear 10 3 1");
+        Play.Do("tap PuzzleBoard.Clear 3 1");
         Play.Do("wait 4");
         Assert.True(Open(Result, "dropWindow") && Open(Result, "convertWindow"));
         Assert.Equal("+2", F<Text>(Result, "convertText").text);
@@ -182,14 +182,14 @@ public class PuzzleTutorialTests
         // stage 20 with too few stars: no drop, the miss count stays
         Play.Do("tap ResultWindow.ClickNext");
         PlayStage(20);
-        Play.Do("tap ResultWindow.OpenClear 20 2 1");
+        Play.Do("tap PuzzleBoard.Clear 2 1");
         Play.Do("wait 4");
         Assert.False(Open(Result, "dropWindow"));
         Assert.Equal(20, SD.GetPuzzleDrop(5));
         // with the stars: the relief drop of a cat owned 10 times, past the 3 conversions: the limit window, no cat
         Play.Do("tap ResultWindow.ClickNext");
         PlayStage(20);
-        Play.Do("tap ResultWindow.OpenClear 20 3 1");
+        Play.Do("tap PuzzleBoard.Clear 3 1");
         Play.Do("wait 4");
         Assert.True(Open(Result, "dropWindow") && Open(Result, "convertLimitWindow"));
         Assert.Equal((0, 3, 10), (SD.GetPuzzleDrop(5), SD.convertDiamond, SD.GetUserCatDataFromCatNo(25).Count));
@@ -201,7 +201,7 @@ public class PuzzleTutorialTests
         ToSelect();
         var (coin, rate) = (SD.coin, SD.appRateCount);
         PlayStage(1);
-        Play.Do("tap ResultWindow.OpenGameOver 1 50");
+        Play.Do("tap PuzzleBoard.GameOver 50");
         Play.Do("wait 2");
         var s = Play.Do("show ResultWindow");
         Assert.Contains("resultWindow=open titleTexts[0]=\"Stage1\"", s);
@@ -214,7 +214,7 @@ public class PuzzleTutorialTests
         Assert.Contains("readyWindow=open readyTitleText=\"Stage 1\"", Play.Do("show PuzzleSelectReadyWindow"));
         // the last stage: its window, and the select stays on it
         PlayStage(300);
-        Play.Do("tap ResultWindow.OpenClear 300 1 1");
+        Play.Do("tap PuzzleBoard.Clear 1 1");
         Play.Do("wait 4");
         Play.Do("tap ResultWindow.CloseDrop");
         Assert.True(Open(Result, "lastStageClearWindow"));
@@ -229,7 +229,7 @@ public class PuzzleTutorialTests
         ToSelect();
         var (pad, tweets, hst) = (SD.padPoint, Play.Server.Tweets.Count, Play.Server.History.Count);
         PlayStage(1);
-        Play.Do("tap ResultWindow.OpenClear 1 3 1");
+        Play.Do("tap PuzzleBoard.Clear 3 1");
         Play.Do("wait 4");
         Play.Do("tap ResultWindow.ClickShareButton");
         Assert.Contains("ShareResultWindow: resultWindow=open text=\"t355\"", Play.Do("show"));
@@ -259,7 +259,7 @@ public class PuzzleTutorialTests
         ToSelect(() => SD.sharePuzzleRewardCount = 10);
         var pad = SD.padPoint;
         PlayStage(2);
-        Play.Do("tap ResultWindow.OpenClear 2 1 1");
+        Play.Do("tap PuzzleBoard.Clear 1 1");
         Play.Do("wait 4");
         Assert.False(Shown(Result, "shareRewardObject"));
         Play.Do("tap ResultWindow.ClickShareButton");
@@ -456,11 +456,11 @@ public class PuzzleTutorialTests
             "tap StorageWindow.Open", "tap MainTutorial.NextPhase", (System.Func<string>)(() => Box(1)), "tap StorageWindow.Open", "tap StorageWindow.ClickCategory 2",
             (System.Func<string>)(() => Box(241)), "tap SelectBack.ClickFinish", "tap StorageWindow.typeNodeList[1].Click", (System.Func<string>)(() => Box(243)), "tap SelectBack.ClickFinish"));
         Assert.Equal((0, 0), (SD.coin, SD.puzzleStar));
-        // the puzzle part: hearts filled, stage 1; the puzzle scene (not in this code) starts its tutorial step, then its result
+        // the puzzle part: hearts filled, stage 1; the board starts its tutorial step, then its result
         Assert.Equal(new[] { "", "mt32", "mt33", "" }, Steps("MainTutorial", "tap HouseFooter.ClickPuzzleStageSelect", "tap MainTutorial.NextPhase", "tap PuzzleSelectStageNode.Click",
             "tap PuzzleSelectReadyWindow.ClickPlay"));
         Assert.Equal(9, SD.heart);
-        Assert.Equal(new[] { "mt31", "", "", "mt34", "mt35" }, Steps("MainTutorial", "tap MainTutorial.Initialize", "tap MainTutorial.SetData StartPuzzle", "tap ResultWindow.OpenClear 1 3 100", "wait 4",
+        Assert.Equal(new[] { "", "mt34", "mt35" }, Steps("MainTutorial", "tap PuzzleBoard.Clear 3 100", "wait 4",
             "tap ResultWindow.CloseDrop"));
         Assert.False(Shown(Result, "shareButtonObject"));
         Assert.Equal(new[] { "mt36", "mt37", "mt38", "mt39", "mt40", "mt41", "mt42", "mt43", "mt44", "mt45", "mt46", "mt47", "mt48" }, Steps("MainTutorial", "tap ResultWindow.ClickNext",

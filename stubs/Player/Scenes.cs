@@ -73,7 +73,7 @@ static class Scenes
             new O(typeof(LackWindow)), new O("Room", true, typeof(CreateFurniture)) { Fields = { ["useFlag"] = UseFlag.Studio } }, Building(false)));
         EngineHost.AddScene("PuzzleSelect", With(new O(typeof(PuzzleSelectManager)), new O(typeof(PuzzleStageSelectFooter)), Escape("House"), new O(typeof(MainTutorial)),
             new O(typeof(PuzzleSelectReadyWindow)), new O(typeof(LackWindow)), new O(typeof(LifeRecoveryWindow)) { Fields = { ["type"] = LifeRecoveryWindow.Type.Heart } }, new O(typeof(DiamondShop))));
-        EngineHost.AddScene("PuzzleStage", With(Ad(typeof(ResultWindow), 2), new O(typeof(SecondRateDialog)), new O(typeof(MainTutorial))));
+        EngineHost.AddScene("PuzzleStage", With(Ad(typeof(ResultWindow), 2), new O(typeof(SecondRateDialog)), new O(typeof(MainTutorial)), new O(typeof(PuzzleBoard))));
         EngineHost.AddScene("ContestSelect", With(new O(typeof(ContestSelectManager)), Escape("House"), new O(typeof(ContestTutorial))));
         EngineHost.AddScene("ContestStage", With(new O(typeof(ContestStageManager)), new O(typeof(TouchManager)), Empty, new O(typeof(ContestTutorial)),
             new O(typeof(ContestStageThemeWindow)), Ad(typeof(ContestStageResultWindow), 2), new O(typeof(CatVisualDictionaryWindow)), new O(typeof(StorageWindow)),

@@ -1,6 +1,6 @@
 // Stand-in for the Unity player: boots the game, runs the frame loop, and takes typed lines as the player's touches
-// and eyes: tap <Type>[<n>][.<field>[<i>]...].<Method> [args], type <Type>[<n>].<field> <text>, key <KeyCode>, touch <x> <y>,
-// release, frames <n>, wait <seconds>, show [<Type>], quit.
+// and eyes: tap <Type>[<n>][.<field>[<i>]...].<Method> [args], type <Type>[<n>].<field> <text>, toggle <Type>[<n>].<field>,
+// key <KeyCode>, touch <x> <y>, release, frames <n>, wait <seconds>, show [<Type>], quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -57,6 +57,7 @@ public static class UnityPlayer
         {
             case "tap": Tap(w[1], w.Skip(2).ToArray()); Settle(); break;
             case "type": ((InputField)Find(w[1])).text = string.Join(" ", w.Skip(2)); Settle(); break;
+            case "toggle": var toggle = (Toggle)Find(w[1]); toggle.isOn = !toggle.isOn; Settle(); break;
             case "key": EngineHost.PressKey(Enum.Parse<KeyCode>(w[1], true)); Settle(); break;
             case "touch": EngineHost.Touch(new Vector2(F(w[1]), F(w[2]))); EngineHost.Frame(); break;
             case "release": EngineHost.Release(); EngineHost.Frame(); break;
