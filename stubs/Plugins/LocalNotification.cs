@@ -13,12 +13,10 @@ public static class LocalNotification
         public DateTime fireTime;
     }
 
-    public static bool Registered { get; private set; }
     public static readonly List<Notification> Scheduled = new List<Notification>();
 
     public static void RegisterForNotifications()
     {
-        Registered = true;
     }
 
     public static void CancelAllLocalNotifications()

@@ -14,7 +14,7 @@ namespace UnityEngine
         /// <summary>A new blank asset of the asked type, named as asked.</summary>
         internal static Object Blank(Type t, string name)
         {
-            if (t == typeof(Sprite) || t == typeof(Object)) return Sprite.Create(new Texture2D(100, 100) { name = name }, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 100f, name);
+            if (t == typeof(Sprite) || t == typeof(Object)) return Sprite.Create(new Texture2D(100, 100) { name = name }, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), name);
             if (t == typeof(Texture2D) || t == typeof(Texture)) return new Texture2D(100, 100) { name = name };
             if (t == typeof(GameObject)) { var go = Placeholders.New(name, null, true); go.SetScene(Runtime.AssetScene); return go; }
             if (typeof(Component).IsAssignableFrom(t)) return Blank(typeof(GameObject), name) is GameObject g ? g.GetComponent(t) : null;
@@ -85,11 +85,10 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot, pixelsPerUnit, texture?.name);
-        internal static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float ppu, string name) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = ppu, name = name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot, texture?.name);
+        internal static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, string name) =>
+            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = name ?? "" };
     }
 
     public class Material : Object { public Color color { get; set; } = Color.white; }
@@ -129,8 +128,7 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object { }
     public struct AnimatorStateInfo
     {
-        internal string state; internal float time;
-        public float normalizedTime => time;
+        internal string state;
         public int fullPathHash => state.GetHashCode();
     }
 
@@ -140,18 +138,15 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public string CurrentState { get; private set; } = "";
         public void Play(string stateName) => Play(stateName, -1, 0f);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime) => CurrentState = stateName;
         public void Play(int stateNameHash, int layer, float normalizedTime) { }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = CurrentState, time = 1f };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = CurrentState };
     }
 
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public Material material { get; set; } = new Material();
     }
 
@@ -209,7 +204,5 @@ namespace UnityEngine.Rendering
     public class SortingGroup : Behaviour
     {
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
     }
 }

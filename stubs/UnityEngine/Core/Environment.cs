@@ -46,7 +46,7 @@ namespace UnityEngine
         }
 
         public static int touchCount => touching ? 1 : 0;
-        public static Touch GetTouch(int index) => new Touch { fingerId = 0, position = touchPos, deltaPosition = touchPos - lastPos, phase = phase };
+        public static Touch GetTouch(int index) => new Touch { position = touchPos, phase = phase };
         public static Vector3 mousePosition => touchPos;
         public static bool GetMouseButton(int button) => button == 0 && touching;
         public static bool GetMouseButtonDown(int button) => button == 0 && touching && phase == TouchPhase.Began;
@@ -64,8 +64,6 @@ namespace UnityEngine
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static SystemLanguage systemLanguage => EngineHost.Language;
         public static bool isPlaying => true;
-        public static event Action<string, string, LogType> logMessageReceived;
-        internal static void RaiseLog(string msg, LogType type) => logMessageReceived?.Invoke(msg, "", type);
         public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); EngineHost.Output("OpenURL: " + url); }
         public static void Quit() => EngineHost.RequestQuit();
     }
@@ -110,7 +108,6 @@ namespace UnityEngine
             var text = message?.ToString() ?? "Null";
             if (type == LogType.Exception || type == LogType.Error) EngineHost.Errors.Add(text);
             EngineHost.LogSink?.Invoke(type, text);
-            Application.RaiseLog(text, type);
         }
     }
 }

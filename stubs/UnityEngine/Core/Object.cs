@@ -32,8 +32,6 @@ namespace UnityEngine
             if (!Alive(obj)) return;
             Runtime.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) => Runtime.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowAssets) => Runtime.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -37,7 +37,6 @@ namespace UnityEngine
         public string url { get; }
         public WWW(string url) : this(url, (HttpContent)null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.Content(), null) { }
-        public WWW(string url, byte[] postData) : this(url, new ByteArrayContent(postData ?? new byte[0]), null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, new ByteArrayContent(postData ?? new byte[0]), headers) { }
         WWW(string url, HttpContent content, Dictionary<string, string> headers)
         {
@@ -45,7 +44,6 @@ namespace UnityEngine
             pending = WebRequests.Send(content == null ? HttpMethod.Get : HttpMethod.Post, url, content, headers);
         }
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) => new WWW(url);
 
         public bool isDone => pending.Done;
         public override bool keepWaiting => !isDone;
@@ -53,8 +51,6 @@ namespace UnityEngine
         public string error => isDone ? pending.Error : null;
         public byte[] bytes => isDone ? pending.Body ?? new byte[0] : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
-        public Dictionary<string, string> responseHeaders => pending.Headers;
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
         public AssetBundle assetBundle => isDone && pending.Error == null ? bundle ??= AssetBundle.LoadFromMemory(bytes) : null;
         AssetBundle bundle;
         public void Dispose() { }
@@ -75,7 +71,6 @@ namespace UnityEngine.Networking
             internal string Error;
             internal long Code;
             internal byte[] Body;
-            internal Dictionary<string, string> Headers = new Dictionary<string, string>();
         }
 
         /// <summary>The same path and query on the server stand-in.</summary>
@@ -113,7 +108,6 @@ namespace UnityEngine.Networking
                     var r = p.Task.GetAwaiter().GetResult();
                     p.Code = (long)r.StatusCode;
                     p.Body = r.Content.ReadAsByteArrayAsync().Result;
-                    foreach (var h in r.Headers.Concat(r.Content.Headers)) p.Headers[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
                     if (!r.IsSuccessStatusCode) p.Error = (int)r.StatusCode + " " + r.ReasonPhrase;
                 }
                 catch (Exception e) { p.Error = "Cannot connect to destination host: " + (e.InnerException ?? e).Message; }
