@@ -230,11 +230,10 @@ public class FurnitureTests
         // 持ち物から: 部屋を選ばなければ何もしない、スタジオを選べばスタジオの物を片付ける
         Play.Do("tap InventoryWindow.Open");
         Play.Do("tap InventoryWindow.ClickRemove");
-        var w = Play.Get<InventoryWindow>();
-        ((UnityEngine.UI.Toggle)F(w, "houseToggle")).isOn = false;
+        Play.Do("toggle InventoryWindow.houseToggle");
         Play.Do("tap InventoryWindow.ClickExecuteRemove");
         Assert.Equal(1, Sd.UserBuilding.data.Single(r => r.itemNo == 4).useFlag);
-        ((UnityEngine.UI.Toggle)F(w, "studioToggle")).isOn = true;
+        Play.Do("toggle InventoryWindow.studioToggle");
         Play.Do("tap InventoryWindow.ClickExecuteRemove");
         Assert.Equal(-1, Sd.UserBuilding.data.Single(r => r.itemNo == 4).useFlag);
     }

@@ -303,7 +303,7 @@ public class HouseTests
         Assert.Contains("sizeWindow=open", Show("CatSizeWindow"));
         Play.Do("tap CatSizeWindow.ClickSelect");
         Assert.Contains("sizeText=\"t302\"", Show("CatSizeWindow"));
-        Get<UnityEngine.UI.Toggle>(Play.Get<CatSizeWindow>(), "largeToggle").isOn = false; // the small size's toggle
+        Play.Do("toggle CatSizeWindow.largeToggle");                   // the small size
         Play.Do("tap CatSizeWindow.ClickSelect");
         Assert.Contains("sizeText=\"t301\"", Show("CatSizeWindow"));
         Play.Do("tap CatSizeWindow.ClickConfirm");
@@ -440,6 +440,8 @@ public class HouseTests
             {
                 Play.Do("wait 2.1");
                 Assert.Contains("gaugeObject=shown arrowObject=shown", Show("CatStrokeGauge"));
+                Assert.Equal(cat.transform.position.x, gauge.transform.localPosition.x, 2);   // J106: the gauge follows the stroked cat
+                Assert.Equal(cat.transform.position.y, gauge.transform.localPosition.y, 2);
                 var dir = new[] { (0, 1), (-1, 0), (0, -1), (1, 0) }[(int)Get<CatStrokeGauge.Direction>(gauge, "direction")];
                 var s = right ? 200 : -200;
                 Touch(cat, dir.Item1 * s, dir.Item2 * s);

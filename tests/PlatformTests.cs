@@ -419,7 +419,7 @@ public class PlatformTests
         Assert.Equal(("2", true, "5"), (Count(UINoticeType.UnreadNews), Flag(UINoticeType.UnreadNews), Count(UINoticeType.All)));
     }
 
-    // J106: a button clicks only when the finger moved less than 40 px; a UI mark follows its world object; input blockers; animation hooks.
+    // J106: a button clicks only when the finger moved less than 40 px; input blockers (the follower: J26's stroke gauge); animation hooks.
     [Fact]
     public void J106_UiHelpers()
     {
@@ -443,16 +443,6 @@ public class PlatformTests
         Assert.Equal(1, clicks);
         Press(150);
         Assert.Equal(1, clicks);
-
-        var panel = Object.Instantiate(Resources.Load<UnityEngine.UI.Image>("Panel"));
-        var mark = Object.Instantiate(Resources.Load<GameObject>("Mark"), panel.transform).AddComponent<FollowObject>();
-        mark.targetTrans = new GameObject("Cat").transform;
-        Play.Do("frames 1");
-        var at = mark.transform.localPosition;
-        mark.targetTrans.position = new Vector3(2, 0, 0);
-        Play.Do("frames 1");
-        Assert.True(mark.transform.localPosition.x > at.x);
-        Assert.Equal(at.y, mark.transform.localPosition.y, 3);
 
         var changer = Object.Instantiate(Resources.Load<RaycastTargetChanger>("Blocker"));
         var graphics = new UnityEngine.UI.Graphic[] { Object.Instantiate(Resources.Load<UnityEngine.UI.Image>("Image"), changer.transform), Object.Instantiate(Resources.Load<UnityEngine.UI.Text>("Text"), changer.transform) };

@@ -305,6 +305,9 @@ public class StudioContestTests
         Assert.Equal(new[] { 2, 1 }, Theme.selectBuildingList.Select(b => b.mstBuilding.id));
         Assert.Equal((241, 243), (Theme.selectWall.id, Theme.selectFloor.id));
         Assert.False(Open(Theme, "recommendWindow"));
+        var spots = Object.FindObjectsOfType<FurnitureManager>().Where(f => f.gameObject.activeSelf).Select(f => (f.transform.localPosition.x, f.transform.localPosition.y)).ToList();
+        Assert.Equal(2, spots.Distinct().Count());                                       // at random spots of the room
+        Assert.All(spots, p => Assert.True(p.x >= -200 && p.x <= 200 && p.y >= -300 && p.y <= 0));
 
         Play.Do("tap ContestStageManager.ClickDecision");
         Assert.True(Open(mgr, "captureButton") && !Open(mgr, "footer") && !Theme.openFlag);

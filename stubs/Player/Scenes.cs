@@ -52,7 +52,9 @@ static class Scenes
             new O(typeof(SettingWindow)), new O(typeof(TakeoverRegisterWindow)), new O(typeof(FeedBackManager)), new O(typeof(RateDialog)),
             new O(typeof(LifeRecoveryWindow)), new O(typeof(InventoryWindow)), new O(typeof(StorageWindow)), new O(typeof(CollectionWindow)),
             new O(typeof(CoinShop)), new O(typeof(DiamondShop)), new O(typeof(LackWindow)), new O(typeof(SelectBack)),
-            new O(typeof(CatStrokeGauge)), new O(typeof(CatVisualDictionaryWindow)), new O(typeof(CouplingWindow)),
+            // なでるゲージ: 画面 (Canvas) の上で、なでている猫に追従する
+            new O("Canvas", true, typeof(Canvas)), new O("CatStrokeGauge", true, typeof(CatStrokeGauge), typeof(FollowObject)) { Parent = "Canvas" },
+            new O(typeof(CatVisualDictionaryWindow)), new O(typeof(CouplingWindow)),
             new O(typeof(CatSaleWindow)) { Fields = { ["finishAction"] = On(() => UnityEngine.Object.FindObjectOfType<CouplingWindow>().SetName()) } },
             new O(typeof(CatPutAwayWindow)) { Fields = { ["finishAction"] = On(() => UnityEngine.Object.FindObjectOfType<CouplingWindow>().Placement()) } },
             new O(typeof(CatLimitWindow)) { Fields = { ["buyCompleteEvent"] = On(() => UnityEngine.Object.FindObjectOfType<CatPutAwayWindow>().UpgradeLimit()) } },
@@ -77,7 +79,9 @@ static class Scenes
         EngineHost.AddScene("ContestSelect", With(new O(typeof(ContestSelectManager)), Escape("House"), new O(typeof(ContestTutorial))));
         EngineHost.AddScene("ContestStage", With(new O(typeof(ContestStageManager)), new O(typeof(TouchManager)), Empty, new O(typeof(ContestTutorial)),
             new O(typeof(ContestStageThemeWindow)), Ad(typeof(ContestStageResultWindow), 2), new O(typeof(CatVisualDictionaryWindow)), new O(typeof(StorageWindow)),
-            new O(typeof(SelectBack)), new O("Room", true, typeof(CreateFurniture)) { Fields = { ["isContest"] = true, ["localScale"] = new Vector3(0.01f, 0.01f, 1) } },
+            new O(typeof(SelectBack)),
+            // おすすめ配置のおもちゃを置く範囲 (部屋の見える所: 猫を置く範囲と同じ)
+            new O("Room", true, typeof(CreateFurniture)) { Fields = { ["isContest"] = true, ["leftTopLimit"] = new Vector2(-200, 0), ["rightBottomLimit"] = new Vector2(200, -300) } },
             new O("Building", false, typeof(FurnitureManager), typeof(StationaryMove), typeof(BoxCollider)) { Parent = "Room", Fields = { ["isContest"] = true, ["size"] = new Vector3(100, 100, 1) } }));
         EngineHost.AddScene("GameSetting", With());
         EngineHost.AddScene("StageSelect", With());
