@@ -157,7 +157,9 @@ namespace UnityEngine.Purchasing
                         product.transactionID = "GPA." + System.Guid.NewGuid().ToString("N");
                         JObject payload = new JObject { ["orderId"] = product.transactionID, ["productId"] = product.definition.id, ["purchaseTime"] = System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
                         product.receipt = new JObject { ["Store"] = "GooglePlay", ["TransactionID"] = product.transactionID, ["Payload"] = payload.ToString(Newtonsoft.Json.Formatting.None) }.ToString(Newtonsoft.Json.Formatting.None);
-                        if (listener.ProcessPurchase(new PurchaseEventArgs(product)) == PurchaseProcessingResult.Pending) pending.Add(product);
+                        // Pending (the only answer there is): the purchase stays open until ConfirmPendingPurchase
+                        listener.ProcessPurchase(new PurchaseEventArgs(product));
+                        pending.Add(product);
                     }
                 });
             }
