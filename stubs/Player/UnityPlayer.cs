@@ -1,6 +1,6 @@
 // Stand-in for the Unity player: boots the game, runs the frame loop, and takes typed lines as the player's touches
 // and eyes: tap <Type>[<n>][.<field>[<i>]...].<Method> [args], type <Type>[<n>].<field> <text>, toggle <Type>[<n>].<field>,
-// key <KeyCode>, touch <x> <y>, release, frames <n>, wait <seconds>, show [<Type>], quit.
+// key <KeyCode>, touch <x> <y>, release, frames <n>, wait <seconds>, show [<Type>], pause, resume, quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -64,6 +64,8 @@ public static class UnityPlayer
             case "frames": EngineHost.Frames(int.Parse(w[1])); break;
             case "wait": EngineHost.Wait(F(w[1])); break;
             case "show": EngineHost.Output(Screen(w.Length > 1 ? w[1] : null)); break;
+            case "pause": EngineHost.Pause(true); break;
+            case "resume": EngineHost.Pause(false); Settle(); break;
             case "quit": EngineHost.Pause(true); EngineHost.Quit(); break;
             default: throw new ArgumentException("unknown command " + w[0]);
         }
