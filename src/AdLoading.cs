@@ -2,8 +2,8 @@
  * Shows a loading overlay around a result interstitial ad. ShowResultInterstitial does nothing
  * until OnAdLoaded has set adReady. The ShowAd coroutine then turns the overlay on, waits
  * loadingTime, shows the ad, waits forceCloseTime and turns the overlay off. The failed-load and
- * closed callbacks also hide the overlay, but they only store AdFinishAction, and Update runs it
- * on the next frame.
+ * closed callbacks clear adReady and also hide the overlay, but they only store AdFinishAction,
+ * and Update runs it on the next frame.
  */
 using System.Collections;
 using JALNEDOR.Ad;
@@ -74,6 +74,7 @@ public class AdLoading : AdEventBase
 
     public override void OnAdFailedToLoad(params object[] args)
     {
+        adReady = false;
         adFinishAction = AdFinishAction;
     }
 
@@ -84,6 +85,7 @@ public class AdLoading : AdEventBase
 
     public override void OnAdClosed(params object[] args)
     {
+        adReady = false;
         adFinishAction = AdFinishAction;
     }
 

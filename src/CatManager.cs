@@ -687,7 +687,7 @@ public class CatManager : MonoBehaviour
 
 	public static bool CheckCageCat(int cageNo, int catNo, int identityNo)
 	{
-		List<UserCatData> userCatList = null;
+		List<UserCatData> userCatList = SaveData.Instance.GetUserCatDataFromUseFlag(UseFlag.Use);
 		for (int i = 0, count = userCatList.Count; i < count; ++i)
 		{
 			if (userCatList[i] == null)

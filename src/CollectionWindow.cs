@@ -121,8 +121,8 @@ public class CollectionWindow : MonoBehaviour
 
 	public void CreateIcon()
 	{
-		List<MstBuilding> mstBuildingList = MstData.GetMstBuildingFromCategoryAndType(category, type);
 		CreateTypeNode(category);
+		List<MstBuilding> mstBuildingList = MstData.GetMstBuildingFromCategoryAndType(category, type);
 		mstBuildingList.Sort((a, b) => {
 			if (a.id < b.id)
 			{

@@ -184,6 +184,13 @@ public class ContestStageThemeWindow : MonoBehaviour
         floorNode.Initialize();
         CreateNode(catNodeList, catNodeBase, mstContest.cat);
         CreateNode(buildingNodeList, buildingNodeBase, mstContest.building);
+        // 前のコンテストの猫は消して、このコンテストの数だけ作り直す
+        for (int i=0, max=catList.Count; i<max; ++i)
+        {
+            Destroy(catList[i].gameObject);
+        }
+        catList.Clear();
+        selectCatList.Clear();
         catBase.gameObject.SetActive(true);
         for (int i=0, max=mstContest.cat; i<max; ++i)
         {

@@ -161,9 +161,9 @@ public class FriendWindow : MonoBehaviour {
         {
             unapproveNoticeText.text = friendInfoJson.unapprovedList.Count.ToString();
         }
-        UINotice.SetNotice(UINoticeType.UnapprovedFriend, friendInfoJson.unapprovedList.Count > 0);
+        UINotice.SetNotice(UINoticeType.UnapprovedFriend, unapproveNoticeText.transform.parent.gameObject.activeSelf);
 
-        string friendNumText = friendInfoJson.friendList.Count.ToString() + "/" + friendInfoJson.max_friend.ToString();
+        string friendNumText = num.ToString() + "/" + (friendInfoJson != null ? friendInfoJson.max_friend : 0).ToString();
         for (int i = 0, max = friendNumTexts.Length; i < max; i++)
         {
             friendNumTexts[i].text = friendNumText;

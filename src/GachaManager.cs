@@ -73,7 +73,8 @@ public class GachaManager : MonoBehaviour {
     public static GachaData GetCategory(int gachaId)
     {
         List<GachaData> categoryList = GetCategoryList(gachaId);
-        return categoryList[GetWeightId(categoryList)];
+        int weightId = GetWeightId(categoryList);
+        return weightId < 0 ? null : categoryList[weightId];
     }
 
     //当選抽選版リストを取得

@@ -525,13 +525,15 @@ public class SaveData : MonoBehaviour
 	}
 	
 	private const string StringDataSeparator = "_";
+	// 入力された文字列の中の区切り文字はこの文字で書き、読む時に戻す
+	private const string StringDataSeparatorInText = "\u001F";
 	private const string StringDataKey = "SaveData.StringDataKey";
 
 	public string GetAllStringDataString() {
 		string value = string.Empty;
-		value += comment;
-		value += "_"+userName;
-		value += "_"+takeoverPassword;
+		value += comment.Replace(StringDataSeparator, StringDataSeparatorInText);
+		value += "_"+userName.Replace(StringDataSeparator, StringDataSeparatorInText);
+		value += "_"+takeoverPassword.Replace(StringDataSeparator, StringDataSeparatorInText);
 		value += "_"+takeoverUid;
 		return value;
 	}
@@ -572,7 +574,7 @@ public class SaveData : MonoBehaviour
 		if (ss != null) {
 			for (int i = 0, n = ss.Length; i < n; i++) {
 				if (!string.IsNullOrEmpty(ss[i])) {
-					SetStringData ((StringDataEnum)i, ss[i]);
+					SetStringData ((StringDataEnum)i, ss[i].Replace(StringDataSeparatorInText, StringDataSeparator));
 				}
 			}
 		}

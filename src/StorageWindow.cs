@@ -332,7 +332,7 @@ public class StorageWindow : MonoBehaviour
 
 		typelist.Sort();
 
-		if(!typelist.Contains(type))
+		if(!typelist.Contains(type) && typelist.Count > 0)
 		{
 			type = typelist[0];
 		}
@@ -475,6 +475,7 @@ public class StorageWindow : MonoBehaviour
 	{
 		UpdatePutNum();
 
+		CreateTypeNode(category, mst => CheckCommonFilter(mst));
 		var mstBuildingList = MstData.GetMstBuildingFromCategoryAndType(category, type);
 		for(int i = mstBuildingList.Count - 1; i >= 0; i--)
 		{
@@ -484,7 +485,6 @@ public class StorageWindow : MonoBehaviour
 			}
 		}
 
-		CreateTypeNode(category, mst => CheckCommonFilter(mst));
 		Sort(mstBuildingList);
 		int index = 0;
 

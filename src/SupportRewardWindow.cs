@@ -114,7 +114,8 @@ public class SupportRewardWindow : AutoOpenWindow
     /// <summary>つづけるボタンを押したとき</summary>
     public void Click()
     {
-        if(isConnect) { return; }
+        // The window is closing (or closed) once the reset succeeded: no second reset.
+        if(isConnect || !window.openFlag) { return; }
         isConnect = true;
 
         //リセット

@@ -104,14 +104,16 @@ public class UINotice : MonoBehaviour
 
 		PlayerPrefs.SetInt(Key + uiNoticeType.ToString(), count);
 
-		for (int i = _all.Count - 1; i >= 0; i--)
+		// Every notice of the type is refreshed. Refresh may itself drop destroyed notices from
+		// _all, so the loop runs over a copy.
+		var all = _all.ToArray();
+		for (int i = all.Length - 1; i >= 0; i--)
 		{
-			var notice = _all[i];
-			if (notice == null) { _all.RemoveAt(i); continue; }
+			var notice = all[i];
+			if (notice == null) { _all.Remove(notice); continue; }
 			if (notice._uiNoticeType == uiNoticeType)
 			{
 				notice.Refresh();
-				break;
 			}
 		}
 	}

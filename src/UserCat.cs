@@ -3,8 +3,8 @@
  * underscore-joined string of fourteen fields. Each record is rebuilt through
  * UserDataBase.Restore, which passes every non-empty piece to SetValue by its position.
  * Initialize, Erase and Transfer reset or copy a cat's state but never its catNo, identity,
- * typeSort or value fields. The name is raw text between separators, so it is the one field whose
- * content changes how the rest of the string is read.
+ * typeSort or value fields. The name is the one free-text field; a separator in it is written as a
+ * full-width "＿", so it never changes how the rest of the string is read.
  */
 using System.Collections.Generic;
 
@@ -128,9 +128,7 @@ public class UserCatData : UserDataBase
     /// <param name="index"></param>
     protected override void SetValue(string value, int index)
     {
-        // The index follows the field order in ConvertToString, with the name as raw text at index
-        // 2. A name that contains the separator splits into extra pieces and shifts every later
-        // field to a higher index.
+        // The index follows the field order in ConvertToString, with the name at index 2.
         switch (index)
         {
             case 0:
@@ -190,7 +188,7 @@ public class UserCatData : UserDataBase
         result += "_";
         // An empty or null name leaves two separators side by side, as in "3_8__0_...". On Restore
         // that empty piece is skipped, so name stays at its current value.
-        if (!string.IsNullOrEmpty(this.name)) result += this.name.ToString();
+        if (!string.IsNullOrEmpty(this.name)) result += this.name.Replace(Separator, "＿");
         result = result + "_" + this.useFlag.ToString();
         result = result + "_" + this.stroke.ToString();
         result = result + "_" + this.charm.ToString();

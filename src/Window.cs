@@ -424,7 +424,7 @@ public class Window : MonoBehaviour
 
     public void OpenOrClose()
     {
-        // The toggle reads the stored flag, while the setter compares against actual activity.
-        openFlag = !openFlag;
+        // The toggle reads actual activity, as the setter's skip test does.
+        openFlag = !(window != null ? window : gameObject).activeSelf;
     }
 }

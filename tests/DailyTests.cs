@@ -108,6 +108,8 @@ public class DailyTests
         Assert.Equal(coin, sd.coin);
         Play.Do("tap SupportRewardWindow.Click");
         Assert.Equal((coin + 10, 1), (sd.coin, sd.heartShard));
+        Play.Do("tap SupportRewardWindow.Click");         // pressed again as the window closes: nothing more
+        Assert.Equal((coin + 10, 1), (sd.coin, sd.heartShard));
         Assert.Empty(Me.Supporters);
         var screen = Play.Do("show");
         Assert.DoesNotContain("SupportRewardWindow", screen);

@@ -241,7 +241,7 @@ public class FurnitureTests
     [Fact] public void J33_FilterAndFavourites() { using var d = new Device(); d.Run(J33Body); }
     static void J33Body()
     {
-        House("1:-1", "1:-1", "4:-1");
+        House("1:-1", "1:-1", "4:-1", "91:-1");
         Rec(1).charm = 50;
         Play.Do("tap StorageWindow.Open");
         Assert.Equal(3, Lines("StorageNode").Length);
@@ -267,6 +267,18 @@ public class FurnitureTests
         Assert.Contains("favoriteObject=shown", Assert.Single(Lines("StorageNode")));
         Play.Do("tap StorageNode[0].PressNode");
         Assert.Equal(0, Rec(0).favorite);
+
+        // 家具の種類7で、種類7に無い属性(3)だけを残すと、種類1に切り替わってその家具(b91)が並ぶ。属性を全部外すと何も並ばない
+        Play.Do("tap StorageWindow.ClickFavorite");
+        Play.Do("tap StorageWindow.ClickCategory 1");
+        TapOn<InventoryTypeNode>(n => n.type == 7 && n.clickAction?.Target is StorageWindow, "Click");
+        Play.Do("tap StorageWindow.ClickElement 1");
+        Play.Do("tap StorageWindow.ClickElement 4");
+        Play.Do("tap StorageWindow.CloseFilter");
+        Assert.Single(Lines("StorageNode"));
+        Play.Do("tap StorageWindow.ClickElement 3");
+        Assert.DoesNotContain("error", Play.Do("tap StorageWindow.CloseFilter"));
+        Assert.Contains("noItemObject=shown", Show("StorageWindow"));
     }
 
     [Fact] public void J34_BuyCapacity() { using var d = new Device(); d.Run(J34Body); }

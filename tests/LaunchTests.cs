@@ -340,6 +340,8 @@ public class LaunchTests
         House();
         SaveData.Instance.coin = 777;
         SaveData.Instance.AddNewCat(7);
+        var cat = SaveData.Instance.GetUserCatData(7, 0);
+        (cat.name, cat.stroke) = ("Mi_ke", 40);           // a name with the save's separator in it
         Play.Do("tap TakeoverRegisterWindow.Open");
         Register("secret");
         Quit();
@@ -363,7 +365,8 @@ public class LaunchTests
         Assert.Contains("successWindow=open", Transfer(serial, "secret"));
         var old = Play.Server.Users.Single(u => u.PublicId == serial);
         Assert.Equal((old.GenerateId, serial, 777), (MainManager.User.GenerateId, SaveData.PublicId, SaveData.Instance.coin));
-        Assert.NotNull(SaveData.Instance.GetUserCatData(7, 0));
+        var cat = SaveData.Instance.GetUserCatData(7, 0);
+        Assert.Equal(("Mi＿ke", 40), (cat.name, cat.stroke));
         Assert.Equal("secret", SaveData.Instance.takeoverPassword);
         Assert.False(old.RestorePending);
         Play.Do("tap TitleManager.NextScene");
@@ -468,7 +471,7 @@ public class LaunchTests
     {
         House();
         var sd = SaveData.Instance;
-        (sd.coin, sd.heartShard, sd.userName) = (4321, 2, "Mike");
+        (sd.coin, sd.heartShard, sd.userName, sd.comment) = (4321, 2, "Mike", "hello_cats");
         sd.SetPlusContinue(3);
         sd.AddNewBuilding(139);
         Quit();
@@ -477,7 +480,7 @@ public class LaunchTests
     {
         Play.Boot();
         var sd = SaveData.Instance;
-        Assert.Equal((4321, 2, "Mike", 3), (sd.coin, sd.heartShard, sd.userName, sd.GetPlusContinue()));
+        Assert.Equal((4321, 2, "Mike", "hello_cats", 3), (sd.coin, sd.heartShard, sd.userName, sd.comment, sd.GetPlusContinue()));
         Assert.Equal(1, sd.GetBuildingPossesionNum(139));
         Play.Do("tap TitleManager.NextScene");
         Assert.Contains("coinText=\"4321\"", Play.Do("show HouseHeader"));

@@ -43,8 +43,33 @@ public class PlatformTests
     {
         string home;
         using (var a = new Device()) { a.Run(J95Fetch); home = a.Home; }
-        using (var b = new Device(home)) b.Run(J95Offline, "banner-android");
-        using (var c = new Device()) c.Run(J95Offline, "default-banner");
+        using (var b = new Device(home)) b.Run(J95Offline, "http://127.0.0.1:9", "banner-android");
+        using (var c = new Device()) c.Run(J95Offline, "http://127.0.0.1:9", "default-banner");
+        // an answer that is not JSON (an error page): the defaults, and the page is not cached
+        using var page = ErrorPage();
+        using (var e = new Device()) e.Run(J95Offline, page.Prefixes.First(), "default-banner");
+    }
+    /// <summary>A web server on this machine that answers every request with an error page (HTTP 200, HTML).</summary>
+    static System.Net.HttpListener ErrorPage()
+    {
+        var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        var page = new System.Net.HttpListener();
+        page.Prefixes.Add($"http://127.0.0.1:{port}/");
+        page.Start();
+        System.Threading.Tasks.Task.Run(async () =>
+        {
+            while (page.IsListening)
+            {
+                var c = await page.GetContextAsync();
+                c.Response.ContentType = "text/html";
+                c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes("<html><body>Service Unavailable</body></html>"));
+                c.Response.Close();
+            }
+        });
+        return page;
     }
     static void J95Fetch()
     {
@@ -57,12 +82,13 @@ public class PlatformTests
         Assert.Contains(Play.Server.AdvertisingIds, r => r.Fields["advertisingId"] == AdManager.AdvertisingId);
         Play.Do("quit");
     }
-    static void J95Offline(string banner)
+    static void J95Offline(string url, string banner)
     {
-        EngineHost.ServerUrl = "http://127.0.0.1:9";
+        EngineHost.ServerUrl = url;
         Play.Boot();
         Assert.Equal(AdStatus.Loaded, AdManager.AdStatus);
         Assert.Equal(banner, AdId(1));
+        Assert.DoesNotContain("<html>", PlayerPrefs.GetString("AdManager.LastData"));
     }
 
     // J95: per spot, inactive rows and rows of another language are skipped; each row wins its percent of what is left.
@@ -132,6 +158,8 @@ public class PlatformTests
         Play.Do("tap AdLoading.ShowResultInterstitial");
         Assert.Contains("adloadingObject=shown", Play.Do("show AdLoading"));
         Play.Do("wait 3");
+        Assert.Contains("adloadingObject=hidden", Play.Do("show AdLoading"));
+        Play.Do("tap AdLoading.ShowResultInterstitial");   // the ad was used up: no second overlay
         Assert.Contains("adloadingObject=hidden", Play.Do("show AdLoading"));
     }
 
@@ -322,6 +350,10 @@ public class PlatformTests
         Assert.Equal((1, 1), (opened, closed));
         Assert.False(dialog.activeSelf || back.gameObject.activeSelf);
         Assert.Contains("errorWindow=closed", Play.Do("show LoadingWindow"));
+        dialog.SetActive(true);                           // shown by other code, not through the window: the toggle closes it
+        w.OpenOrClose();
+        Play.Do("frames 25");
+        Assert.False(dialog.activeSelf);
         w.SetAutoCloseTime(2f);
         Play.Do("tap LoadingWindow.OpenError");
         Assert.Contains("errorWindow=open", Play.Do("show LoadingWindow"));
@@ -401,8 +433,11 @@ public class PlatformTests
         UINotice Badge(UINoticeType t) => EngineHost.SceneObjects().SelectMany(g => g.GetComponents<UINotice>()).First(n => n.name == "Notice" + t);
         bool Flag(UINoticeType t) => Field<UnityEngine.UI.Image>(Badge(t), "_flag").gameObject.activeSelf;
         string Count(UINoticeType t) => Field<UnityEngine.UI.Text>(Badge(t), "_count").text;
+        var second = Object.Instantiate(Badge(UINoticeType.GrowthBaby));   // a second badge of one kind (a window's), not in the total
+        F(second, "_allCount").SetValue(second, false);
         UINotice.SetNotice(UINoticeType.GrowthBaby, true);
         UINotice.SetNotice(UINoticeType.FinishCoupling, 3);
+        Assert.Equal(("1", true), (Field<UnityEngine.UI.Text>(second, "_count").text, Field<UnityEngine.UI.Image>(second, "_flag").gameObject.activeSelf));
         Assert.Equal(3, PlayerPrefs.GetInt("UINotice.NoticeStatus.Key.FinishCoupling"));
         Assert.Equal(("1", true, "3", true), (Count(UINoticeType.GrowthBaby), Flag(UINoticeType.GrowthBaby), Count(UINoticeType.FinishCoupling), Flag(UINoticeType.FinishCoupling)));
         Assert.Equal("4", Count(UINoticeType.All));

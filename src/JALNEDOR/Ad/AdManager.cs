@@ -125,12 +125,20 @@ namespace JALNEDOR.Ad
 
                         log += "\n" + text;
 
-                        if(!string.IsNullOrEmpty(text))
+                        // A body that does not parse (an error page) is neither used nor cached.
+                        try
                         {
-                            LastData = text;
-                        }
+                            AdView = JsonUtility.FromJson<AdInformation>(text);
 
-                        AdView = JsonUtility.FromJson<AdInformation>(text);
+                            if(!string.IsNullOrEmpty(text))
+                            {
+                                LastData = text;
+                            }
+                        }
+                        catch (Exception e)
+                        {
+                            log += "\n" + e.Message;
+                        }
 
                         Debug.Log(log);
                     }
@@ -283,12 +291,14 @@ namespace JALNEDOR.Ad
 
         /// <summary>
         /// Calls the Android advertising-ID client through JNI on each read, passing the current
-        /// Unity activity.
+        /// Unity activity. Elsewhere there is no such client, and the ID is null.
         /// </summary>
         public static string AdvertisingId
         {
             get
             {
+                if (Application.platform != RuntimePlatform.Android) return null;
+
                 AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
                 AndroidJavaObject obj = cls.GetStatic<AndroidJavaObject>("currentActivity");
