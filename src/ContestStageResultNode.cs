@@ -58,6 +58,7 @@ public class ContestStageResultNode : MonoBehaviour
     void InitializeCommon()
     {
         isFinish = false;
+        animCount = 0f;
         itemImage.transform.SetLocalScale(0f);
         valueText.ChangeAlpha(0f);
     }

@@ -511,6 +511,7 @@ public class ContestStageThemeWindow : MonoBehaviour
         {
             this.catList[i].gameObject.SetActive(false);
         }
+        UpdateCatNode();
         for (int i=0, max=Mathf.Min(mstContest.cat, recommendCatList.Count); i<max; ++i)
         {
             CatPlacementFunc(recommendCatList[i].mstCat, recommendCatList[i].userCat);

@@ -100,7 +100,7 @@ public class FurnitureManager : MonoBehaviour {
     // Update is called once per frame
 
     void Update() {
-
+        UpdateRotate();
     }
 
     public void UpdatePositionDatabase() {

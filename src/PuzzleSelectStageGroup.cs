@@ -88,7 +88,7 @@ public class PuzzleSelectStageGroup : MonoBehaviour {
 
 		for (int i = 0; i < stageNodes.Length; i++) {
 			//最後のステージから100-groupIdの1だけ引いた数より上のマスターの表示を停止する
-			if ((isUseRear == false && i >= StageDispSpan) || (mstLastStage < ((i) + ((groupId - 1) * StageGroupIcon)))) {
+			if ((isUseRear == false && i >= StageDispSpan) || (mstLastStage < ((i) + ((groupId - 1) * StageGroupIcon) + 1))) {
 				stageNodes [i].gameObject.SetActive (false);
 			} else {
 				stageNodes [i].gameObject.SetActive (true);

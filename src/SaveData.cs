@@ -1359,6 +1359,7 @@ public class SaveData : MonoBehaviour
 	
 	public int GetPuzzleDrop (int id) {
 		int idx = -1;
+		bool found = false;
 		List<MstStageDrop> mstStageDrops = MstData.PuzzleStageDropList;
 		for (int i = 0, n = mstStageDrops.Count; i < n; i++) {
 			if (mstStageDrops[i].first) {
@@ -1366,11 +1367,12 @@ public class SaveData : MonoBehaviour
 			}
 			idx++;
 			if (mstStageDrops[i].id == id) {
+				found = true;
 				break;
 			}
 		}
 		
-		if (idx == -1) {
+		if (!found) {
 			return 0;
 		}
 		
@@ -1384,6 +1386,7 @@ public class SaveData : MonoBehaviour
 	public void SetPuzzleDrop (int id, int count)
 	{
 		int idx = -1;
+		bool found = false;
 		List<MstStageDrop> mstStageDrops = MstData.PuzzleStageDropList;
 		for (int i = 0, n = mstStageDrops.Count; i < n; i++) {
 			if (mstStageDrops [i].first) {
@@ -1391,11 +1394,12 @@ public class SaveData : MonoBehaviour
 			}
 			idx++;
 			if (mstStageDrops [i].id == id) {
+				found = true;
 				break;
 			}
 		}
 
-		if (idx == -1) {
+		if (!found) {
 			return;
 		}
 

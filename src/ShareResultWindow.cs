@@ -79,9 +79,11 @@ public class ShareResultWindow : MonoBehaviour
 	{
 		if(closeAction != null)
 		{
-			closeAction();
-			// The action is cleared after it runs, so a later close does not run it again.
+			// The action is cleared before it runs, so a later close does not run it again, and an
+			// action that it stores itself is kept for the next close.
+			System.Action action = closeAction;
 			closeAction = null;
+			action();
 		}
 	}
 }

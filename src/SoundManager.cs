@@ -72,6 +72,7 @@ public class SoundManager : MonoBehaviour
             set {
                 SoundManager.BgmSource.mute = value;
                 PlayerPrefs.SetInt(BgmKey, value ? 1 : 0);
+                PlayerPrefs.Save();
             }
         }
 

@@ -153,6 +153,7 @@ namespace JALNEDOR.Ad
 
                 yield return null;
             }
+            www.Dispose();
 
             // The fallback order is server data, then the cached copy if _useLastData is set, then
             // the inspector defaults. Each step runs only while the list is still missing or
@@ -285,6 +286,7 @@ namespace JALNEDOR.Ad
             {
                 log += "\nError : " + www.error;
             }
+            www.Dispose();
 
             Debug.Log(log);
         }
