@@ -1,4 +1,4 @@
-// Issue 14: the daily auto-open chain, login bonus, friends' cheer reward, achievements, badges, profile, first-run name.
+// The daily auto-open chain, login bonus, friends' cheer reward, achievements, badges, profile, first-run name.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -26,8 +26,8 @@ public class DailyTests
     static void Type(object o, string name, string text) => ((UnityEngine.UI.InputField)F(o, name)).text = text;
     static Server.Row Hst(int category) => Play.Server.History.LastOrDefault(r => r.UserId == Me.Id && r.Fields["item_category"] == category.ToString());
 
-    [Fact] public void J48_DailyChain() { using var d = new Device(); d.Run(J48Body); }
-    static void J48Body()
+    [Fact] public void DailyChain() { using var d = new Device(); d.Run(DailyChainBody); }
+    static void DailyChainBody()
     {
         Play.Boot();
         Play.Do("tap TitleManager.NextScene");
@@ -45,8 +45,8 @@ public class DailyTests
         Assert.Contains("NewsManager: window=closed", Play.Do("show NewsManager"));
     }
 
-    [Fact] public void J49_LoginBonusOnceADay() { using var d = new Device(); d.Run(J49Body); }
-    static void J49Body()
+    [Fact] public void LoginBonusOnceADay() { using var d = new Device(); d.Run(LoginBonusBody); }
+    static void LoginBonusBody()
     {
         Play.Boot();
         var sd = SaveData.Instance;
@@ -75,13 +75,13 @@ public class DailyTests
     }
 
     [Fact]
-    public void J50_FriendsCheerReward()
+    public void FriendsCheerReward()
     {
         using var a = new Device();
         using var b = new Device();
         int idA = (int)a.Run(HomeBody);
         b.Run(GreetBody, idA);
-        a.Run(J50Body);
+        a.Run(FriendsCheerRewardBody);
     }
     static int HomeBody() { House(); return Me.Id; }
     static void GreetBody(int id)
@@ -92,7 +92,7 @@ public class DailyTests
         Play.Do("tap FriendWindow.ClickGreeting");
         EngineHost.Pause(true);                           // the phone goes to the background: the save is sent
     }
-    static void J50Body()
+    static void FriendsCheerRewardBody()
     {
         var sd = SaveData.Instance;
         sd.alwaysOpenNews = true;
@@ -116,8 +116,8 @@ public class DailyTests
         Assert.Contains("NewsManager: window=open", screen);   // the chain goes on after the window closed
     }
 
-    [Fact] public void J51_Achievements() { using var d = new Device(); d.Run(J51Body); }
-    static void J51Body()
+    [Fact] public void Achievements() { using var d = new Device(); d.Run(AchievementsBody); }
+    static void AchievementsBody()
     {
         var sd = House();
         sd.totalLogin = 2; sd.totlaShareCount = 10;
@@ -135,8 +135,8 @@ public class DailyTests
         Assert.Equal(2, sd.diamond);
     }
 
-    [Fact] public void J52_ChooseMyBadge() { using var d = new Device(); d.Run(J52Body); }
-    static void J52Body()
+    [Fact] public void ChooseMyBadge() { using var d = new Device(); d.Run(ChooseMyBadgeBody); }
+    static void ChooseMyBadgeBody()
     {
         var sd = House();
         sd.SetAchieveStep(AchieveManager.AchieveType.LoginCount, 1);
@@ -155,8 +155,8 @@ public class DailyTests
         Assert.True(badge.gameObject.activeSelf);                        // the profile shows it
     }
 
-    [Fact] public void J53_EditMyProfile() { using var d = new Device(); d.Run(J53Body); }
-    static void J53Body()
+    [Fact] public void EditMyProfile() { using var d = new Device(); d.Run(EditMyProfileBody); }
+    static void EditMyProfileBody()
     {
         var sd = House();
         sd.userName = "Tama";
@@ -182,8 +182,8 @@ public class DailyTests
         Assert.Equal(("Mike", "hello cats", "2"), (Me.Save["name"], Me.Save["comment"], Me.Save["cat_no"]));
     }
 
-    [Fact] public void J54_ShareTheProfileCard() { using var d = new Device(); d.Run(J54Body); }
-    static void J54Body()
+    [Fact] public void ShareTheProfileCard() { using var d = new Device(); d.Run(ShareTheProfileCardBody); }
+    static void ShareTheProfileCardBody()
     {
         var sd = House();
         Play.Do("tap SettingWindow.ClickTwitter");
@@ -223,8 +223,8 @@ public class DailyTests
         Assert.Equal("s5_1", Play.Server.Tweets.Last().Text);    // the failed share took "s5_2"
     }
 
-    [Fact] public void J55_FirstRunPlayerName() { using var d = new Device(); d.Run(J55Body); }
-    static void J55Body()
+    [Fact] public void FirstRunPlayerName() { using var d = new Device(); d.Run(FirstRunPlayerNameBody); }
+    static void FirstRunPlayerNameBody()
     {
         Play.Boot();
         Play.Do("tap TitleManager.NextScene");

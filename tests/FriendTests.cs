@@ -1,4 +1,4 @@
-// Issue 15: friends and visiting, two or three phones against the one server stand-in.
+// Friends and visiting, two or three phones against the one server stand-in.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -33,7 +33,7 @@ public class FriendTests
     static void Request(int id) { Search(Code(id)); Play.Do("tap FriendWindow.searchResultFriend.ClickRequest"); }
 
     [Fact]
-    public void J56_FriendList()
+    public void FriendList()
     {
         using var a = new Device(); using var b = new Device(); using var c = new Device();
         int idA = (int)a.Run(Phone, "Tama"), idB = (int)b.Run(Phone, "Mike"), idC = (int)c.Run(Phone, "Leo");
@@ -42,9 +42,9 @@ public class FriendTests
         var screen = R(a, Open + "show");
         Assert.Contains("FriendWindow: friendListWindow=open unapproveNoticeText=\"1\" friendNumTexts[0]=\"1/50\"", screen);
         Assert.Contains("FriendListNode: levelText=\"Lv.1\" nameText=\"Mike\" updateText=\"1t221\"", screen);
-        Assert.Equal(1, a.Run(J56Body));
+        Assert.Equal(1, a.Run(FriendListBody));
     }
-    static int J56Body()
+    static int FriendListBody()
     {
         int notice = UINotice.GetNotice(UINoticeType.UnapprovedFriend);
         var id = MainManager.User.GenerateId;
@@ -56,7 +56,7 @@ public class FriendTests
     }
 
     [Fact]
-    public void J57_AnswerOrCancelRequests()
+    public void AnswerOrCancelRequests()
     {
         using var a = new Device(); using var b = new Device();
         int idA = (int)a.Run(Phone, "Tama"), idB = (int)b.Run(Phone, "Mike");
@@ -93,13 +93,13 @@ public class FriendTests
     }
 
     [Fact]
-    public void J58_FriendProfileAndRemoval()
+    public void FriendProfileAndRemoval()
     {
         using var a = new Device(); using var b = new Device();
-        int idA = (int)a.Run(Phone, "Tama"), idB = (int)b.Run(J58FriendBody);
+        int idA = (int)a.Run(Phone, "Tama"), idB = (int)b.Run(FriendProfileFriendBody);
         Befriend(idA, idB);
         Assert.Contains("profileWindow=open nameText=\"Mike\" commentText=\"hello cats\" levelText=\"Lv.1\"", R(a, Open + "tap FriendWindow.friendListNodeList[0].ClickProfile\n" + Show));
-        Assert.Equal("76", a.Run(J58BadgesBody));
+        Assert.Equal("76", a.Run(FriendProfileBadgesBody));
         Assert.Contains("operationConfirmText=\"t203\"", R(a, "tap FriendWindow.ClickReleaseFriend\n" + Show));
         Assert.Contains(Play.Server.Friends, p => p.B == idB);     // nothing before the confirmation
         var list = R(a, Confirm + Show);
@@ -107,7 +107,7 @@ public class FriendTests
         Assert.Contains("friendNumTexts[0]=\"0/50\"", list);
         Assert.Contains("informationText=\"t217\"", list);
     }
-    static int J58FriendBody()
+    static int FriendProfileFriendBody()
     {
         int id = Phone("Mike");
         var sd = SaveData.Instance;
@@ -117,7 +117,7 @@ public class FriendTests
         return id;
     }
     /// <summary>The friend's badges: the unlocked ones, and whether the selected one is marked.</summary>
-    static string J58BadgesBody()
+    static string FriendProfileBadgesBody()
     {
         Assert.Contains("BadgeChangeWindow: listWindow=open titleText=\"t198\"", Lines("tap FriendWindow.ClickBadgeList\nshow"));
         var nodes = Play.Get<BadgeChangeWindow>().GetComponentsInChildren<BadgeChangeNode>().Where(n => n.gameObject.activeSelf).ToList();
@@ -127,13 +127,13 @@ public class FriendTests
     }
 
     [Fact]
-    public void J59_FindAndAddFriends()
+    public void FindAndAddFriends()
     {
         using var a = new Device(); using var b = new Device();
         int idA = (int)a.Run(Phone, "Tama"), idB = (int)b.Run(Phone, "Mike");
         string code = Code(idA);
         Assert.Contains("searchInformation=\"\"", (string)b.Run(Search, code.Substring(1)));   // 7 characters: not sent
-        Assert.Contains("searchInformation=\"\"", (string)b.Run(J59BlankBody));                // 8 blanks: not sent
+        Assert.Contains("searchInformation=\"\"", (string)b.Run(BlankSearchBody));                // 8 blanks: not sent
         Assert.Contains("searchInformation=\"t219\"", (string)b.Run(Search, Code(idB)));       // myself
         Assert.Contains("searchInformation=\"t189\"", (string)b.Run(Search, "00000000"));      // nobody
         Assert.Contains("searchResultWindow=open", (string)b.Run(Search, code));
@@ -145,7 +145,7 @@ public class FriendTests
         Befriend(idB, idA);
         Assert.Contains("searchInformation=\"t218\"", (string)b.Run(Search, code));            // already friends
     }
-    static string J59BlankBody()
+    static string BlankSearchBody()
     {
         Play.Do("tap FriendWindow.OpenSearch");
         ((UnityEngine.UI.InputField)typeof(FriendWindow).GetField("searchInputField", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
@@ -154,20 +154,20 @@ public class FriendTests
     }
 
     [Fact]
-    public void J60_J61_VisitAndGreet()
+    public void VisitAndGreet()
     {
         using var a = new Device(); using var b = new Device();
-        int idA = (int)a.Run(Phone, "Tama"), idB = (int)b.Run(J60FriendBody);
+        int idA = (int)a.Run(Phone, "Tama"), idB = (int)b.Run(VisitAndGreetFriendBody);
         Befriend(idA, idB);
         Assert.Contains("FriendWindow: visitUI=open visitNameText=\"Mike\" visitCommentWindow=open visitCommentText=\"welcome\"",
             R(a, Open + "tap FriendWindow.friendListNodeList[0].ClickVisit\nshow"));
         Assert.Equal(idB.ToString(), Play.Server.History.Last(r => r.UserId == idA && r.Fields["item_category"] == "1002").Fields["item_id"]);
-        a.Run(J60Body);
+        a.Run(VisitAndGreetBody);
         Assert.Contains(idA, Play.Server.Users.Find(u => u.Id == idB).Supporters);
         Assert.Equal(idB.ToString(), Play.Server.History.Last(r => r.UserId == idA && r.Fields["item_category"] == "1006").Fields["item_id"]);
-        a.Run(J61AgainBody);
+        a.Run(GreetAgainBody);
     }
-    static int J60FriendBody()
+    static int VisitAndGreetFriendBody()
     {
         int id = Phone("Mike");
         SaveData.Instance.comment = "welcome";
@@ -175,7 +175,7 @@ public class FriendTests
         Background();
         return id;
     }
-    static void J60Body()
+    static void VisitAndGreetBody()
     {
         Assert.True(FriendWindow.IsVisit);
         var placed = FriendWindow.houseJson.catList.Where(c => c.useFlag == 0).ToList();
@@ -192,7 +192,7 @@ public class FriendTests
         Assert.False(greeting.activeSelf);
         Assert.Contains("greetingWindow=open", Play.Do("show"));
     }
-    static void J61AgainBody()
+    static void GreetAgainBody()
     {
         Play.Do("tap FriendWindow.VisitNextFriend");    // the same friend again today: no greeting button
         Assert.True(FriendWindow.IsVisit);

@@ -1,4 +1,4 @@
-// Furniture jobs (issue 12): shop, storage, placement in the room, walls and floors, sale, capacity, polish, catalogue.
+// Furniture jobs: shop, storage, placement in the room, walls and floors, sale, capacity, polish, catalogue.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,8 +37,8 @@ public class FurnitureTests
         Play.Do($"tap {typeof(T).Name}[{all.FindIndex(c => c.gameObject.activeInHierarchy && which(c))}].{method}");
     }
 
-    [Fact] public void J27_BuyFurniture() { using var d = new Device(); d.Run(J27Body); }
-    static void J27Body()
+    [Fact] public void BuyFurniture() { using var d = new Device(); d.Run(BuyFurnitureBody); }
+    static void BuyFurnitureBody()
     {
         House();
         Sd.coin = 100;
@@ -66,8 +66,8 @@ public class FurnitureTests
 
     // 10 owned → locked (t419); contest rank not reached → locked with its rank; an owned interior is sold out,
     // one below its puzzle rank is locked; the count stops at the limit.
-    [Fact] public void J27_ShopLockLines() { using var d = new Device(); d.Run(J27LockBody); }
-    static void J27LockBody()
+    [Fact] public void ShopLockLines() { using var d = new Device(); d.Run(ShopLockLinesBody); }
+    static void ShopLockLinesBody()
     {
         House(Enumerable.Repeat("1:-1", 10).Append("241:-1").ToArray());
         Play.Do("tap InventoryWindow.Open");
@@ -88,8 +88,8 @@ public class FurnitureTests
         Assert.Contains("selectText=\"1\"", Show("InventoryWindow"));
     }
 
-    [Fact] public void J28_RoomFurniture() { using var d = new Device(); d.Run(J28Body); }
-    static void J28Body()
+    [Fact] public void RoomFurniture() { using var d = new Device(); d.Run(RoomFurnitureBody); }
+    static void RoomFurnitureBody()
     {
         Play.Boot();
         Sd.mainTutorial = 1;
@@ -111,8 +111,8 @@ public class FurnitureTests
         Assert.Contains("\"x\":140,\"y\":-140", PlayerPrefs.GetString("SaveData.Building"));
     }
 
-    [Fact] public void J29_PlaceOrTakeOut() { using var d = new Device(); d.Run(J29Body); }
-    static void J29Body()
+    [Fact] public void PlaceOrTakeOut() { using var d = new Device(); d.Run(PlaceOrTakeOutBody); }
+    static void PlaceOrTakeOutBody()
     {
         House("1:0", "1:0", "1:0", "1:0", "1:-1", "1:-1");
         Assert.Equal(4, Pieces().Length);
@@ -149,8 +149,8 @@ public class FurnitureTests
         Assert.Equal(4, Pieces().Length);
     }
 
-    [Fact] public void J30_WallAndFloor() { using var d = new Device(); d.Run(J30Body); }
-    static void J30Body()
+    [Fact] public void WallAndFloor() { using var d = new Device(); d.Run(WallAndFloorBody); }
+    static void WallAndFloorBody()
     {
         House("241:-1", "242:0", "243:-1");
         var create = Play.Get<CreateFurniture>();
@@ -181,8 +181,8 @@ public class FurnitureTests
         Assert.Equal((0, -1), (CreateFurniture.ChangingType, Rec(2).useFlag));
     }
 
-    [Fact] public void J31_SellFurniture() { using var d = new Device(); d.Run(J31Body); }
-    static void J31Body()
+    [Fact] public void SellFurniture() { using var d = new Device(); d.Run(SellFurnitureBody); }
+    static void SellFurnitureBody()
     {
         House("1:0", "1:-1", "4:-1", "241:-1");
         Rec(1).favorite = 1;
@@ -212,8 +212,8 @@ public class FurnitureTests
         Assert.Equal(-2, Sd.UserBuilding.data.Single(r => r.itemNo == 4).useFlag);
     }
 
-    [Fact] public void J32_RemoveAll() { using var d = new Device(); d.Run(J32Body); }
-    static void J32Body()
+    [Fact] public void RemoveAll() { using var d = new Device(); d.Run(RemoveAllBody); }
+    static void RemoveAllBody()
     {
         House("1:0", "1:0", "4:1", "241:0");
         Sd.mainTutorial = 2;
@@ -238,8 +238,8 @@ public class FurnitureTests
         Assert.Equal(-1, Sd.UserBuilding.data.Single(r => r.itemNo == 4).useFlag);
     }
 
-    [Fact] public void J33_FilterAndFavourites() { using var d = new Device(); d.Run(J33Body); }
-    static void J33Body()
+    [Fact] public void FilterAndFavourites() { using var d = new Device(); d.Run(FilterAndFavouritesBody); }
+    static void FilterAndFavouritesBody()
     {
         House("1:-1", "1:-1", "4:-1", "91:-1");
         Rec(1).charm = 50;
@@ -281,8 +281,8 @@ public class FurnitureTests
         Assert.Contains("noItemObject=shown", Show("StorageWindow"));
     }
 
-    [Fact] public void J34_BuyCapacity() { using var d = new Device(); d.Run(J34Body); }
-    static void J34Body()
+    [Fact] public void BuyCapacity() { using var d = new Device(); d.Run(BuyCapacityBody); }
+    static void BuyCapacityBody()
     {
         House();
         Sd.diamond = 4;
@@ -311,8 +311,8 @@ public class FurnitureTests
         Assert.False(((UnityEngine.UI.Button)F(Play.Get<StorageWindow>(), "capacityButton")).interactable);
     }
 
-    [Fact] public void J35_PolishToy() { using var d = new Device(); d.Run(J35Body); }
-    static void J35Body()
+    [Fact] public void PolishToy() { using var d = new Device(); d.Run(PolishToyBody); }
+    static void PolishToyBody()
     {
         House(Enumerable.Repeat("1:-1", 9).ToArray());
         Play.Do("tap HouseMenuWindow.ClickToyPolishWindow");
@@ -345,8 +345,8 @@ public class FurnitureTests
         Assert.Equal(50, base0.charm);
     }
 
-    [Fact] public void J36_Catalogue() { using var d = new Device(); d.Run(J36Body); }
-    static void J36Body()
+    [Fact] public void Catalogue() { using var d = new Device(); d.Run(CatalogueBody); }
+    static void CatalogueBody()
     {
         House("4:-1");
         Sd.RelinquishBuilding(Rec(0));

@@ -1,4 +1,4 @@
-// The House (issue 11): setting it up, the cat actors and touches, the header, footer and menu, help, the cat
+// The House: setting it up, the cat actors and touches, the header, footer and menu, help, the cat
 // dictionary and its windows, cat capacity, breeding and stroking, typed and touched through the Player.
 using System;
 using System.Linq;
@@ -48,8 +48,8 @@ public class HouseTests
         return Play.Server.History.Count(r => r.UserId == me && r.Fields["item_category"] == category.ToString());
     }
 
-    [Fact] public void J07_OwnHouse() { using var d = new Device(); d.Run(J07_OwnHouseBody); }
-    static void J07_OwnHouseBody()
+    [Fact] public void OwnHouse() { using var d = new Device(); d.Run(OwnHouseBody); }
+    static void OwnHouseBody()
     {
         // A save row whose cat has no master row is never placed (it would take the third slot).
         Home(0, 3, "1:0 2:-1 3:1 4:0", () => SD.UserCat.data.Add(new UserCatData(999, 0, -1, 0)));
@@ -59,34 +59,34 @@ public class HouseTests
     }
 
     [Fact]
-    public void J07_FriendHouse()
+    public void FriendHouse()
     {
         int id;
-        using (var a = new Device()) id = (int)a.Run(J07_FriendBody);
+        using (var a = new Device()) id = (int)a.Run(FriendHouseFriendBody);
         using var b = new Device();
-        b.Run(J07_VisitBody, id);
+        b.Run(FriendHouseVisitBody, id);
     }
-    static int J07_FriendBody()
+    static int FriendHouseFriendBody()
     {
         Home(0, 2, "5:0 6:0 7:-1");
         Play.Do("quit");
         return Play.Server.Users.First(u => u.GenerateId == MainManager.User.GenerateId).Id;
     }
-    static void J07_VisitBody(int friend)
+    static void FriendHouseVisitBody(int friend)
     {
         Home(0, 1, "1:0");
         Play.Do("tap FriendWindow.Visit " + friend);
         Assert.True(FriendWindow.IsVisit);
         Assert.Equal(new[] { 5, 6 }, Cats().Select(c => c.userCat.catNo).OrderBy(n => n));
         Assert.Contains("visitHideObjects[0]=hidden", Show("HouseManager"));
-        // J12: the back key in a friend's house goes home
+        // The back key in a friend's house goes home
         Play.Do("key Escape");
         Assert.False(FriendWindow.IsVisit);
         Assert.Equal(new[] { 1 }, Cats().Select(c => c.userCat.catNo));
     }
 
-    [Fact] public void J08_J16_PlaceAndPutAway() { using var d = new Device(); d.Run(J08Body); }
-    static void J08Body()
+    [Fact] public void PlaceAndPutAway() { using var d = new Device(); d.Run(PlaceAndPutAwayBody); }
+    static void PlaceAndPutAwayBody()
     {
         Home(0, 1, "1:-1 2:-1 3:1 4:-1:1");
         Play.Do("tap HouseMenuWindow.ClickCatWindow");
@@ -115,8 +115,8 @@ public class HouseTests
         Assert.Empty(Cats());
     }
 
-    [Fact] public void J09_CatActor() { using var d = new Device(); d.Run(J09Body); }
-    static void J09Body()
+    [Fact] public void CatActor() { using var d = new Device(); d.Run(CatActorBody); }
+    static void CatActorBody()
     {
         var toy = MstData.BuildingList.First(b => MstData.CheckAnimationFurniture(b)).id;
         // the toy stands just above the cats' wall, out of reach of a touch on the cat
@@ -150,8 +150,8 @@ public class HouseTests
         Assert.Equal("Room", cat.transform.parent.name);
     }
 
-    [Fact] public void J10_DoubleTap() { using var d = new Device(); d.Run(J10Body); }
-    static void J10Body()
+    [Fact] public void DoubleTap() { using var d = new Device(); d.Run(DoubleTapBody); }
+    static void DoubleTapBody()
     {
         Home(0, 2, "1:0 2:0");
         bool Comes()
@@ -171,8 +171,8 @@ public class HouseTests
         Assert.True(Comes());
     }
 
-    [Fact] public void J11_Header() { using var d = new Device(); d.Run(J11Body); }
-    static void J11Body()
+    [Fact] public void Header() { using var d = new Device(); d.Run(HeaderBody); }
+    static void HeaderBody()
     {
         Home(0, 1, "");
         Assert.Contains("lifeNumText=\"20\" addLifeTimeText=\"MAX!\"", Show("HouseHeader"));
@@ -189,8 +189,8 @@ public class HouseTests
         Assert.Contains("coinText=\"700\" diamondText=\"300\"", Show("HouseHeader"));
     }
 
-    [Fact] public void J12_Leave() { using var d = new Device(); d.Run(J12Body); }
-    static void J12Body()
+    [Fact] public void Leave() { using var d = new Device(); d.Run(LeaveBody); }
+    static void LeaveBody()
     {
         Home(0, 1, "");
         foreach (var (tap, scene) in new[] { ("ClickStudio", "[Studio]"), ("ClickContest", "[ContestSelect]"), ("ClickPuzzleStageSelect", "[PuzzleSelect]") })
@@ -212,8 +212,8 @@ public class HouseTests
         Assert.StartsWith("[Title]", Play.Do("show"));
     }
 
-    [Fact] public void J13_J14_MenuAndHelp() { using var d = new Device(); d.Run(J13Body); }
-    static void J13Body()
+    [Fact] public void MenuAndHelp() { using var d = new Device(); d.Run(MenuAndHelpBody); }
+    static void MenuAndHelpBody()
     {
         Home(0, 1, "1:-1");
         var menu = new[] { ("ClickCatWindow", "CatVisualDictionaryWindow: allListWindow"), ("ClickProfileWindow", "ProfileWindow: window"),
@@ -241,8 +241,8 @@ public class HouseTests
         Assert.Equal("help_8_en", Page());
     }
 
-    [Fact] public void J15_J17_DictionaryAndStatus() { using var d = new Device(); d.Run(J15Body); }
-    static void J15Body()
+    [Fact] public void DictionaryAndStatus() { using var d = new Device(); d.Run(DictionaryAndStatusBody); }
+    static void DictionaryAndStatusBody()
     {
         // a12 is a disabled type: listed only because one is owned
         Home(0, 2, "1:0::0:40 1:-1 12:-1 2:-1:2:0");
@@ -258,7 +258,7 @@ public class HouseTests
         Assert.Equal(0, UINotice.GetNotice(UINoticeType.GrowthBaby));
         Play.Do("tap CatTypeNode[0].Click");
         Assert.Equal(2, Show("CatIdentityNode").Split('\n').Count(l => l.StartsWith("CatIdentityNode: nameText")));
-        // J17: the status of a long-pressed cat, renamed on close; a blank name is ignored
+        // The status of a long-pressed cat, renamed on close; a blank name is ignored
         Play.Do("tap CatIdentityNode[0].Press");
         Assert.Contains("statusWindow=open", Show("CatStatusWindow"));
         Assert.Contains("levelText=\"Lv.3\" expText=\"exp 40/67\" charmText=\"48 point\"", Show("CatStatusWindow"));
@@ -272,8 +272,8 @@ public class HouseTests
         Assert.Contains("statusWindow=closed", Show("CatStatusWindow"));
     }
 
-    [Fact] public void J19_SellSurplus() { using var d = new Device(); d.Run(J19Body); }
-    static void J19Body()
+    [Fact] public void SellSurplus() { using var d = new Device(); d.Run(SellSurplusBody); }
+    static void SellSurplusBody()
     {
         Home(0, 1, "1:0" + string.Concat(Enumerable.Repeat(" 1:-1", 10)));
         Play.Do("tap LoginBonusWindow.Close");
@@ -293,8 +293,8 @@ public class HouseTests
         Assert.Contains("window=open", Show("NewsManager"));
     }
 
-    [Fact] public void J20_KittenSize() { using var d = new Device(); d.Run(J20Body); }
-    static void J20Body()
+    [Fact] public void KittenSize() { using var d = new Device(); d.Run(KittenSizeBody); }
+    static void KittenSizeBody()
     {
         Home(0, 1, "1:-1:2:0");
         Play.Do("tap HouseMenuWindow.ClickCatWindow");
@@ -315,8 +315,8 @@ public class HouseTests
         Assert.Equal(0.75f, Cats().Single().scale);
     }
 
-    [Fact] public void J21_BuyCapacity() { using var d = new Device(); d.Run(J21Body); }
-    static void J21Body()
+    [Fact] public void BuyCapacity() { using var d = new Device(); d.Run(BuyCapacityBody); }
+    static void BuyCapacityBody()
     {
         Home(3, 1, "1:0");
         Play.Do("tap CatVisualDictionaryWindow.OpenLimitWindow");
@@ -339,15 +339,15 @@ public class HouseTests
         Assert.False(Get<UnityEngine.UI.Button>(Play.Get<CatLimitWindow>(), "selectBuyButton").interactable);
     }
 
-    [Fact] public void J22_J23_J24_Breeding() { using var d = new Device(); d.Run(J22Body); }
-    static void J22Body()
+    [Fact] public void Breeding() { using var d = new Device(); d.Run(BreedingBody); }
+    static void BreedingBody()
     {
         Home(100, 2, "1:0 2:-1 3:-1 4:-1:2:100", () => SD.studioTutorial = 0);
         Play.Do("tap HouseMenuWindow.ClickCouplingWindow");
         Assert.Contains("errorWindow=open mainWindow=closed", Show("CouplingWindow"));
         SD.studioTutorial = 1;
         Play.Do("tap HouseMenuWindow.ClickCouplingWindow");
-        // J16: a growing kitten cannot breed
+        // A growing kitten cannot breed
         Play.Do("tap CatTypeNode[3].Click");
         Play.Do("tap CatIdentityNode[0].Click");
         Assert.Contains("informationText=\"t379\"", Show("CouplingWindow"));
@@ -370,7 +370,7 @@ public class HouseTests
         Play.Do("tap CatIdentityNode[0].Click");
         Assert.Contains("couplingNameTexts[1]=\"\"", Show("CouplingWindow"));
         Assert.Contains("startButtonObject=shown", Show("CouplingWindow"));
-        // J23: start, both cats wait a day with a running timer
+        // Start, both cats wait a day with a running timer
         Play.Do("tap CouplingWindow.ClickStart");
         Assert.Contains("confirmTimeText=\"24:00:00\"", Show("CouplingWindow"));
         Play.Do("tap CouplingWindow.ClickStartConfirm");
@@ -378,7 +378,7 @@ public class HouseTests
         Assert.Matches("couplingTimeText=\"23:59:5.\" startButtonObject=hidden skipButtonObject=shown completeButtonObject=hidden", Show("CouplingWindow"));
         Play.Do("tap CatTypeNode[1].Click");
         Assert.Contains("typeListText=\"a3\"", Show("CouplingWindow"));
-        // J24: skip for 5 diamonds an hour started; short opens the lack window
+        // Skip for 5 diamonds an hour started; short opens the lack window
         Play.Do("tap CouplingWindow.ClickSkip");
         Assert.Contains("skipNeedDiamondText=\"x120\"", Show("CouplingWindow"));
         Play.Do("tap CouplingWindow.ClickSkipConfirm");
@@ -392,8 +392,8 @@ public class HouseTests
         Assert.Equal(1, UINotice.GetNotice(UINoticeType.FinishCoupling));
     }
 
-    [Fact] public void J25_J18_Baby() { using var d = new Device(); d.Run(J25Body); }
-    static void J25Body()
+    [Fact] public void Baby() { using var d = new Device(); d.Run(BabyBody); }
+    static void BabyBody()
     {
         Home(0, 1, "1:0 2:-1:1:0 3:-1:1:0", () => SD.UserCat.data.Add(new UserCatData(999, 0, -1, 0)));
         Play.Do("tap HouseMenuWindow.ClickCouplingWindow");
@@ -412,7 +412,7 @@ public class HouseTests
         Play.Do("type CatNameInputWindow.nameInputField Mimi");
         Play.Do("tap CatNameInputWindow.Close");
         Assert.Equal("Mimi", baby.name);
-        // J18: the House is full: the put-away list (cats placed here) frees a slot, then the baby is placed
+        // The House is full: the put-away list (cats placed here) frees a slot, then the baby is placed
         Assert.Matches("window=open .*limitText=\"1/1\"", Show("CatPutAwayWindow"));
         Assert.Single(Get<System.Collections.Generic.List<CatPutAwayNode>>(Play.Get<CatPutAwayWindow>(), "nodeList"), n => n.gameObject.activeSelf);
         Play.Do("tap CatPutAwayWindow.Click");
@@ -424,8 +424,8 @@ public class HouseTests
         Assert.Contains("window=closed", Show("CatPutAwayWindow"));
     }
 
-    [Fact] public void J26_Stroke() { using var d = new Device(); d.Run(J26Body); }
-    static void J26Body()
+    [Fact] public void Stroke() { using var d = new Device(); d.Run(StrokeBody); }
+    static void StrokeBody()
     {
         Home(0, 1, "1:0::0:4", () => SD.life = 3);
         var cat = Cats().Single();
@@ -440,7 +440,7 @@ public class HouseTests
             {
                 Play.Do("wait 2.1");
                 Assert.Contains("gaugeObject=shown arrowObject=shown", Show("CatStrokeGauge"));
-                Assert.Equal(cat.transform.position.x, gauge.transform.localPosition.x, 2);   // J106: the gauge follows the stroked cat
+                Assert.Equal(cat.transform.position.x, gauge.transform.localPosition.x, 2);   // The gauge follows the stroked cat
                 Assert.Equal(cat.transform.position.y, gauge.transform.localPosition.y, 2);
                 var dir = new[] { (0, 1), (-1, 0), (0, -1), (1, 0) }[(int)Get<CatStrokeGauge.Direction>(gauge, "direction")];
                 var s = right ? 200 : -200;

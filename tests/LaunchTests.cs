@@ -1,4 +1,4 @@
-// Launch, title, settings, takeover, rating and feedback, local and cloud save, paying (issue 10).
+// Launch, title, settings, takeover, rating and feedback, local and cloud save, paying.
 using System;
 using System.IO;
 using System.Linq;
@@ -35,15 +35,15 @@ public class LaunchTests
         File.WriteAllText(Path.Combine(Play.Home, "PlayerPrefs.json"), o.ToString());
     }
 
-    // J01: the first start registers an account, a later start logs in with the stored id
-    [Fact] public void J01_FirstStartRegistersLaterStartsLogIn()
+    // The first start registers an account, a later start logs in with the stored id
+    [Fact] public void FirstStartRegistersLaterStartsLogIn()
     {
         using var d = new Device();
-        var id = (string)d.Run(J01First);
+        var id = (string)d.Run(FirstStart);
         using var again = new Device(d.Home);
-        again.Run(J01Again, id);
+        again.Run(LaterStart, id);
     }
-    static string J01First()
+    static string FirstStart()
     {
         Play.Boot();
         var u = Me;
@@ -53,7 +53,7 @@ public class LaunchTests
         Quit();
         return u.GenerateId;
     }
-    static void J01Again(string id)
+    static void LaterStart(string id)
     {
         int users = Play.Server.Users.Count, referrers = Play.Server.Referrers.Count;
         Play.Boot();
@@ -63,21 +63,21 @@ public class LaunchTests
         Assert.Equal(Me.PublicId, SaveData.PublicId);
     }
 
-    // J02: the local save is read at start; offline time refills life and hearts up to their caps; live timers tick
-    [Fact] public void J02_LoadLocalSaveAndTimers()
+    // The local save is read at start; offline time refills life and hearts up to their caps; live timers tick
+    [Fact] public void LoadLocalSaveAndTimers()
     {
-        using (var fresh = new Device()) fresh.Run(J02Fresh);
+        using (var fresh = new Device()) fresh.Run(FreshSave);
         using var d = new Device();
-        d.Run(J02Saved);
+        d.Run(SavedAndTimers);
     }
-    static void J02Fresh()
+    static void FreshSave()
     {
         EngineHost.Language = SystemLanguage.English;
         Play.Boot();
         var sd = SaveData.Instance;
         Assert.Equal((20, 10, 100, 1, 5, false), (sd.life, sd.heart, sd.padPoint, sd.catCapacityHouse, sd.furnitureCapacityHouse, sd.japanese));
     }
-    static void J02Saved()
+    static void SavedAndTimers()
     {
         var ints = Enumerable.Repeat("", (int)SaveData.IntDataEnum.Max).ToArray();
         ints[(int)SaveData.IntDataEnum.Coin] = "123";
@@ -99,13 +99,13 @@ public class LaunchTests
         Assert.InRange(sd.addLifeTimer, 290, 300);
     }
 
-    // J03: the server's settings reach the title; a newer version opens the update prompt, forced → no close
-    [Fact] public void J03_ServerSettingsAndUpdatePrompt()
+    // The server's settings reach the title; a newer version opens the update prompt, forced → no close
+    [Fact] public void ServerSettingsAndUpdatePrompt()
     {
         using var d = new Device();
-        d.Run(J03Body);
+        d.Run(ServerSettingsBody);
     }
-    static void J03Body() => WithGeneral(1, g => { g.string1 = "1.0.1"; g.int4 = 1; }, () =>
+    static void ServerSettingsBody() => WithGeneral(1, g => { g.string1 = "1.0.1"; g.int4 = 1; }, () =>
     {
         Play.Boot();
         var screen = Play.Do("show MarketInduction");
@@ -116,15 +116,15 @@ public class LaunchTests
         Assert.Contains("OpenURL: market://", Play.Do("tap MarketInduction.YesButton"));
     });
 
-    // J04: the cross-promotion dialog shows the server's texts until it is accepted once
-    [Fact] public void J04_CrossPromotion()
+    // The cross-promotion dialog shows the server's texts until it is accepted once
+    [Fact] public void CrossPromotion()
     {
         using var d = new Device();
-        d.Run(J04Body);
+        d.Run(CrossPromotionBody);
         using var again = new Device(d.Home);
-        again.Run(J04Again);
+        again.Run(CrossPromotionAgain);
     }
-    static void J04Body()
+    static void CrossPromotionBody()
     {
         Play.Boot();
         Assert.Contains("incentiveDialog=shown titleText=\"おすすめ\" messageText=\"新しいアプリを遊んでみませんか？\"", Play.Do("show IncentiveManager2"));
@@ -133,19 +133,19 @@ public class LaunchTests
         Assert.Contains("OpenURL: https://apps.example/new", Play.Do("tap IncentiveManager2.Yes"));
         Quit();
     }
-    static void J04Again()
+    static void CrossPromotionAgain()
     {
         Play.Boot();
         Assert.Contains("incentiveDialog=hidden", Play.Do("show IncentiveManager2"));
     }
 
-    // J05: title: no update prompt on the same version, back key → exit dialog, Twitter link by language, start → House
-    [Fact] public void J05_TitleScreen()
+    // Title: no update prompt on the same version, back key → exit dialog, Twitter link by language, start → House
+    [Fact] public void TitleScreen()
     {
         using var d = new Device();
-        d.Run(J05Body);
+        d.Run(TitleScreenBody);
     }
-    static void J05Body() => WithGeneral(5, g => g.string2 = "https://twitter.com/sample_app_en", () =>
+    static void TitleScreenBody() => WithGeneral(5, g => g.string2 = "https://twitter.com/sample_app_en", () =>
     {
         Play.Boot();
         Assert.Contains("MarketInduction: window=closed", Play.Do("show MarketInduction"));
@@ -161,15 +161,15 @@ public class LaunchTests
         Assert.StartsWith("[House]", Play.Do("show"));
     });
 
-    // J06: delete all data: the save is gone, the app quits, the next start registers a new account
-    [Fact] public void J06_DeleteAllData()
+    // Delete all data: the save is gone, the app quits, the next start registers a new account
+    [Fact] public void DeleteAllData()
     {
         using var d = new Device();
-        var id = (string)d.Run(J06Body);
+        var id = (string)d.Run(DeleteAllDataBody);
         using var again = new Device(d.Home);
-        Assert.NotEqual(id, (string)again.Run(J06Again));
+        Assert.NotEqual(id, (string)again.Run(DeleteAllDataAgain));
     }
-    static string J06Body()
+    static string DeleteAllDataBody()
     {
         Play.Boot();
         var id = MainManager.User.GenerateId;
@@ -178,22 +178,22 @@ public class LaunchTests
         Assert.Equal("{}", File.ReadAllText(EngineHost.PlayerPrefsPath));
         return id;
     }
-    static string J06Again()
+    static string DeleteAllDataAgain()
     {
         Play.Boot();
         Assert.Equal(Me.PublicId, SaveData.PublicId);
         return MainManager.User.GenerateId;
     }
 
-    // J85 (and issue 7): the sound settings are stored, and the stored mute and volume are applied at the next start
-    [Fact] public void J85_SoundSettingsKeptAfterRestart()
+    // The sound settings are stored, and the stored mute and volume are applied at the next start
+    [Fact] public void SoundSettingsKeptAfterRestart()
     {
         using var d = new Device();
-        d.Run(J85Body);
+        d.Run(SoundSettingsBody);
         using var again = new Device(d.Home);
-        again.Run(J85Again);
+        again.Run(SoundSettingsAgain);
     }
-    static void J85Body()
+    static void SoundSettingsBody()
     {
         House();
         Play.Do("tap SettingWindow.Open");
@@ -201,7 +201,7 @@ public class LaunchTests
         Play.Do("tap SettingWindow.SliderSE 0.25");
         Quit();
     }
-    static void J85Again()
+    static void SoundSettingsAgain()
     {
         House();
         Assert.All(SoundManager.SeSources, s => Assert.True(s.mute && s.volume == 0.25f));
@@ -214,13 +214,13 @@ public class LaunchTests
         Assert.Equal(new[] { "BuyShop" }, EngineHost.Played);
     }
 
-    // J86: a button tap plays "TouchSound" (left button or submit only); an unknown name plays nothing
-    [Fact] public void J86_PlaySounds()
+    // A button tap plays "TouchSound" (left button or submit only); an unknown name plays nothing
+    [Fact] public void PlaySounds()
     {
         using var d = new Device();
-        d.Run(J86Body);
+        d.Run(PlaySoundsBody);
     }
-    static void J86Body()
+    static void PlaySoundsBody()
     {
         House();
         var button = new GameObject("button").AddComponent<UnityEngine.UI.Button>().gameObject.AddComponent<TapButtonSound>();
@@ -234,13 +234,13 @@ public class LaunchTests
         Assert.Contains("sound: BuyShop", Play.Do("tap InventoryWindow.ClickBuy"));
     }
 
-    // J87: notification flags; on pause: life and hearts full (if on), breeding done, the 2- and 7-day reminders
-    [Fact] public void J87_Notifications()
+    // Notification flags; on pause: life and hearts full (if on), breeding done, the 2- and 7-day reminders
+    [Fact] public void Notifications()
     {
         using var d = new Device();
-        d.Run(J87Body);
+        d.Run(NotificationsBody);
     }
-    static void J87Body()
+    static void NotificationsBody()
     {
         House();
         Play.Do("tap SettingWindow.ToggleHeartNotice false");
@@ -254,15 +254,15 @@ public class LaunchTests
         Assert.InRange((LocalNotification.Scheduled[2].fireTime - DateTime.Now).TotalDays, 6.99, 7);
     }
 
-    // J88: the language switch is stored and kept; the same language again does nothing
-    [Fact] public void J88_Language()
+    // The language switch is stored and kept; the same language again does nothing
+    [Fact] public void Language()
     {
         using var d = new Device();
-        d.Run(J88Body);
+        d.Run(LanguageBody);
         using var again = new Device(d.Home);
-        again.Run(J88Again);
+        again.Run(LanguageAgain);
     }
-    static void J88Body()
+    static void LanguageBody()
     {
         House();
         Play.Do("tap SettingWindow.Open");
@@ -270,7 +270,7 @@ public class LaunchTests
         Assert.Contains("jpObject=hidden usObject=shown", Play.Do("show SettingWindow"));
         Quit();
     }
-    static void J88Again()
+    static void LanguageAgain()
     {
         House();
         Assert.False(SaveData.Instance.japanese);
@@ -278,13 +278,13 @@ public class LaunchTests
         Assert.Contains("jpObject=hidden usObject=hidden", Play.Do("show SettingWindow"));   // not opened yet: untouched
     }
 
-    // J89: the Twitter link: linking stores the access token (check shown), a second tap unlinks
-    [Fact] public void J89_TwitterLink()
+    // The Twitter link: linking stores the access token (check shown), a second tap unlinks
+    [Fact] public void TwitterLink()
     {
         using var d = new Device();
-        d.Run(J89Body);
+        d.Run(TwitterLinkBody);
     }
-    static void J89Body()
+    static void TwitterLinkBody()
     {
         House();
         Play.Do("tap SettingWindow.Open");
@@ -296,11 +296,11 @@ public class LaunchTests
         Assert.False(MainManager.Instance.twitterController.IsInitialize);
     }
 
-    // J90: takeover password: 4..15 characters (t443), both fields equal (t444), a change must differ (t445)
-    [Fact] public void J90_RegisterTakeoverPassword()
+    // Takeover password: 4..15 characters (t443), both fields equal (t444), a change must differ (t445)
+    [Fact] public void RegisterTakeoverPassword()
     {
         using var d = new Device();
-        d.Run(J90Body);
+        d.Run(TakeoverPasswordBody);
     }
     static string Register(string password, string confirm = null)
     {
@@ -310,7 +310,7 @@ public class LaunchTests
         var screen = Play.Do("show TakeoverRegisterWindow");
         return screen.Substring(screen.IndexOf("infoText="));
     }
-    static void J90Body()
+    static void TakeoverPasswordBody()
     {
         House();
         Play.Do("tap TakeoverRegisterWindow.Open");
@@ -327,15 +327,15 @@ public class LaunchTests
         Assert.Equal("pass", rec.Password);
     }
 
-    // J91 (and J109): a second phone takes the account over; the old account's save comes back from the server
-    [Fact] public void J91_TakeoverOnSecondDevice()
+    // A second phone takes the account over; the old account's save comes back from the server
+    [Fact] public void TakeoverOnSecondDevice()
     {
         using var a = new Device();
-        var serial = (string)a.Run(J91Old);
+        var serial = (string)a.Run(TakeoverOldDevice);
         using var b = new Device();
-        b.Run(J91New, serial);
+        b.Run(TakeoverNewDevice, serial);
     }
-    static string J91Old()
+    static string TakeoverOldDevice()
     {
         House();
         SaveData.Instance.coin = 777;
@@ -354,7 +354,7 @@ public class LaunchTests
         Play.Do("tap TakeoverTransferWindow.ClickOK");
         return Play.Do("show TakeoverTransferWindow");
     }
-    static void J91New(string serial)
+    static void TakeoverNewDevice(string serial)
     {
         Play.Boot();
         Play.Do("tap TakeoverTransferWindow.Open");
@@ -373,14 +373,14 @@ public class LaunchTests
         Assert.Contains("coinText=\"777\"", Play.Do("show HouseHeader"));
     }
 
-    // J92: the rating prompt after the server's count of checks, once; Rate → store, Later → counted again
-    [Fact] public void J92_AskForRating()
+    // The rating prompt after the server's count of checks, once; Rate → store, Later → counted again
+    [Fact] public void AskForRating()
     {
-        using (var d = new Device()) d.Run(J92Body);
+        using (var d = new Device()) d.Run(AskForRatingBody);
         using var never = new Device();
-        never.Run(J92NoSetting);
+        never.Run(AskForRatingNoSetting);
     }
-    static void J92Body()
+    static void AskForRatingBody()
     {
         House();
         var rate = Play.Get<RateDialog>();
@@ -406,7 +406,7 @@ public class LaunchTests
         Assert.StartsWith("market://", EngineHost.OpenedUrls.Last());
         Assert.False(UnityEngine.Object.Instantiate(rate).RateCheck(true));   // asked once
     }
-    static void J92NoSetting() => WithGeneral(2, g => g.id = 0, () =>
+    static void AskForRatingNoSetting() => WithGeneral(2, g => g.id = 0, () =>
     {
         House();
         SaveData.Instance.appRateCount = 10;
@@ -414,13 +414,13 @@ public class LaunchTests
         Assert.Equal(10, SaveData.Instance.appRateCount);
     });
 
-    // J93: in-app feedback: an empty text is refused; a text is sent to the server
-    [Fact] public void J93_InAppFeedback()
+    // In-app feedback: an empty text is refused; a text is sent to the server
+    [Fact] public void InAppFeedback()
     {
         using var d = new Device();
-        d.Run(J93Body);
+        d.Run(InAppFeedbackBody);
     }
-    static void J93Body()
+    static void InAppFeedbackBody()
     {
         House();
         Play.Do("tap RateDialog.Dialognegative1");
@@ -434,13 +434,13 @@ public class LaunchTests
         Assert.Equal(("0", "More cats please", "1.0"), (f["type"], f["comment"], f["app_ver"]));
     }
 
-    // J94: contact by mail: an empty, placeholder or "@…" address shows the error for 2 s; a name becomes a Gmail address
-    [Fact] public void J94_ContactByMail()
+    // Contact by mail: an empty, placeholder or "@…" address shows the error for 2 s; a name becomes a Gmail address
+    [Fact] public void ContactByMail()
     {
         using var d = new Device();
-        d.Run(J94Body);
+        d.Run(ContactByMailBody);
     }
-    static void J94Body()
+    static void ContactByMailBody()
     {
         House();
         Play.Do("tap FeedBackManager.Open");
@@ -459,15 +459,15 @@ public class LaunchTests
         Assert.Contains("Gmail    : cat.lover@gmail.com\nID       : " + SaveData.PublicId + "\nVer      : 1.0\n", url);
     }
 
-    // J107 (and issue 7): the local save keeps everything over a restart, plusContinue too
-    [Fact] public void J107_SaveLocallyRestartResumes()
+    // The local save keeps everything over a restart, plusContinue too
+    [Fact] public void SaveLocallyRestartResumes()
     {
         using var d = new Device();
-        d.Run(J107Body);
+        d.Run(SaveLocallyBody);
         using var again = new Device(d.Home);
-        again.Run(J107Again);
+        again.Run(SaveLocallyAgain);
     }
-    static void J107Body()
+    static void SaveLocallyBody()
     {
         House();
         var sd = SaveData.Instance;
@@ -476,7 +476,7 @@ public class LaunchTests
         sd.AddNewBuilding(139);
         Quit();
     }
-    static void J107Again()
+    static void SaveLocallyAgain()
     {
         Play.Boot();
         var sd = SaveData.Instance;
@@ -486,13 +486,13 @@ public class LaunchTests
         Assert.Contains("coinText=\"4321\"", Play.Do("show HouseHeader"));
     }
 
-    // J108: on pause the server stores the save
-    [Fact] public void J108_CloudBackup()
+    // On pause the server stores the save
+    [Fact] public void CloudBackup()
     {
         using var d = new Device();
-        d.Run(J108Body);
+        d.Run(CloudBackupBody);
     }
-    static void J108Body()
+    static void CloudBackupBody()
     {
         House();
         var sd = SaveData.Instance;
@@ -504,13 +504,13 @@ public class LaunchTests
         Assert.Equal((sd.GetAllIntDataString(), sd.GetUserBuildingString(BuildingCategory.Furniture), sd.GetUserCatString()), (s["int_data"], s["furniture"], s["cat"]));
     }
 
-    // J109: a save answered with restore = 1 replaces the local data, is acknowledged, and sends the player to the title
-    [Fact] public void J109_RestoreFromServer()
+    // A save answered with restore = 1 replaces the local data, is acknowledged, and sends the player to the title
+    [Fact] public void RestoreFromServer()
     {
         using var d = new Device();
-        d.Run(J109Body);
+        d.Run(RestoreFromServerBody);
     }
-    static void J109Body()
+    static void RestoreFromServerBody()
     {
         House();
         var sd = SaveData.Instance;
@@ -529,13 +529,13 @@ public class LaunchTests
         Assert.StartsWith("[Title]", Play.Do("show"));
     }
 
-    // J110: paying with diamonds for coins (history sent); short of diamonds → the diamond shop, nothing paid; the rules below
-    [Fact] public void J110_PayAndGrantItems()
+    // Paying with diamonds for coins (history sent); short of diamonds → the diamond shop, nothing paid; the rules below
+    [Fact] public void PayAndGrantItems()
     {
         using var d = new Device();
-        d.Run(J110Body);
+        d.Run(PayAndGrantItemsBody);
     }
-    static void J110Body()
+    static void PayAndGrantItemsBody()
     {
         House();
         var sd = SaveData.Instance;

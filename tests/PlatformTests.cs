@@ -1,4 +1,4 @@
-// Issue 18: ads, attribution, asset bundles, scene changes, windows, popups, notices and UI helpers, run as the Player runs them.
+// Ads, attribution, asset bundles, scene changes, windows, popups, notices and UI helpers, run as the Player runs them.
 using System.Collections.Generic;
 using System.Linq;
 using JALNEDOR.Ad;
@@ -37,17 +37,17 @@ public class PlatformTests
         public override void OnAdRewarded(params object[] args) => Heard.Add("Rewarded");
     }
 
-    // J95: the list comes from the server and is cached; a phone that cannot reach the server uses the cache, else the defaults.
+    // The list comes from the server and is cached; a phone that cannot reach the server uses the cache, else the defaults.
     [Fact]
-    public void J95_AdList_FetchCacheDefaults()
+    public void AdList_FetchCacheDefaults()
     {
         string home;
-        using (var a = new Device()) { a.Run(J95Fetch); home = a.Home; }
-        using (var b = new Device(home)) b.Run(J95Offline, "http://127.0.0.1:9", "banner-android");
-        using (var c = new Device()) c.Run(J95Offline, "http://127.0.0.1:9", "default-banner");
+        using (var a = new Device()) { a.Run(AdListFetch); home = a.Home; }
+        using (var b = new Device(home)) b.Run(AdListOffline, "http://127.0.0.1:9", "banner-android");
+        using (var c = new Device()) c.Run(AdListOffline, "http://127.0.0.1:9", "default-banner");
         // an answer that is not JSON (an error page): the defaults, and the page is not cached
         using var page = ErrorPage();
-        using (var e = new Device()) e.Run(J95Offline, page.Prefixes.First(), "default-banner");
+        using (var e = new Device()) e.Run(AdListOffline, page.Prefixes.First(), "default-banner");
     }
     /// <summary>A web server on this machine that answers every request with an error page (HTTP 200, HTML).</summary>
     static System.Net.HttpListener ErrorPage()
@@ -71,7 +71,7 @@ public class PlatformTests
         });
         return page;
     }
-    static void J95Fetch()
+    static void AdListFetch()
     {
         Play.Boot();
         Assert.Equal(AdStatus.Loaded, AdManager.AdStatus);
@@ -82,7 +82,7 @@ public class PlatformTests
         Assert.Contains(Play.Server.AdvertisingIds, r => r.Fields["advertisingId"] == AdManager.AdvertisingId);
         Play.Do("quit");
     }
-    static void J95Offline(string url, string banner)
+    static void AdListOffline(string url, string banner)
     {
         EngineHost.ServerUrl = url;
         Play.Boot();
@@ -91,14 +91,14 @@ public class PlatformTests
         Assert.DoesNotContain("<html>", PlayerPrefs.GetString("AdManager.LastData"));
     }
 
-    // J95: per spot, inactive rows and rows of another language are skipped; each row wins its percent of what is left.
+    // Per spot, inactive rows and rows of another language are skipped; each row wins its percent of what is left.
     [Fact]
-    public void J95_Judge_WeightedPerSpot()
+    public void Judge_WeightedPerSpot()
     {
         using var d = new Device();
-        d.Run(J95JudgeBody);
+        d.Run(JudgeBody);
     }
-    static void J95JudgeBody()
+    static void JudgeBody()
     {
         // 30 of 100, then 70 of the 70 left: always one of the two, never the skipped rows, never none
         BootWithAds(Row(1, 100, "off", active: false), Row(1, 100, "en", lang: "English"), Row(1, 30, "a", lang: "Japanese"), Row(1, 70, "b"), Row(2, 100, "i"));
@@ -107,14 +107,14 @@ public class PlatformTests
         Assert.Null(AdId(3));
     }
 
-    // J96: the banner loads 3 s after it is asked and shows once loaded; the test screen logs every callback, newest first.
+    // The banner loads 3 s after it is asked and shows once loaded; the test screen logs every callback, newest first.
     [Fact]
-    public void J96_Banner_And_AdTestScreen()
+    public void Banner_And_AdTestScreen()
     {
         using var d = new Device();
-        d.Run(J96Body);
+        d.Run(BannerBody);
     }
-    static void J96Body()
+    static void BannerBody()
     {
         Play.Boot();
         Play.Do("tap SceneChangeButton.LoadScene AdSample");
@@ -134,14 +134,14 @@ public class PlatformTests
         Assert.Equal(new[] { "OnAdClosed", "OnAdRewarded", "OnAdOpening", "ShowAd", "OnAdLoaded", "LoadAd" }, Logged());
     }
 
-    // J97: the result interstitial is preloaded, shown behind the loading window, which closes when the ad closes.
+    // The result interstitial is preloaded, shown behind the loading window, which closes when the ad closes.
     [Fact]
-    public void J97_ResultInterstitial()
+    public void ResultInterstitial()
     {
         using var d = new Device();
-        d.Run(J97Body);
+        d.Run(ResultInterstitialBody);
     }
-    static void J97Body()
+    static void ResultInterstitialBody()
     {
         Play.Boot();
         Play.Do("tap SceneChangeButton.LoadScene PuzzleStage");
@@ -163,14 +163,14 @@ public class PlatformTests
         Assert.Contains("adloadingObject=hidden", Play.Do("show AdLoading"));
     }
 
-    // J96/J97: a spot the list does not serve never fills: the test screen logs the failure, no interstitial shows.
+    // A spot the list does not serve never fills: the test screen logs the failure, no interstitial shows.
     [Fact]
-    public void J97_SpotWithoutAd_NothingShows()
+    public void SpotWithoutAd_NothingShows()
     {
         using var d = new Device();
-        d.Run(J97NoFillBody);
+        d.Run(NoFillBody);
     }
-    static void J97NoFillBody()
+    static void NoFillBody()
     {
         BootWithAds(Row(1, 100, "banner"));
         Play.Do("tap SceneChangeButton.LoadScene AdSample");
@@ -181,35 +181,35 @@ public class PlatformTests
         Assert.Contains("adloadingObject=hidden", Play.Do("show AdLoading"));
     }
 
-    // J99: launch tracking carries the customer id once the phone has one (the purchase event: J39).
+    // Launch tracking carries the customer id once the phone has one (the purchase event: BuyDiamonds).
     [Fact]
-    public void J99_Attribution()
+    public void Attribution()
     {
         string home;
-        using (var a = new Device()) { a.Run(J99First); home = a.Home; }
-        using (var b = new Device(home)) b.Run(J99Again);
+        using (var a = new Device()) { a.Run(AttributionFirst); home = a.Home; }
+        using (var b = new Device(home)) b.Run(AttributionAgain);
     }
-    static void J99First()
+    static void AttributionFirst()
     {
         Play.Boot();
         Assert.Equal("trackAppLaunch", AppsFlyer.Events.Last());
         Play.Do("quit");
     }
-    static void J99Again()
+    static void AttributionAgain()
     {
         Play.Boot();
         Assert.Contains("setCustomerUserID " + MainManager.User.GenerateId, AppsFlyer.Events);
         Assert.Equal("trackAppLaunch", AppsFlyer.Events.Last());
     }
 
-    // J98: a video is kept loaded; the reward runs only after the ad's reward callback, once; not ready → no show.
+    // A video is kept loaded; the reward runs only after the ad's reward callback, once; not ready → no show.
     [Fact]
-    public void J98_RewardedVideo()
+    public void RewardedVideo()
     {
         using var d = new Device();
-        d.Run(J98Body);
+        d.Run(RewardedVideoBody);
     }
-    static void J98Body()
+    static void RewardedVideoBody()
     {
         Play.Boot();
         int early = 0, rewarded = 0;
@@ -225,14 +225,14 @@ public class PlatformTests
         Assert.True(MainManager.Instance.VideoReadey());
     }
 
-    // J100: the sample bundles come from the server stand-in (the code names 203.0.113.10); asked names the bundle lacks give no icon.
+    // The sample bundles come from the server stand-in (the code names 203.0.113.10); asked names the bundle lacks give no icon.
     [Fact]
-    public void J100_BundleSamples()
+    public void BundleSamples()
     {
         using var d = new Device();
-        d.Run(J100Body);
+        d.Run(BundleSamplesBody);
     }
-    static void J100Body()
+    static void BundleSamplesBody()
     {
         Play.Boot();
         Play.Do("tap SceneChangeButton.LoadScene AssetBundleSample");
@@ -259,14 +259,14 @@ public class PlatformTests
         Assert.Equal("", Icons(Play.Get<AssetBundleManagerSample>()));
     }
 
-    // J101: each placed cat gets its sprite from the chara_<catNo> bundle; a bundle the server lacks gives the empty sprite.
+    // Each placed cat gets its sprite from the chara_<catNo> bundle; a bundle the server lacks gives the empty sprite.
     [Fact]
-    public void J101_CatSpriteBundles()
+    public void CatSpriteBundles()
     {
         using var d = new Device();
-        d.Run(J101Body);
+        d.Run(CatSpriteBundlesBody);
     }
-    static void J101Body()
+    static void CatSpriteBundlesBody()
     {
         Play.Boot();
         var sd = SaveData.Instance;
@@ -282,14 +282,14 @@ public class PlatformTests
         Assert.Equal("empty", cats[2].catSprite.sprite.name);
     }
 
-    // J102: the effect covers the screen, the save is written when asked, the scene loads and is uncovered; a change asked while one runs is ignored.
+    // The effect covers the screen, the save is written when asked, the scene loads and is uncovered; a change asked while one runs is ignored.
     [Fact]
-    public void J102_ChangeScene()
+    public void ChangeScene()
     {
         using var d = new Device();
-        d.Run(J102Body);
+        d.Run(ChangeSceneBody);
     }
-    static void J102Body()
+    static void ChangeSceneBody()
     {
         Play.Boot();
         SaveData.Instance.coin = 777;
@@ -319,14 +319,14 @@ public class PlatformTests
         Assert.False(EscapeManager.GameSetting);
     }
 
-    // J103: a dialog animates open and closed with its background; a request while it animates is dropped; auto-close after the set time.
+    // A dialog animates open and closed with its background; a request while it animates is dropped; auto-close after the set time.
     [Fact]
-    public void J103_DialogOpenClose()
+    public void DialogOpenClose()
     {
         using var d = new Device();
-        d.Run(J103Body);
+        d.Run(DialogOpenCloseBody);
     }
-    static void J103Body()
+    static void DialogOpenCloseBody()
     {
         Play.Boot();
         var w = Field<Window>(Play.Get<LoadingWindow>(), "errorWindow");
@@ -374,14 +374,14 @@ public class PlatformTests
         Assert.False(go.activeSelf);
     }
 
-    // J104: loading, error, received items "xN" and pad points pop up over any scene that has them, silently nowhere else.
+    // Loading, error, received items "xN" and pad points pop up over any scene that has them, silently nowhere else.
     [Fact]
-    public void J104_GlobalPopups()
+    public void GlobalPopups()
     {
         using var d = new Device();
-        d.Run(J104Body);
+        d.Run(GlobalPopupsBody);
     }
-    static void J104Body()
+    static void GlobalPopupsBody()
     {
         Play.Boot();
         Play.Do("tap TitleManager.NextScene");
@@ -419,14 +419,14 @@ public class PlatformTests
     static string[] Nodes() => EngineHost.SceneObjects().SelectMany(g => g.GetComponents<GetNode>()).Where(n => n.gameObject.activeSelf)
         .Select(n => Field<UnityEngine.UI.Text>(n, "volumeText").text).ToArray();
 
-    // J105: a badge count is kept in PlayerPrefs and shown (flag and number); the All badge shows the sum; a badge shown again shows the kept count.
+    // A badge count is kept in PlayerPrefs and shown (flag and number); the All badge shows the sum; a badge shown again shows the kept count.
     [Fact]
-    public void J105_NoticeBadges()
+    public void NoticeBadges()
     {
         using var d = new Device();
-        d.Run(J105Body);
+        d.Run(NoticeBadgesBody);
     }
-    static void J105Body()
+    static void NoticeBadgesBody()
     {
         Play.Boot();
         Play.Do("tap TitleManager.NextScene");
@@ -454,14 +454,14 @@ public class PlatformTests
         Assert.Equal(("2", true, "5"), (Count(UINoticeType.UnreadNews), Flag(UINoticeType.UnreadNews), Count(UINoticeType.All)));
     }
 
-    // J106: a button clicks only when the finger moved less than 40 px; input blockers (the follower: J26's stroke gauge); animation hooks.
+    // A button clicks only when the finger moved less than 40 px; input blockers (the follower: the stroke gauge); animation hooks.
     [Fact]
-    public void J106_UiHelpers()
+    public void UiHelpers()
     {
         using var d = new Device();
-        d.Run(J106Body);
+        d.Run(UiHelpersBody);
     }
-    static void J106Body()
+    static void UiHelpersBody()
     {
         Play.Boot();
         var button = Object.Instantiate(Resources.Load<ButtonRectSet>("Button"));

@@ -1,4 +1,4 @@
-// Jobs J76-J84: the puzzle stage select, ready window and result screen; the main, studio and contest tutorials.
+// The puzzle stage select, ready window and result screen; the main, studio and contest tutorials.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -32,8 +32,8 @@ public class PuzzleTutorialTests
 
     static PuzzleSelectStageNode Node(int no) => Object.FindObjectsOfType<PuzzleSelectStageNode>().First(n => n.stageNo == no);
 
-    [Fact] public void J76_StageMap() { using var d = new Device(); d.Run(J76Body); }
-    static void J76Body()
+    [Fact] public void StageMap() { using var d = new Device(); d.Run(StageMapBody); }
+    static void StageMapBody()
     {
         ToSelect(() => { SD.SetPuzzleRank(1, 3); SD.SetPuzzleRank(2, 1); SD.heart = 3; SD.addHeartTimer = 125; });
         Assert.StartsWith("[PuzzleSelect]", Play.Do("show"));
@@ -61,8 +61,8 @@ public class PuzzleTutorialTests
         Assert.StartsWith("[House]", Play.Do("show"));
     }
 
-    [Fact] public void J77_ReadyAndItems() { using var d = new Device(); d.Run(J77Body); }
-    static void J77Body()
+    [Fact] public void ReadyAndItems() { using var d = new Device(); d.Run(ReadyAndItemsBody); }
+    static void ReadyAndItemsBody()
     {
         ToSelect(() => { SD.diamond = 20; SD.puzzleBomb = 2; });
         Play.Do("tap PuzzleSelectStageNode.Click");
@@ -101,8 +101,8 @@ public class PuzzleTutorialTests
         Assert.False(Shown(w, "dropAllObject"));
     }
 
-    [Fact] public void J78_PlayStage() { using var d = new Device(); d.Run(J78Body); }
-    static void J78Body()
+    [Fact] public void PlayAStage() { using var d = new Device(); d.Run(PlayAStageBody); }
+    static void PlayAStageBody()
     {
         ToSelect(() => SD.diamond = 25);
         var before = Play.Server.History.Count;
@@ -119,7 +119,7 @@ public class PuzzleTutorialTests
         Assert.Equal(new[] { "10", "8" }, rows.Select(f => f["item_category"]).OrderByDescending(x => int.Parse(x)));
     }
 
-    [Fact] public void J78_NoHeart_LifeRecovery() { using var d = new Device(); d.Run(NoHeartBody); }
+    [Fact] public void NoHeart_LifeRecovery() { using var d = new Device(); d.Run(NoHeartBody); }
     static void NoHeartBody()
     {
         ToSelect(() => SD.heart = 0);
@@ -132,8 +132,8 @@ public class PuzzleTutorialTests
 
     static ResultWindow Result => Play.Get<ResultWindow>();
 
-    [Fact] public void J79_ClearAndRewards() { using var d = new Device(); d.Run(J79Body); }
-    static void J79Body()
+    [Fact] public void ClearAndRewards() { using var d = new Device(); d.Run(ClearAndRewardsBody); }
+    static void ClearAndRewardsBody()
     {
         ToSelect();
         var (coin, diamond, star) = (SD.coin, SD.diamond, SD.puzzleStar);
@@ -195,8 +195,8 @@ public class PuzzleTutorialTests
         Assert.Equal((0, 3, 10), (SD.GetPuzzleDrop(5), SD.convertDiamond, SD.GetUserCatDataFromCatNo(25).Count));
     }
 
-    [Fact] public void J80_GameOverAndNext() { using var d = new Device(); d.Run(J80Body); }
-    static void J80Body()
+    [Fact] public void GameOverAndNext() { using var d = new Device(); d.Run(GameOverAndNextBody); }
+    static void GameOverAndNextBody()
     {
         ToSelect();
         var (coin, rate) = (SD.coin, SD.appRateCount);
@@ -223,8 +223,8 @@ public class PuzzleTutorialTests
 
     static void CloseShareResult() => Play.Do("tap ShareResultWindow.resultWindow.Close");
 
-    [Fact] public void J81_ShareResultAndDrop() { using var d = new Device(); d.Run(J81Body); }
-    static void J81Body()
+    [Fact] public void ShareResultAndDrop() { using var d = new Device(); d.Run(ShareResultAndDropBody); }
+    static void ShareResultAndDropBody()
     {
         ToSelect();
         var (pad, tweets, hst) = (SD.padPoint, Play.Server.Tweets.Count, Play.Server.History.Count);
@@ -279,8 +279,8 @@ public class PuzzleTutorialTests
     /// <summary>Types the lines (a line may be made when it is typed: a node's place in its list, a cat's place on the screen) and returns the tutorial's message after each ("" when none is shown).</summary>
     static string[] Steps(string who, params object[] lines) => lines.Select(o => { Play.Do(o as string ?? ((System.Func<string>)o)()); return Say(who); }).ToArray();
 
-    [Fact] public void J83_StudioTutorial() { using var d = new Device(); d.Run(J83Body); }
-    static void J83Body()
+    [Fact] public void StudioTutorialFromStart() { using var d = new Device(); d.Run(StudioTutorialBody); }
+    static void StudioTutorialBody()
     {
         ToSelect();
         Play.Do("tap PuzzleStageSelectFooter.ClickStudio");
@@ -352,8 +352,8 @@ public class PuzzleTutorialTests
         "tap ContestStageThemeWindow.OpenRecommend", "tap ContestStageThemeWindow.ExecuteRecommend", "tap ContestTutorial.NextPhase", "tap ContestStageManager.ClickDecision",
         "tap ContestStageManager.ClickCapture", "tap ContestTutorial.NextPhase", "tap ContestStageManager.ClickResult", "wait 5" };
 
-    [Fact] public void J84_ContestTutorial() { using var d = new Device(); d.Run(J84Body); }
-    static void J84Body()
+    [Fact] public void ContestTutorialFromStart() { using var d = new Device(); d.Run(ContestTutorialBody); }
+    static void ContestTutorialBody()
     {
         ToHouse();
         Play.Do("tap HouseFooter.ClickContest");
@@ -436,8 +436,8 @@ public class PuzzleTutorialTests
     static string CatType(int no) => $"tap CatVisualDictionaryWindow.catTypeNodeList[{Index<CatTypeNode>(Play.Get<CatVisualDictionaryWindow>(), "catTypeNodeList", n => F<MstCat>(n, "mstCat").id == no)}].Click";
 
 
-    [Fact] public void J82_MainTutorial() { using var d = new Device(); d.Run(J82Body); }
-    static void J82Body()
+    [Fact] public void MainTutorialFromStart() { using var d = new Device(); d.Run(MainTutorialBody); }
+    static void MainTutorialBody()
     {
         Play.Boot();
         // a new install starts with the coins and stars the tutorial's shop asks for

@@ -1,4 +1,4 @@
-// Issue 13: coin and diamond shops, lack and recovery windows, limited cat, roulette (J37-J47).
+// Coin and diamond shops, lack and recovery windows, limited cat, roulette.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,8 +21,8 @@ public class ShopTests
     static List<Dictionary<string, string>> Hst(int category) => Play.Server.History.Select(r => r.Fields)
         .Where(f => f["generate_id"] == MainManager.User.GenerateId && f["item_category"] == category.ToString()).ToList();
 
-    [Fact] public void J37_BuyCoinsWithDiamonds() { using var d = new Device(); d.Run(J37Body); }
-    static void J37Body()
+    [Fact] public void BuyCoinsWithDiamonds() { using var d = new Device(); d.Run(BuyCoinsWithDiamondsBody); }
+    static void BuyCoinsWithDiamondsBody()
     {
         House();
         SD.diamond = 30;
@@ -41,8 +41,8 @@ public class ShopTests
         Assert.Equal(5, SD.diamond);
     }
 
-    [Fact] public void J38_LoadAndOpenDiamondShop() { using var d = new Device(); d.Run(J38Body); }
-    static void J38Body()
+    [Fact] public void LoadAndOpenDiamondShop() { using var d = new Device(); d.Run(LoadAndOpenDiamondShopBody); }
+    static void LoadAndOpenDiamondShopBody()
     {
         var products = Play.Server.Seed.Products;
         Play.Server.Seed.Products = new();                          // the store knows no product: loading fails
@@ -62,8 +62,8 @@ public class ShopTests
         finally { Play.Server.Seed.Products = products; }
     }
 
-    [Fact] public void J39_BuyDiamonds() { using var d = new Device(); d.Run(J39Body); }
-    static void J39Body()
+    [Fact] public void BuyDiamonds() { using var d = new Device(); d.Run(BuyDiamondsBody); }
+    static void BuyDiamondsBody()
     {
         House();
         int diamond = SD.diamond;
@@ -76,7 +76,7 @@ public class ShopTests
         Play.Do("tap DiamondShopNode[1].Click");                    // 10 diamonds for 120 yen
         Assert.Equal(diamond + 10, SD.diamond);
         Assert.True(Has("DiamondShop", "resultWindow=open"));
-        Assert.Contains("trackRichEvent af_purchase af_currency=JPY,af_revenue=120,af_quantity=1", AppsFlyer.Events);   // J99: reported in yen
+        Assert.Contains("trackRichEvent af_purchase af_currency=JPY,af_revenue=120,af_quantity=1", AppsFlyer.Events);   // Reported in yen
         var node = UnityEngine.Object.FindObjectsOfType<DiamondShopNode>().First(x => x.productDto?.volume == 55);   // a second tap while one purchase runs is refused
         node.Click();
         node.Click();
@@ -85,8 +85,8 @@ public class ShopTests
         Assert.Equal(2, Play.Server.Purchases.Count(r => r.Fields["generate_id"] == MainManager.User.GenerateId));
     }
 
-    [Fact] public void J40_LackWindow() { using var d = new Device(); d.Run(J40Body); }
-    static void J40Body()
+    [Fact] public void LackWindow() { using var d = new Device(); d.Run(LackWindowBody); }
+    static void LackWindowBody()
     {
         House();
         SD.coin = 5; SD.diamond = 5; SD.padPoint = 5;
@@ -103,8 +103,8 @@ public class ShopTests
         Assert.True(Has("DiamondShop", "listWindow=open"));
     }
 
-    [Fact] public void J41_BuyLifeOrHearts() { using var d = new Device(); d.Run(J41Body); }
-    static void J41Body()
+    [Fact] public void BuyLifeOrHearts() { using var d = new Device(); d.Run(BuyLifeOrHeartsBody); }
+    static void BuyLifeOrHeartsBody()
     {
         House();
         SD.diamond = 30;
@@ -130,8 +130,8 @@ public class ShopTests
         Assert.Equal((heart + 10, 0), (SD.heart, SD.diamond));
     }
 
-    [Fact] public void J42_HeartsFromShards() { using var d = new Device(); d.Run(J42Body); }
-    static void J42Body()
+    [Fact] public void HeartsFromShards() { using var d = new Device(); d.Run(HeartsFromShardsBody); }
+    static void HeartsFromShardsBody()
     {
         House();
         SD.heartShard = 25;
@@ -147,8 +147,8 @@ public class ShopTests
         Assert.True(Has("LifeRecoveryWindow", $"heartShardUseText=\"0/5\" heartShardResultWindow=open heartShardResultBeforeText=\"{heart}\" heartShardResultAfterText=\"{heart + 2}\""));
     }
 
-    [Fact] public void J43_LimitedCatOffer() { using var d = new Device(); d.Run(J43Body); }
-    static void J43Body()
+    [Fact] public void LimitedCatOffer() { using var d = new Device(); d.Run(LimitedCatOfferBody); }
+    static void LimitedCatOfferBody()
     {
         var offer = Play.Server.Seed.LimitedCats[0];
         int catNo = offer.cat_no;
@@ -173,8 +173,8 @@ public class ShopTests
         Assert.Contains("leftTimeText=\"t39329t394\"", s);       // 29 days and some hours left (text keys, no localization data)
     }
 
-    [Fact] public void J44_BuyLimitedCat() { using var d = new Device(); d.Run(J44Body); }
-    static void J44Body()
+    [Fact] public void BuyLimitedCat() { using var d = new Device(); d.Run(BuyLimitedCatBody); }
+    static void BuyLimitedCatBody()
     {
         var offer = Play.Server.Seed.LimitedCats[0];
         var user = () => Play.Server.Users.Single(u => u.GenerateId == MainManager.User.GenerateId);
@@ -207,8 +207,8 @@ public class ShopTests
     /// <summary>Runs frames until the condition holds (at most a minute of play).</summary>
     static void Until(Func<bool> done) { for (int i = 0; i < 3600 && !done(); i++) Play.Do("frames 1"); Assert.True(done()); }
 
-    [Fact] public void J45_RouletteVideo() { using var d = new Device(); d.Run(J45Body); }
-    static void J45Body()
+    [Fact] public void RouletteVideo() { using var d = new Device(); d.Run(RouletteVideoBody); }
+    static void RouletteVideoBody()
     {
         var gacha = Play.Server.Seed.Gacha;
         Play.Server.Seed.Gacha = new();                             // no roulette table: the error window
@@ -241,8 +241,8 @@ public class ShopTests
         Assert.True(RouletteManager.AnimationNow);
     }
 
-    [Fact] public void J46_SpinAndWin() { using var d = new Device(); d.Run(J46Body); }
-    static void J46Body()
+    [Fact] public void SpinAndWin() { using var d = new Device(); d.Run(SpinAndWinBody); }
+    static void SpinAndWinBody()
     {
         House();
         var rm = Play.Get<RouletteManager>();
@@ -272,8 +272,8 @@ public class ShopTests
         Assert.True(Has("RouletteManager", "rouletteWindow=closed"));
     }
 
-    [Fact] public void J47_SkipRouletteWait() { using var d = new Device(); d.Run(J47Body); }
-    static void J47Body()
+    [Fact] public void SkipRouletteWait() { using var d = new Device(); d.Run(SkipRouletteWaitBody); }
+    static void SkipRouletteWaitBody()
     {
         House();
         SD.rouletteVideoTimer = 3700;

@@ -1,4 +1,4 @@
-// Issue 16: the Studio (photos, album, sharing) and the contests, played through the Player's taps.
+// The Studio (photos, album, sharing) and the contests, played through the Player's taps.
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,18 +8,18 @@ using Xunit;
 
 public class StudioContestTests
 {
-    [Fact] public void J62_StudioSetUpAndLeave() { using var d = new Device(); d.Run(J62Body); }
-    [Fact] public void J63_J64_TakeAndSavePhoto() { using var d = new Device(); d.Run(J63Body); }
-    [Fact] public void J65_Album() { using var d = new Device(); d.Run(J65Body); }
-    [Fact] public void J66_J67_SharePhotoAndTweet() { using var d = new Device(); d.Run(J66Body); }
-    [Fact] public void J67_TweetBusyOrFailing() { using var d = new Device(); d.Run(J67Body); }
-    [Fact] public void J68_J69_J70_EnterAndChoose() { using var d = new Device(); d.Run(J68Body); }
-    [Fact] public void J71_J72_J73_J75_ArrangePhotographScoreShare() { using var d = new Device(); d.Run(J71Body); }
-    [Fact] public void J73_RankZeroPaysNothing() { using var d = new Device(); d.Run(J73ZeroBody); }
-    [Fact] public void J74_ResultWithHelpers()
+    [Fact] public void StudioSetUpAndLeave() { using var d = new Device(); d.Run(StudioSetUpAndLeaveBody); }
+    [Fact] public void TakeAndSavePhoto() { using var d = new Device(); d.Run(TakeAndSavePhotoBody); }
+    [Fact] public void Album() { using var d = new Device(); d.Run(AlbumBody); }
+    [Fact] public void SharePhotoAndTweet() { using var d = new Device(); d.Run(SharePhotoAndTweetBody); }
+    [Fact] public void TweetBusyOrFailing() { using var d = new Device(); d.Run(TweetBusyOrFailingBody); }
+    [Fact] public void EnterAndChoose() { using var d = new Device(); d.Run(EnterAndChooseBody); }
+    [Fact] public void ArrangePhotographScoreShare() { using var d = new Device(); d.Run(ArrangePhotographScoreShareBody); }
+    [Fact] public void RankZeroPaysNothing() { using var d = new Device(); d.Run(RankZeroBody); }
+    [Fact] public void ResultWithHelpers()
     {
         using (var other = new Device()) other.Run(BootOnly);
-        using var d = new Device(); d.Run(J74Body);
+        using var d = new Device(); d.Run(ResultWithHelpersBody);
     }
 
     // ---- helpers: the save a player would have, fields the scene shows ----
@@ -55,7 +55,7 @@ public class StudioContestTests
     }
 
     // ---- Studio ----
-    static void J62Body()
+    static void StudioSetUpAndLeaveBody()
     {
         House(tutorials: 0);
         S.UserCat.data[0].useFlag = 1;
@@ -79,7 +79,7 @@ public class StudioContestTests
         Assert.StartsWith("[PuzzleSelect]", Play.Do("show"));
     }
 
-    static void J63Body()
+    static void TakeAndSavePhotoBody()
     {
         House();
         Play.Do("tap HouseFooter.ClickStudio");
@@ -96,7 +96,7 @@ public class StudioContestTests
         Assert.True(Open(m, "captureWindow"));
         Play.Do("tap StudioScreenShotManager.ClickCapture");
 
-        // J64: save, a real PNG in the pictures folder under the phone's own data
+        // Save, a real PNG in the pictures folder under the phone's own data
         S.captureStudioCount = 4;
         int pad = S.padPoint, total = S.totalCaptureCount, hst = Play.Server.History.Count;
         Play.Do("tap StudioScreenShotManager.ClickOK");
@@ -118,7 +118,7 @@ public class StudioContestTests
         Assert.Equal((pad + 1, total + 2, 5), (S.padPoint, S.totalCaptureCount, S.captureStudioCount));
     }
 
-    static void J65Body()
+    static void AlbumBody()
     {
         House();
         Play.Do("tap HouseFooter.ClickStudio");
@@ -152,7 +152,7 @@ public class StudioContestTests
         Assert.Contains("pageText=\"1/1\"", Play.Do("show StudioScreenShotManager"));      // the emptied page goes back
     }
 
-    static void J66Body()
+    static void SharePhotoAndTweetBody()
     {
         House();
         Play.Do("tap HouseFooter.ClickStudio");
@@ -162,7 +162,7 @@ public class StudioContestTests
         Assert.True(F<GameObject>(m, "captureShareRewardObject").activeSelf);
         int pad = S.padPoint, shares = S.totlaShareCount, tweets = Play.Server.Tweets.Count, hst = Play.Server.History.Count;
         Play.Do("tap StudioScreenShotManager.ClickCaptureShareButton");
-        var tw = Play.Server.Tweets.Skip(tweets).Single();                               // J67: the Twitter stand-in keeps the post
+        var tw = Play.Server.Tweets.Skip(tweets).Single();                               // The Twitter stand-in keeps the post
         Assert.Equal("s1_1", tw.Text);
         var media = Play.Server.Media.Single(x => x.Id == tw.MediaIds);
         Assert.Equal(((Texture2D)F<RawImage>(m, "captureImage").texture).EncodeToPNG(), System.Convert.FromBase64String(media.Png));
@@ -193,7 +193,7 @@ public class StudioContestTests
         Assert.Contains(Play.Server.History, r => r.UserId == Me && r.Fields["item_category"] == "1008" && r.Fields["item_id"] == "2");
     }
 
-    static void J67Body()
+    static void TweetBusyOrFailingBody()
     {
         House();
         Play.Do("tap HouseFooter.ClickStudio");
@@ -245,7 +245,7 @@ public class StudioContestTests
         if (node != "Toy") Play.Do("tap SelectBack.ClickFinish");
     }
 
-    static void J68Body()
+    static void EnterAndChooseBody()
     {
         House(0, "1:0,1:0", 1, 2, 4, 241, 243);
         ToStage();
@@ -258,7 +258,7 @@ public class StudioContestTests
         Assert.True(F<GameObject>(mgr, "captureShareButton").activeSelf && F<GameObject>(mgr, "captureShareRewardObject").activeSelf);
         Play.Do("tap ContestTutorial.SetData 1 false");
 
-        // J69: a cat toggles in and out of the selection; nothing is saved; no free slot -> t304
+        // A cat toggles in and out of the selection; nothing is saved; no free slot -> t304
         var before = JsonUtility.ToJson(S.UserCat);
         PickCat(0);
         Assert.Single(Theme.selectCatList);
@@ -271,7 +271,7 @@ public class StudioContestTests
         Assert.Contains("t304", Play.Do("show CatVisualDictionaryWindow"));
         Assert.Equal(before, JsonUtility.ToJson(S.UserCat));
 
-        // J70: toys from the box, placed by a touch; the third is refused; wall and floor
+        // Toys from the box, placed by a touch; the third is refused; wall and floor
         PickFromBox("Toy", 0);
         Assert.Single(Theme.selectBuildingList);
         PickFromBox("Toy", 1);
@@ -286,13 +286,13 @@ public class StudioContestTests
         Assert.Null(Theme.selectWall);
     }
 
-    static void J71Body()
+    static void ArrangePhotographScoreShareBody()
     {
         // cat 1 (element 1, the theme) twice and cat 4 (element 2); toys b1 90, b2 180 (element 1), b4 90 (element 2)
         House(1, "1:0,4:0", 1, 2, 4, 241, 243, 245);
         ToStage();
         var mgr = Play.Get<ContestStageManager>();
-        Play.Do("tap ContestStageManager.ClickDecision");                               // J72: nothing chosen
+        Play.Do("tap ContestStageManager.ClickDecision");                               // Nothing chosen
         Assert.True(Open(mgr, "notEnough") && Open(mgr, "notEnough2"));
         Play.Do("tap ContestStageManager.ClickCapture");
         Assert.False(Open(mgr, "captureResultWindow"));                                  // refused while the window is up
@@ -315,7 +315,7 @@ public class StudioContestTests
         Assert.True(Open(mgr, "captureResultWindow"));
         Assert.NotNull(F<RawImage>(mgr, "captureImage").texture);
 
-        // J75: share the photo: +1 pad point while fewer than 5 were paid
+        // Share the photo: +1 pad point while fewer than 5 were paid
         int pad = S.padPoint, hst = Play.Server.History.Count;
         Play.Do("tap ContestStageManager.ClickCaptureShareButton");
         Assert.Equal("s7_1", Play.Server.Tweets.Last().Text);
@@ -323,7 +323,7 @@ public class StudioContestTests
         Assert.Equal((pad + 1, 1), (S.padPoint, S.shareContestCaptureRewardCount));
         Assert.Contains(Play.Server.History.Skip(hst), r => r.Fields["item_category"] == "1008" && r.Fields["item_id"] == "7" && r.Fields["price"] == "1");
 
-        // J73: cats 2x(40+90), toys 180+80 and 90+80, wall and floor 80 each: 850, gold
+        // Cats 2x(40+90), toys 180+80 and 90+80, wall and floor 80 each: 850, gold
         int coin = S.coin, diamond = S.diamond, stages = Play.Server.Stages.Count;
         Play.Do("tap ContestStageManager.ClickResult");
         Assert.Equal((coin + 550, diamond + 1, 3), (S.coin, S.diamond, S.GetContestRank(1)));
@@ -332,7 +332,7 @@ public class StudioContestTests
         Assert.Equal(("2", "3", "1", "850"), (st["mode"], st["rank"], st["stage_id"], st["score"]));
         Assert.Equal(("260", "430", "80", "80", "0"), (st["cat_charm"], st["toy_charm"], st["wall_charm"], st["floor_charm"], st["friend_charm"]));
 
-        // J74: the panels run to the total, then the rewards
+        // The panels run to the total, then the rewards
         var r = Play.Get<ContestStageResultWindow>();
         Play.Do("wait 5");
         Play.Do("tap ContestStageResultWindow.ClickCatCharmNext");
@@ -348,7 +348,7 @@ public class StudioContestTests
         Assert.True(Open(r, "rewardWindow") && F<GameObject>(r, "totalFinish").activeSelf);
         Assert.Equal(3, F<GameObject[]>(r, "shareTotalStarObjects").Count(o => o.activeSelf));
 
-        // J75: share the result: +3 while fewer than 10 were paid; a second tap while sharing is refused
+        // Share the result: +3 while fewer than 10 were paid; a second tap while sharing is refused
         pad = S.padPoint; int tweets = Play.Server.Tweets.Count;
         r.ClickShareButton(); r.ClickShareButton();
         Play.Do("wait 1");
@@ -362,7 +362,7 @@ public class StudioContestTests
         Assert.Equal(2, ContestStageManager.mstContest.id);                              // the next contest is chosen
     }
 
-    static void J73ZeroBody()
+    static void RankZeroBody()
     {
         House(1, "1:0", 4, 4, 245, 247);
         for (int i = 1; i <= 8; i++) S.SetContestRank(i, 1);                            // contests 1-8 cleared
@@ -381,7 +381,7 @@ public class StudioContestTests
         Assert.False(F<GameObject>(Play.Get<ContestStageResultWindow>(), "shareButton").activeSelf);
     }
 
-    static void J74Body()
+    static void ResultWithHelpersBody()
     {
         // a small cat (size 1) shows at 0.75 in the result; a friend's cat brings a heart shard; a stranger gets a request
         House(1, "1:1", 1, 2, 241, 243);
