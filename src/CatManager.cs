@@ -298,8 +298,7 @@ public class CatManager : MonoBehaviour
 	{
 		get
 		{
-			string spriteName = ImageName + userCat.catNo + catMotion[(int)motionType].spriteNameList[spriteIndex];
-			return spriteName;
+			return ImageName + userCat.catNo + catMotion[(int)motionType].spriteNameList[spriteIndex];
 		}
 	}
 
@@ -732,25 +731,24 @@ public class CatManager : MonoBehaviour
 	/// </summary>
 	public virtual void ChangeMotionRandom()
 	{
-		MotionType motion = (MotionType)UnityEngine.Random.Range((int)MotionType.None, (int)MotionType.Max);
-		ChangeMotion(motion);
+		ChangeMotion((MotionType)UnityEngine.Random.Range((int)MotionType.None, (int)MotionType.Max));
 	}
 
 	public void ChangeMotionNext()
 	{
-		int i = (int)motionType + 1;
-		if (i >= (int)MotionType.Max)
+		int nextMotion = (int)motionType + 1;
+		if (nextMotion >= (int)MotionType.Max)
 		{
 			if (fatFlag == false)
 			{
-				i = (int)MotionType.None;
+				nextMotion = (int)MotionType.None;
 			}
 			else
 			{
-				i = (int)MotionType.FatNone;
+				nextMotion = (int)MotionType.FatNone;
 			}
 		}
-		ChangeMotion((MotionType)i);
+		ChangeMotion((MotionType)nextMotion);
 	}
 
     /// <summary>
@@ -921,21 +919,21 @@ public class CatManager : MonoBehaviour
 		touchPos.z = firstPos.z;
 		base.gameObject.transform.localPosition = firstPos;
 
-		MotionType tmpMotion;
+		MotionType touchMotion;
 		float distance = Vector3.Distance(touchPos, firstPos);
 		pos = touchPos - firstPos;
 		if (distance > DistanceRun)
 		{
-			tmpMotion = MotionType.TouchRun;
+			touchMotion = MotionType.TouchRun;
 		}
 		else
 		{
-			tmpMotion = MotionType.TouchWalk;
+			touchMotion = MotionType.TouchWalk;
 		}
-		velocity = pos / catMotion[(int)tmpMotion].motionTime;
+		velocity = pos / catMotion[(int)touchMotion].motionTime;
 
 		SetDirection(velocity.x);
-		ChangeMotion(tmpMotion);
+		ChangeMotion(touchMotion);
 	}
 
     public void SetVelocityBed()
@@ -1353,7 +1351,7 @@ public class CatManager : MonoBehaviour
 			ChangeMotion(MotionType.Stroke);
 			SoundManager.PlaySe("StrokeCry");
 		}
-		else if (UnityEngine.Random.Range(0, 100) < 10)
+		else if (UnityEngine.Random.Range(0, 100) < angryRate)
 		{
 			//怒る
 			ChangeMotion(MotionType.Angry);
@@ -1425,7 +1423,7 @@ public class CatManager : MonoBehaviour
 	const float HeartAlphaInit = 1.2f;
 	const float HeartAlphaMinus = 0.5f;
 
-    float percentage;
+    float heartAlpha;
 	const float HeartTime = 0.8f;
 	const float HeartMoveY = 20f;
 	const float CatOffset = 30f;
@@ -1473,8 +1471,8 @@ public class CatManager : MonoBehaviour
 		if (heartFlag)
 		{
 			heartTimer += Time.deltaTime;
-			percentage = HeartAlphaInit - ((heartTimer / HeartTime) * HeartAlphaMinus);
-			this.heartSprite.color = new Color(1, 1, 1, percentage);
+			heartAlpha = HeartAlphaInit - ((heartTimer / HeartTime) * HeartAlphaMinus);
+			this.heartSprite.color = new Color(1, 1, 1, heartAlpha);
 		}
 	}
 	#endregion
@@ -1909,9 +1907,9 @@ public class CatManager : MonoBehaviour
 	//指定猫のカメラへ同じ位置に
 	public Vector3 GetWorldPosFromTargetCamera(GameObject target)
 	{
-		Vector2 position3D = camera.WorldToViewportPoint(target.transform.position);
+		Vector2 viewportPos = camera.WorldToViewportPoint(target.transform.position);
 
-		return targetCamera.ViewportToWorldPoint(position3D);
+		return targetCamera.ViewportToWorldPoint(viewportPos);
 	}
 
 	[SerializeField]
