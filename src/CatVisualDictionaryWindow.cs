@@ -151,7 +151,7 @@ public class CatVisualDictionaryWindow : MonoBehaviour
         // Raises the growth notice when any cat fetched for mix 2 has wait at or below zero, which
         // is the same test that sends a tapped cat to the size picker. Otherwise the notice is
         // cleared, including when the fetch returns nothing.
-        List<UserCatData> list = SaveData.Instance.GetMixUserCatData(2);
+        List<UserCatData> list = SaveData.Instance.GetMixUserCatData((int)MixType.Child);
         if (list == null || list.Count == 0)
         {
             UINotice.SetNotice(UINoticeType.GrowthBaby, false);
@@ -179,7 +179,7 @@ public class CatVisualDictionaryWindow : MonoBehaviour
 
         List<MstCat> catList = MstData.CatList;
 
-        int num = 0;
+        int tileCount = 0;
         // The template is shown only while it is cloned and is hidden again afterwards, so it
         // never appears as a tile itself.
         catTypeNodeBase.gameObject.SetActive(true);
@@ -193,22 +193,22 @@ public class CatVisualDictionaryWindow : MonoBehaviour
                 continue;
             }
 
-            // num counts the tiles shown so far. A clone is made only when the pool has no tile at
-            // that index, and its clickAction is wired once at creation.
-            if (catTypeNodeList.Count <= num)
+            // A clone is made only when the pool has no tile at that index, and its clickAction is
+            // wired once at creation.
+            if (catTypeNodeList.Count <= tileCount)
             {
-                CatTypeNode tmp = Instantiate(catTypeNodeBase);
-                tmp.transform.SetParent(catTypeNodeBase.transform.parent, false);
-                tmp.clickAction = ClickTypeIcon;
-                catTypeNodeList.Add(tmp);
+                CatTypeNode node = Instantiate(catTypeNodeBase);
+                node.transform.SetParent(catTypeNodeBase.transform.parent, false);
+                node.clickAction = ClickTypeIcon;
+                catTypeNodeList.Add(node);
             }
 
-            catTypeNodeList[num].InitializeDictionary(catList[i], selectFavorite, isContest);
-            catTypeNodeList[num].gameObject.SetActive(true);
-            num++;
+            catTypeNodeList[tileCount].InitializeDictionary(catList[i], selectFavorite, isContest);
+            catTypeNodeList[tileCount].gameObject.SetActive(true);
+            tileCount++;
         }
         // Tiles left over from a longer earlier list are hidden.
-        for (int i = num, max = catTypeNodeList.Count; i < max; i++)
+        for (int i = tileCount, max = catTypeNodeList.Count; i < max; i++)
         {
             catTypeNodeList[i].gameObject.SetActive(false);
         }
@@ -277,12 +277,12 @@ public class CatVisualDictionaryWindow : MonoBehaviour
         {
             if (catIdentityNodeList.Count <= i)
             {
-                CatIdentityNode tmp = Instantiate(catIdentityNodeBase);
-                tmp.transform.SetParent(catIdentityNodeBase.transform.parent, false);
-                tmp.clickAction = ClickIdentityIcon;
-                tmp.pressAction = PressIdentityIcon;
-                tmp.warningAction = OpenInformation;
-                catIdentityNodeList.Add(tmp);
+                CatIdentityNode node = Instantiate(catIdentityNodeBase);
+                node.transform.SetParent(catIdentityNodeBase.transform.parent, false);
+                node.clickAction = ClickIdentityIcon;
+                node.pressAction = PressIdentityIcon;
+                node.warningAction = OpenInformation;
+                catIdentityNodeList.Add(node);
             }
 
             catIdentityNodeList[i].InitializeDictionary(mstCat, userCatDataList[i], sprite, selectFavorite, isContest);
@@ -363,7 +363,7 @@ public class CatVisualDictionaryWindow : MonoBehaviour
             //ウィンドウを閉じる
             typeListWindow.openFlag = false;
         }
-        else if (userCat.mix == 2 && userCat.wait <= 0)
+        else if (userCat.mix == (int)MixType.Child && userCat.wait <= 0)
         {
             //大人の猫なら体型選択を表示
             catSizeWindow.Open(userCat);
