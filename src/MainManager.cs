@@ -519,21 +519,21 @@ public class MainManager : MonoBehaviour
 		// 1つ目のタイマーを見る
 		//---------------------------------------------------------
 		var life = 0;
-		if(20 > SaveData.Instance.life)
-			life = (int)SaveData.Instance.addLifeTimer + (20 - SaveData.Instance.life - 1) * 300;
+		if(MstData.LifeMax > SaveData.Instance.life)
+			life = (int)SaveData.Instance.addLifeTimer + (MstData.LifeMax - SaveData.Instance.life - 1) * 300;
 		
 		//---------------------------------------------------------
 		// 2つ目のタイマーを見る
 		//---------------------------------------------------------
 		var heart = 0;
-		if(10 > SaveData.Instance.heart)
-			heart = (int)SaveData.Instance.addHeartTimer + (10 - SaveData.Instance.heart - 1) * 1200;
+		if(MstData.HeartMax > SaveData.Instance.heart)
+			heart = (int)SaveData.Instance.addHeartTimer + (MstData.HeartMax - SaveData.Instance.heart - 1) * 1200;
 
 		//---------------------------------------------------------
 		// 3つ目のタイマーを見る
 		//---------------------------------------------------------
 		var coupling = 0d;
-		var couplings = SaveData.Instance.GetMixUserCatData(1);
+		var couplings = SaveData.Instance.GetMixUserCatData((int)MixType.Fusion);
 		if(couplings != null && couplings.Count == 2)
 			coupling = couplings[0].wait;
 
@@ -556,7 +556,7 @@ public class MainManager : MonoBehaviour
 		if(coupling > 0 && SaveData.Instance.couplingNotice)
 			LocalNotification.SetNotificationAndroid(3, title, couplingMes, string.Empty, string.Empty, (int)coupling, true);
 		
-		LocalNotification.SetNotificationAndroid(4, title, secondMes, string.Empty, string.Empty, 2 * OneDay, true);
-		LocalNotification.SetNotificationAndroid(5, title, thirdMes, string.Empty, string.Empty, 7 * OneDay, true);
+		LocalNotification.SetNotificationAndroid(4, title, secondMes, string.Empty, string.Empty, Day1 * OneDay, true);
+		LocalNotification.SetNotificationAndroid(5, title, thirdMes, string.Empty, string.Empty, Day2 * OneDay, true);
 	}
 }
