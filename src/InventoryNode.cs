@@ -115,11 +115,11 @@ public class InventoryNode : MonoBehaviour
 
         if (category != MstData.BuildingCategory.Interior)
         {
-            maxNum = 10;
+            maxNum = MstData.MaxPossesionBuilding;
         }
         else
         {
-            maxNum = 1;
+            maxNum = MstData.MaxPossesionWallAndFloor;
         }
         possesionShopText.text = possesion.ToString() + "/" + maxNum.ToString();
 
@@ -187,28 +187,28 @@ public class InventoryNode : MonoBehaviour
         nameText.text = Localization.GetText(mstBuilding.name);
         if (isContest == false)
         {
-            int posNum = possesion - SaveData.Instance.GetBuildingNum(mstBuilding.id, UseFlag.Get);
-            possesionBoxText.text = posNum.ToString() + "/" + possesion.ToString();
+            int putNum = possesion - SaveData.Instance.GetBuildingNum(mstBuilding.id, UseFlag.Get);
+            possesionBoxText.text = putNum.ToString() + "/" + possesion.ToString();
         }
         else
         {
-            int posNum = 0;
+            int putNum = 0;
             if (category != MstData.BuildingCategory.Interior)
             {
-                posNum = inventoryWindow.contestThemeWindow.GetSelectBuildingNum(mstBuilding.id);
+                putNum = inventoryWindow.contestThemeWindow.GetSelectBuildingNum(mstBuilding.id);
             }
             else
             {
                 if (mstBuilding.type == 1)
                 {
-                    posNum = inventoryWindow.contestThemeWindow.selectWall == mstBuilding ? 1 : 0;
+                    putNum = inventoryWindow.contestThemeWindow.selectWall == mstBuilding ? 1 : 0;
                 }
                 else if (mstBuilding.type == 2)
                 {
-                    posNum = inventoryWindow.contestThemeWindow.selectFloor == mstBuilding ? 1 : 0;
+                    putNum = inventoryWindow.contestThemeWindow.selectFloor == mstBuilding ? 1 : 0;
                 }
             }
-            possesionBoxText.text = posNum.ToString() + "/" + possesion.ToString();
+            possesionBoxText.text = putNum.ToString() + "/" + possesion.ToString();
         }
 
         elementImage.sprite = SpriteAtlasHolder.Instance.GetElementIcon(mstBuilding.element);
