@@ -113,7 +113,7 @@ public class PuzzleSelectStageNode : MonoBehaviour {
 		if (stageDrop != null) {
 			if (stageDrop.first == true) {
 				if (stageDrop.needStar <= star) {
-					frameImage.sprite = SpriteAtlasHolder.Instance.GetUISprite("stageicon_" + (((stageNo - 1) / 50 % 8) + 1));
+					frameImage.sprite = SpriteAtlasHolder.Instance.GetUISprite("stageicon_" + (((stageNo - 1) / 50 % StageIconImageNum) + 1));
 				} else {
 					frameImage.sprite = SpriteAtlasHolder.Instance.GetUISprite("drop_stage_icon_3");
 				}
@@ -136,7 +136,7 @@ public class PuzzleSelectStageNode : MonoBehaviour {
 				SetUnrelease ();
 				frameImage.sprite = SpriteAtlasHolder.Instance.GetUISprite ("stageicon_lock");
 			} else {
-				frameImage.sprite = SpriteAtlasHolder.Instance.GetUISprite ("stageicon_" + (((stageNo - 1) / 50 % 8) + 1));
+				frameImage.sprite = SpriteAtlasHolder.Instance.GetUISprite ("stageicon_" + (((stageNo - 1) / 50 % StageIconImageNum) + 1));
 			}
 		}
 		if (starObject.activeSelf == true) {

@@ -48,11 +48,11 @@ public class ToyPolishNode : MonoBehaviour
         {
             // A user charm of 50 or more marks the toy as already at its cap, and both the filter
             // and max markers follow it.
-            filterObject.SetActive(userBuilding.charm >= 50);
+            filterObject.SetActive(userBuilding.charm >= MstData.MaxCharm);
         }
         if (maxObject != null)
         {
-            maxObject.SetActive(userBuilding.charm >= 50);
+            maxObject.SetActive(userBuilding.charm >= MstData.MaxCharm);
         }
     }
 
