@@ -170,22 +170,22 @@ using UnityEngine.UI;
             }
 
             heartNum += add;
-            string tenNum = string.Empty;
-            string recoveryNum = string.Empty;
+            string useShardText = string.Empty;
+            string recoveryText = string.Empty;
 
             if (heartNum > 0)
             {
-                tenNum = colorCode + (heartNum * 10) + "</color>";
-                recoveryNum = colorCode + "+" + heartNum + "</color>";
+                useShardText = colorCode + (heartNum * 10) + "</color>";
+                recoveryText = colorCode + "+" + heartNum + "</color>";
             }
             else
             {
-                tenNum = (heartNum * 10).ToString();
-                recoveryNum = string.Empty;
+                useShardText = (heartNum * 10).ToString();
+                recoveryText = string.Empty;
             }
 
-            heartShardUseText.text = tenNum  + "/" + SaveData.Instance.heartShard;
-            heartShardText.text = SaveData.Instance.heart.ToString() + recoveryNum;
+            heartShardUseText.text = useShardText  + "/" + SaveData.Instance.heartShard;
+            heartShardText.text = SaveData.Instance.heart.ToString() + recoveryText;
         }
 
         [SerializeField]

@@ -69,8 +69,7 @@ public class RateDialog : MonoBehaviour
 
     bool Initialize(bool clear) {
         if (!clear) return false;
-        int flg = SaveData.Instance.secondAppRateFlg;
-        if (flg == 1) return false;
+        if (SaveData.Instance.secondAppRateFlg == 1) return false;
         SaveData.Instance.secondAppRateFlg = 1;
 
         topWindow.openFlag = true;

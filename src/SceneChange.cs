@@ -74,8 +74,8 @@ public class SceneChange
         Object prefab = Resources.Load("SceneChangeEffect/Curtain");
         GameObject gameObject = Object.Instantiate(prefab) as GameObject;
         gameObject.SetActive(false);
-        SceneChangeEffectCurtain fadeInOut = gameObject.GetComponent<SceneChangeEffectCurtain>();
-        fadeInOut.save = save;
-        return fadeInOut;
+        SceneChangeEffectCurtain curtain = gameObject.GetComponent<SceneChangeEffectCurtain>();
+        curtain.save = save;
+        return curtain;
     }
 }
