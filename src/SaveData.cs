@@ -29,10 +29,7 @@ public class SaveData : MonoBehaviour
 	private const string LogOutTimeKey = "SaveData.LogOutTimeKey";
 	public DateTime LogoutDateTime {
 		get { 
-			string key = LogOutTimeKey;
-			DateTime dt = new DateTime();
-			dt = dt;
-			return DateTime.Parse(PlayerPrefs.GetString(key, dt.ToString()));
+			return DateTime.Parse(PlayerPrefs.GetString(LogOutTimeKey, new DateTime().ToString()));
 		}
 		set {
 			PlayerPrefs.SetString(LogOutTimeKey, value.ToString());
