@@ -639,7 +639,7 @@ public class SaveData : MonoBehaviour
 		
 		int identity = GetBuildingIdentity (id);
 		
-		UserBuilding.data.Add (new UserBuildingData (id, identity, -1, GetUserBuildingDataList(id).Count));
+		UserBuilding.data.Add (new UserBuildingData (id, identity, (int)UseFlag.None, GetUserBuildingDataList(id).Count));
 		
 		SaveBuildingData (true);
 	}
@@ -813,7 +813,7 @@ public class SaveData : MonoBehaviour
 			return;
 		}
 		for (int i = 0, n = UserCat.data.Count; i < n; i++) {
-			if (UserCat.data[i].useFlag == (int)UseFlag.Relinquish || UserCat.data[i].mix == 0 || UserCat.data[i].wait == 0) {
+			if (UserCat.data[i].useFlag == (int)UseFlag.Relinquish || UserCat.data[i].mix == (int)MixType.None || UserCat.data[i].wait == 0) {
 				continue;
 			}
 			
@@ -829,7 +829,7 @@ public class SaveData : MonoBehaviour
 			return;
 		}
 		for (int i = 0, n = UserCat.data.Count; i < n; i++) {
-			if (UserCat.data[i].useFlag == (int)UseFlag.Relinquish || UserCat.data[i].mix == 0 || UserCat.data[i].wait == 0) {
+			if (UserCat.data[i].useFlag == (int)UseFlag.Relinquish || UserCat.data[i].mix == (int)MixType.None || UserCat.data[i].wait == 0) {
 				continue;
 			}
 			
@@ -923,7 +923,7 @@ public class SaveData : MonoBehaviour
 	public int GetAvailableCatNum () {
 		int num = 0;
 		for (int i = 0, n = UserCat.data.Count; i < n; i++) {
-			if (UserCat.data[i].useFlag != (int)UseFlag.Relinquish && UserCat.data[i].mix == 0) {
+			if (UserCat.data[i].useFlag != (int)UseFlag.Relinquish && UserCat.data[i].mix == (int)MixType.None) {
 				num++;
 			}
 		}
@@ -961,7 +961,7 @@ public class SaveData : MonoBehaviour
 
 		int identity = GetCatIdentity (id);
 
-		UserCat.data.Add (new UserCatData (id, identity, -1, GetUserCatDataFromCatNo(id).Count));
+		UserCat.data.Add (new UserCatData (id, identity, (int)UseFlag.None, GetUserCatDataFromCatNo(id).Count));
 
 		SaveCatData (true);
 	}
@@ -1423,25 +1423,25 @@ public class SaveData : MonoBehaviour
 	
 	private void UpdateTimer () {
 		//ライフ更新
-		if (life < 20) {
+		if (life < MstData.LifeMax) {
 			addLifeTimer -= Time.deltaTime;
 			if (addLifeTimer <= 0) {
-				addLifeTimer = 5 * 60;
+				addLifeTimer = MstData.LifeAddTime;
 				life++;
 			}
 		} else {
-			addLifeTimer = 5 * 60;
+			addLifeTimer = MstData.LifeAddTime;
 		}
 		
 		//ハート更新
-		if (heart < 10) {
+		if (heart < MstData.HeartMax) {
 			addHeartTimer -= Time.deltaTime;
 			if (addHeartTimer <= 0) {
-				addHeartTimer = 20 * 60;
+				addHeartTimer = MstData.HeartAddTime;
 				heart++;
 			}
 		} else {
-			addHeartTimer = 20 * 60;
+			addHeartTimer = MstData.HeartAddTime;
 		}
 		
 		//ルーレット動画タイマー更新
@@ -1467,22 +1467,22 @@ public class SaveData : MonoBehaviour
 		//ライフ
 		addLifeTimer -= (float)t.TotalSeconds;
 		while (addLifeTimer <= 0) {
-			if (life >= 20) {
+			if (life >= MstData.LifeMax) {
 				break;
 			}
 			
-			addLifeTimer += 5 * 60;
+			addLifeTimer += MstData.LifeAddTime;
 			life++;
 		}
 		
 		//ハート
 		addHeartTimer -= (float)t.TotalSeconds;
 		while (addHeartTimer <= 0) {
-			if (heart >= 10) {
+			if (heart >= MstData.HeartMax) {
 				break;
 			}
 
-			addHeartTimer += 20 * 60;
+			addHeartTimer += MstData.HeartAddTime;
 			heart++;
 		}
 		
