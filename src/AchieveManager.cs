@@ -363,13 +363,13 @@ public class AchieveManager : MonoBehaviour {
             {
                 continue;
             }
-            bool flag = false;
-            bool step = false;
-            int num = 0;
-            num = GetAchieveConditionNum(achieveNowList[i].achieveType);
-            flag = num >= achieveNowList[i].conditionNum;
-            step = achieveNowList[i].step < SaveData.Instance.GetAchieveStep(achieveNowList[i].achieveType);
-            if (flag && !step)
+            bool isReached = false;
+            bool isReceived = false;
+            int nowNum = 0;
+            nowNum = GetAchieveConditionNum(achieveNowList[i].achieveType);
+            isReached = nowNum >= achieveNowList[i].conditionNum;
+            isReceived = achieveNowList[i].step < SaveData.Instance.GetAchieveStep(achieveNowList[i].achieveType);
+            if (isReached && !isReceived)
             {
                 return true;
             }
