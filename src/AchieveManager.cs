@@ -131,8 +131,7 @@ public class AchieveManager : MonoBehaviour {
 
     public static string GetAchieveConditionTextKey(AchieveType achieveType)
     {
-        int index = (int)achieveType;
-        return "ac" + index;
+        return "ac" + (int)achieveType;
     }
     public static string GetAchieveConditionText(AchieveType achieveType)
     {
