@@ -447,7 +447,7 @@ public class CouplingWindow : MonoBehaviour
 
         }
 
-        int second = 86400;
+        int second = MstData.CouplingTime;
 
         confirmTimeText.text =
                 (second / 3600).ToString("D2") + ":" +
@@ -463,7 +463,7 @@ public class CouplingWindow : MonoBehaviour
         for (int i = 0, n = selectCatList.Count; i < n; i++)
         {
             selectCatList[i].userCat.mix = (int)MixType.Fusion;
-            selectCatList[i].userCat.wait = 86400;
+            selectCatList[i].userCat.wait = MstData.CouplingTime;
         }
 
         type = Type.Run;
@@ -549,7 +549,7 @@ public class CouplingWindow : MonoBehaviour
         if (babyData != null)
         {
             babyData.mix = (int)MixType.Child;
-            babyData.wait = 604800;
+            babyData.wait = MstData.BabyGrowthTime;
             babyData.size = CatSizeType.Small;
         }
 
