@@ -603,9 +603,9 @@ public class CouplingWindow : MonoBehaviour
 
     void CheckPlacement()
     {
-        int num = isHouse ? SaveData.Instance.catCapacityHouse : SaveData.Instance.catCapacityStudio;
+        int capacity = isHouse ? SaveData.Instance.catCapacityHouse : SaveData.Instance.catCapacityStudio;
         int count = SaveData.Instance.GetUserCatDataFromUseFlag(isHouse ? UseFlag.House : UseFlag.Studio).Count;
-        if (num <= count)
+        if (capacity <= count)
         {
             catPutAwayWindow.Open();
         }
