@@ -95,14 +95,14 @@ public class FeedBackManager : MonoBehaviour
             return;
         }
 
-        int email = gmailInputField.text.IndexOf("@");
+        int atIndex = gmailInputField.text.IndexOf("@");
 
-        if (email > 0)
+        if (atIndex > 0)
         {  
-            gmailInputField.text = gmailInputField.text.Substring(0, email);
+            gmailInputField.text = gmailInputField.text.Substring(0, atIndex);
             gmailInputField.text += "@gmail.com";
         }
-        else if (email == 0)
+        else if (atIndex == 0)
         {
             GmailError();
             return;
@@ -112,10 +112,10 @@ public class FeedBackManager : MonoBehaviour
             gmailInputField.text += "@gmail.com";
         }
 
-        string cat = Application.productName;
+        string subject = Application.productName;
         if (dropdown != null)
         {
-            cat += " 【" + dropdown.captionText.text + "】";
+            subject += " 【" + dropdown.captionText.text + "】";
         }
 
         string deviceModel = SystemInfo.deviceModel;
@@ -159,9 +159,9 @@ public class FeedBackManager : MonoBehaviour
         body += "Language : " + Application.systemLanguage.ToString() + "\n";
 
         body = System.Uri.EscapeDataString(body);
-        cat = System.Uri.EscapeDataString(cat);
+        subject = System.Uri.EscapeDataString(subject);
 
-        Application.OpenURL("mailto:" + MailAddress + "?subject=" + cat + "&body=" + body);
+        Application.OpenURL("mailto:" + MailAddress + "?subject=" + subject + "&body=" + body);
     }
 
     public void OnValueChangedDropDown(int result)
