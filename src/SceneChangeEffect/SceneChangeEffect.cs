@@ -220,8 +220,7 @@ namespace SceneChangeEffect
         /// <param name="move">移動量</param>
         private void SetPosition(float move)
         {
-            float calc = 1.0f - move;
-            image.rectTransform.anchoredPosition = new Vector2(0.0f, Mathf.Lerp(-30.0f, 800.0f, calc));
+            image.rectTransform.anchoredPosition = new Vector2(0.0f, Mathf.Lerp(-30.0f, 800.0f, 1.0f - move));
         }
 
         // ロード中処理
