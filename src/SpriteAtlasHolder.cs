@@ -15,9 +15,9 @@ public class SpriteAtlasHolder : MonoBehaviour
         {
             if (instance == null)
             {
-                GameObject obj = Instantiate(Resources.Load("SpriteAtlasHolder")) as GameObject;
-                DontDestroyOnLoad(obj);
-                instance = obj.GetComponent<SpriteAtlasHolder>();
+                GameObject holderObject = Instantiate(Resources.Load("SpriteAtlasHolder")) as GameObject;
+                DontDestroyOnLoad(holderObject);
+                instance = holderObject.GetComponent<SpriteAtlasHolder>();
             }
             return instance;
         }

@@ -86,9 +86,9 @@ public class Window : MonoBehaviour
             // keep going even if this window's own GameObject is deactivated.
             if (coroutineObject == null)
             {
-                var w = new GameObject("WindowThread");
-                DontDestroyOnLoad(w);
-                coroutineObject = w.AddComponent<WindowThread>();
+                var threadObject = new GameObject("WindowThread");
+                DontDestroyOnLoad(threadObject);
+                coroutineObject = threadObject.AddComponent<WindowThread>();
             }
 
             // The animation type is read once, here, which is what lets Open(AnimType) and
