@@ -83,7 +83,7 @@ public class StudioManager : MonoBehaviour
         // 足りない数を追加する
         for (int i = 0, n = num; i < n; i++)
         {
-            CatManager newObject = Instantiate(catBase) as CatManager;
+            CatManager newObject = Instantiate(catBase);
 
             //親子付け・スケールとアンカー・ポジションを初期化
             newObject.transform.SetParent(catBase.transform.parent, false);
