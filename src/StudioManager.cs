@@ -55,7 +55,7 @@ public class StudioManager : MonoBehaviour
         List<UserCatData> userCatDataList = SaveData.Instance.UserCat.data;
         for (int i = 0, n = userCatDataList.Count; i < n; i++)
         {
-            if (userCatDataList[i].useFlag != 1 ||
+            if (userCatDataList[i].useFlag != (int)UseFlag.Studio ||
                 MstData.GetMstCat(userCatDataList[i].catNo) == null)
             {
                 continue;
@@ -108,7 +108,7 @@ public class StudioManager : MonoBehaviour
             {
                 // しまう状態にしておく
                 catList[i].gameObject.SetActive(false);
-                userCat.useFlag = -1;
+                userCat.useFlag = (int)UseFlag.Inventory;
                 SaveData.Instance.SaveCatData(true);
                 return true;
             }
@@ -128,7 +128,7 @@ public class StudioManager : MonoBehaviour
                 catList[i].Initialize(userCat);
                 catList[i].transform.SetLocalPosition(GetRandomPos());
                 catList[i].gameObject.SetActive(true);
-                userCat.useFlag = 1;
+                userCat.useFlag = (int)UseFlag.Studio;
                 SaveData.Instance.SaveCatData(true);
                 return true;
             }
