@@ -55,7 +55,7 @@ public class StorageNode : MonoBehaviour
         elementImage.sprite = SpriteAtlasHolder.Instance.GetElementIcon(mstBuilding.element);
 
         // おしゃれポイント
-        charmObject.SetActive(mstBuilding.category != 3);
+        charmObject.SetActive(mstBuilding.category != (int)BuildingCategory.Interior);
         if (charmObject.activeSelf)
         {
             charmText.text = (mstBuilding.charm + userBuilding.charm).ToString();
@@ -78,7 +78,7 @@ public class StorageNode : MonoBehaviour
         {
             // お題配置
             var isPut = false;
-            if (mstBuilding.category == 3)
+            if (mstBuilding.category == (int)BuildingCategory.Interior)
             {
                 if (mstBuilding.type == 1)
                 {
