@@ -21,7 +21,7 @@ public class PuzzleSelectJumpNode : MonoBehaviour
 	public void Initialize(int stageIndex, int dispStage)
 	{
 		this.stageIndex = stageIndex;
-		frameImage.sprite = SpriteAtlasHolder.Instance.GetUISprite("stageicon_" + (stageIndex % 8).ToString());
+		frameImage.sprite = SpriteAtlasHolder.Instance.GetUISprite("stageicon_" + (stageIndex % PuzzleSelectStageNode.StageIconImageNum).ToString());
 		stageId = (stageIndex - 1) * 50 + 1;
 		stageText.text = stageId.ToString();
 		var end = stageIndex * 50;
