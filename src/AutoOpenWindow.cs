@@ -31,9 +31,9 @@ public abstract class AutoOpenWindow : MonoBehaviour
     {
         if (coroutineObject == null)
         {
-            var obj = new GameObject("AutoOpenThread");
-            DontDestroyOnLoad(obj);
-            coroutineObject = obj.AddComponent<AutoOpenThread>();
+            var threadObject = new GameObject("AutoOpenThread");
+            DontDestroyOnLoad(threadObject);
+            coroutineObject = threadObject.AddComponent<AutoOpenThread>();
         }
         coroutineObject.StartCoroutine(WaitOpen());
     }

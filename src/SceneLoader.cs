@@ -12,9 +12,9 @@ public static class SceneLoader
         {
             if (sceneLoaderThread == null)
             {
-                GameObject obj = new GameObject("SceneLoaderThread");
-                UnityEngine.Object.DontDestroyOnLoad(obj);
-                sceneLoaderThread = obj.AddComponent<SceneLoaderThread>();
+                GameObject threadObject = new GameObject("SceneLoaderThread");
+                UnityEngine.Object.DontDestroyOnLoad(threadObject);
+                sceneLoaderThread = threadObject.AddComponent<SceneLoaderThread>();
             }
             return sceneLoaderThread;
         }
