@@ -30,31 +30,31 @@ public class FriendListNode : MonoBehaviour
         if (updateText != null)
         {
             System.TimeSpan diff = now - profile.UpdateDatetime;
-            string str = string.Empty;
+            string timeText = string.Empty;
             if (diff.Days > 0)
             {
                 if (diff.Days >= 99)
                 {
-                    str = "99" + Localization.GetText("t223");
+                    timeText = "99" + Localization.GetText("t223");
                 }
                 else
                 {
-                    str = diff.Days.ToString() + Localization.GetText("t223");
+                    timeText = diff.Days.ToString() + Localization.GetText("t223");
                 }
             }
             else if (diff.Hours > 0)
             {
-                str = diff.Hours.ToString() + Localization.GetText("t222");
+                timeText = diff.Hours.ToString() + Localization.GetText("t222");
             }
             else if (diff.Minutes > 0)
             {
-                str = diff.Minutes.ToString() + Localization.GetText("t221");
+                timeText = diff.Minutes.ToString() + Localization.GetText("t221");
             }
             else
             {
-                str = "1" + Localization.GetText("t221");
+                timeText = "1" + Localization.GetText("t221");
             }   
-            updateText.text = str; 
+            updateText.text = timeText; 
         }
         
 
