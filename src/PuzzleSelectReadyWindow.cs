@@ -473,35 +473,35 @@ public class PuzzleSelectReadyWindow : MonoBehaviour {
 			return;
 		}
 
-		int num = SaveData.Instance.diamond - minusDiamond;
+		int diamondNum = SaveData.Instance.diamond - minusDiamond;
 		bool change = false;
-		if (num != diamondNumPrev) {
+		if (diamondNum != diamondNumPrev) {
 			change = true;
-			diamondNumPrev = num;
+			diamondNumPrev = diamondNum;
 		}
 
 
-		if (dispDiamond < num) {
+		if (dispDiamond < diamondNum) {
 			if (change == true) {
-				addNumDiamond = (num - dispDiamond) / DispFrame;
+				addNumDiamond = (diamondNum - dispDiamond) / DispFrame;
 			}
 			if (addNumDiamond <= 0) {
 				addNumDiamond = 1;
 			}
 			dispDiamond += addNumDiamond;
-			if (dispDiamond > num) {
-				dispDiamond = num;
+			if (dispDiamond > diamondNum) {
+				dispDiamond = diamondNum;
 			}
-		} else if (dispDiamond > num) {
+		} else if (dispDiamond > diamondNum) {
 			if (change == true) {
-				addNumDiamond = (dispDiamond - num) / DispFrame;
+				addNumDiamond = (dispDiamond - diamondNum) / DispFrame;
 			}
 			if (addNumDiamond <= 0) {
 				addNumDiamond = 1;
 			}
 			dispDiamond -= addNumDiamond;
-			if (dispDiamond < num) {
-				dispDiamond = num;
+			if (dispDiamond < diamondNum) {
+				dispDiamond = diamondNum;
 			}
 		}
 
