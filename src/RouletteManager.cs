@@ -230,7 +230,7 @@ public class RouletteManager : MonoBehaviour
 		float high = 0f;
 		double per = 1d - degree / 360;
 		float equalPercentage = GetEqualPercentage(1);
-		int i2 = targetNo;
+		int prevTargetNo = targetNo;
 		for (int i = 0, max = categoryList.Count; i < max; i++)
 		{
 			if (categoryList[i] == null)
@@ -302,7 +302,7 @@ public class RouletteManager : MonoBehaviour
 		// fingerTime / speed seconds, with floors at moveMin and timeMin. At speed 20 that is 1.25
 		// degrees, raised to 10, over 0.01 s, raised to 0.05. Below speed 1 the kick is 25 degrees
 		// over 0.2 s.
-		if (targetNo != i2)
+		if (targetNo != prevTargetNo)
 		{
 			float fingerSpeed = rotSpeed < 1 ? 1 : rotSpeed;
 			float fingerD = fingerMove / (fingerSpeed);
@@ -408,7 +408,7 @@ public class RouletteManager : MonoBehaviour
 			float low = 0f;
 			float high = 0f;
 			float equalPercentage = GetEqualPercentage(1);
-			double per2 = 0;
+			double iconAngle = 0;
 			for (int i = 0, max = categoryList.Count; i < max; i++)
 			{
 				if (categoryList[i] == null)
@@ -455,9 +455,9 @@ public class RouletteManager : MonoBehaviour
 				// The icon sits at the middle of its slice, with the angle turned by 90 degrees.
 				// The first of 4 equal slices has a middle of 0.125, giving 135 degrees, so the
 				// icon lands near (-46, 46) at distance 65.
-				per2 = (3.141592653589793 * (360 * (low + (high - low) / 2) + 90) / 180);
-				pos.x = (float)System.Math.Cos(per2) * distance;
-				pos.y = (float)System.Math.Sin(per2) * distance;
+				iconAngle = (3.141592653589793 * (360 * (low + (high - low) / 2) + 90) / 180);
+				pos.x = (float)System.Math.Cos(iconAngle) * distance;
+				pos.y = (float)System.Math.Sin(iconAngle) * distance;
 				pos.z = 0;
 
 				target.itemObject.gameObject.transform.localPosition = pos;
