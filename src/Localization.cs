@@ -219,8 +219,7 @@ public class Localization : ScriptableObject
 
         for ( int i = _keyAndUGUITextList.Count - 1; 0 <= i; i-- )
         {
-            bool isNull = _keyAndUGUITextList[ i ].text == null;
-            if ( isNull )
+            if ( _keyAndUGUITextList[ i ].text == null )
             {
                 _keyAndUGUITextList.RemoveAt( i );
             }
