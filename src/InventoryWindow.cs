@@ -913,11 +913,11 @@ public class InventoryWindow : MonoBehaviour
         int limit = 0;
         if (category != MstData.BuildingCategory.Interior)
         {
-            limit = 10;
+            limit = MstData.MaxPossesionBuilding;
         }
         else
         {
-            limit = 1;
+            limit = MstData.MaxPossesionWallAndFloor;
         }
         if (selectCount + possesion > limit)
         {
@@ -1354,7 +1354,7 @@ public class InventoryWindow : MonoBehaviour
 
         for (int i = 0, length = list.Count; i < length; i++)
         {
-            if (list[i].charm >= 50)
+            if (list[i].charm >= MstData.MaxCharm)
             {
                 maxCheck = true;
             }
