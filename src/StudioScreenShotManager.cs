@@ -121,7 +121,7 @@ public class StudioScreenShotManager : ScreenShotManager
 
         yield return new WaitForSeconds(0.17f);
 
-        captureShareRewardObject.SetActive(SaveData.Instance.shareStudioRewardCount < 10 && !StudioTutorial.IsTutorial);
+        captureShareRewardObject.SetActive(SaveData.Instance.shareStudioRewardCount < MstData.ShareStudioRewardLimit && !StudioTutorial.IsTutorial);
 
         captureWindow.Close(Window.AnimType.None);
         resultWindow.openFlag = true;
@@ -160,10 +160,10 @@ public class StudioScreenShotManager : ScreenShotManager
         {
             SaveData.Instance.totalCaptureCount++;
 
-            if(SaveData.Instance.captureStudioCount < 5)
+            if(SaveData.Instance.captureStudioCount < MstData.CaptureStudioRewardLimit)
             {
-                SaveData.Instance.padPoint += 1;
-                GetPadPointWindow.Open(1);
+                SaveData.Instance.padPoint += MstData.CaptureStudioReward;
+                GetPadPointWindow.Open(MstData.CaptureStudioReward);
                 SaveData.Instance.captureStudioCount++;
             }
 
@@ -284,7 +284,7 @@ public class StudioScreenShotManager : ScreenShotManager
 
         detailImage.texture = tex;
 
-        albumShareRewardObject.SetActive(SaveData.Instance.shareAlbumRewardCount < 3);
+        albumShareRewardObject.SetActive(SaveData.Instance.shareAlbumRewardCount < MstData.ShareAlbumRewardLimit);
 
         detailWindow.openFlag = true;
     }
@@ -346,15 +346,15 @@ public class StudioScreenShotManager : ScreenShotManager
             {
                 bool getReward = false;
 
-                if (SaveData.Instance.shareStudioRewardCount < 10 && captureShareRewardObject.activeSelf)
+                if (SaveData.Instance.shareStudioRewardCount < MstData.ShareStudioRewardLimit && captureShareRewardObject.activeSelf)
                 {
-                    SaveData.Instance.padPoint += 3;
-                    GetPadPointWindow.Open(3);
+                    SaveData.Instance.padPoint += MstData.ShareStudioReward;
+                    GetPadPointWindow.Open(MstData.ShareStudioReward);
                     getReward = true;
                 }
 
                 SaveData.Instance.shareStudioRewardCount++;
-                MainManager.Instance.SendShareHst(1, SaveData.Instance.shareStudioRewardCount, 3, getReward);
+                MainManager.Instance.SendShareHst(1, SaveData.Instance.shareStudioRewardCount, MstData.ShareStudioReward, getReward);
                 captureShareRewardObject.SetActive(false);
             });
 
@@ -380,15 +380,15 @@ public class StudioScreenShotManager : ScreenShotManager
             {
                 bool getReward = false;
 
-                if (SaveData.Instance.shareAlbumRewardCount < 3 && albumShareRewardObject.activeSelf)
+                if (SaveData.Instance.shareAlbumRewardCount < MstData.ShareAlbumRewardLimit && albumShareRewardObject.activeSelf)
                 {
-                    SaveData.Instance.padPoint += 3;
-                    GetPadPointWindow.Open(3);
+                    SaveData.Instance.padPoint += MstData.ShareAlbumReward;
+                    GetPadPointWindow.Open(MstData.ShareAlbumReward);
                     getReward = true;
                 }
 
                 SaveData.Instance.shareAlbumRewardCount++;
-                MainManager.Instance.SendShareHst(2, SaveData.Instance.shareAlbumRewardCount, 3, getReward);
+                MainManager.Instance.SendShareHst(2, SaveData.Instance.shareAlbumRewardCount, MstData.ShareAlbumReward, getReward);
                 albumShareRewardObject.SetActive(false);
             });
 
