@@ -281,11 +281,11 @@ public class PuzzleSelectReadyWindow : MonoBehaviour {
 			if (stageDrop.itemCategory == BuyManager.Category.Building) {
 				dropCurrency.sprite = SpriteAtlasHolder.Instance.GetCurrencyIcon(BuyManager.CurrencyType.PadPoint);
 				convertNum = SaveData.Instance.convertPadPoint;
-				convertLimit = 30;
+				convertLimit = MstData.ConvertPadPointLimit;
 			} else if(stageDrop.itemCategory == BuyManager.Category.Cat) {
 				dropCurrency.sprite = SpriteAtlasHolder.Instance.GetCurrencyIcon(BuyManager.CurrencyType.Diamond);
 				convertNum = SaveData.Instance.convertDiamond;
-				convertLimit = 3;
+				convertLimit = MstData.ConvertDiamondLimit;
 			}
 			exchangeText.text = convertNum.ToString() + "/" + convertLimit.ToString();
 
@@ -362,8 +362,8 @@ public class PuzzleSelectReadyWindow : MonoBehaviour {
 	/// <param name="stageDrop">Stage drop.</param>
 	private bool CheckConvertLimit(MstStageDrop stageDrop)
 	{
-		if ((stageDrop.itemCategory == BuyManager.Category.Building && SaveData.Instance.convertPadPoint >= 30) ||
-			(stageDrop.itemCategory == BuyManager.Category.Cat && SaveData.Instance.convertDiamond >= 3)) {
+		if ((stageDrop.itemCategory == BuyManager.Category.Building && SaveData.Instance.convertPadPoint >= MstData.ConvertPadPointLimit) ||
+			(stageDrop.itemCategory == BuyManager.Category.Cat && SaveData.Instance.convertDiamond >= MstData.ConvertDiamondLimit)) {
 			exchangeLimitObject.SetActive (true);
 			dropObject.SetActive (false);
 			return true;
