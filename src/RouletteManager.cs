@@ -361,8 +361,8 @@ public class RouletteManager : MonoBehaviour
 	private void GetItem()
 	{
 		BuyManager.AddItem((BuyManager.Category)categoryList[targetNo].item_category, categoryList[targetNo].item_id, categoryList[targetNo].item_volume);
-		// The timer is reset in seconds; 28800 shows as "08:00:00".
-		SaveData.Instance.rouletteVideoTimer = 28800f;
+		// The timer is reset in seconds; RouletteTime, 28800, shows as "08:00:00".
+		SaveData.Instance.rouletteVideoTimer = MstData.RouletteTime;
 		BuyManager.SendHst(1000, categoryList[targetNo].id, categoryList[targetNo].weight, categoryList[targetNo].piece_id, categoryList[targetNo].piece_weight, 0, categoryList[targetNo].item_category, categoryList[targetNo].item_id, categoryList[targetNo].item_volume);
 		AnimationNow = false;
 	}
