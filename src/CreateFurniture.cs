@@ -56,7 +56,7 @@ public class CreateFurniture : MonoBehaviour {
                 mstBuilding = MstData.GetMstBuilding(userBuildingDatas[i].itemNo);
             }
             if (mstBuilding == null) { continue; }
-            if (mstBuilding.category == 3) {
+            if (mstBuilding.category == (int)BuildingCategory.Interior) {
                 // 内装
                 if (mstBuilding.type == 1) {
                     // 壁
@@ -99,7 +99,7 @@ public class CreateFurniture : MonoBehaviour {
     }
 
     public void DeleteFurniture(MstBuilding mstBuilding, UserBuildingData userBuilding) {
-        if (mstBuilding.category >= 3) {
+        if (mstBuilding.category >= (int)BuildingCategory.Interior) {
             // 内装であれば呼び出す
             DeleteBack(mstBuilding, userBuilding);
             return;
@@ -132,7 +132,7 @@ public class CreateFurniture : MonoBehaviour {
     /// 内装のみに使える
     /// </summary>
     public void DeleteBack(MstBuilding mstBuilding, UserBuildingData userBuilding) {
-        if (mstBuilding.category != 3) {
+        if (mstBuilding.category != (int)BuildingCategory.Interior) {
             return;
         }
         if (mstBuilding.type == 1) {
@@ -144,7 +144,7 @@ public class CreateFurniture : MonoBehaviour {
         }
         if (!isContest) {
             // お家以外ではセーブを使わない
-            userBuilding.useFlag = -1;
+            userBuilding.useFlag = (int)UseFlag.Inventory;
         } else {
             // コンテスト用
             contestThemeWindow.UpdateBack(null, mstBuilding.type);
@@ -166,7 +166,7 @@ public class CreateFurniture : MonoBehaviour {
     public static bool IsChangingBack { get { return ChangingType == 1 || ChangingType == 2; } }
 
     public void SetBack(MstBuilding mstBuilding) {
-        if (mstBuilding.category != 3) {
+        if (mstBuilding.category != (int)BuildingCategory.Interior) {
             return;
         }
         this.mstBuilding = mstBuilding;
@@ -218,8 +218,8 @@ public class CreateFurniture : MonoBehaviour {
             if (mstBuilding == null || mstBuilding.id != datas[i].itemNo) {
                 mstBuilding = MstData.GetMstBuilding(datas[i].itemNo);
             }
-            if (mstBuilding.category == 3 && mstBuilding.type == ChangingType) {
-                datas[i].useFlag = -1;
+            if (mstBuilding.category == (int)BuildingCategory.Interior && mstBuilding.type == ChangingType) {
+                datas[i].useFlag = (int)UseFlag.Inventory;
                 break;
             }
         }
@@ -240,7 +240,7 @@ public class CreateFurniture : MonoBehaviour {
     }
 
     public void SetBackForce(MstBuilding mstBuilding) {
-        if (mstBuilding.category != 3) {
+        if (mstBuilding.category != (int)BuildingCategory.Interior) {
             return;
         }
         if (mstBuilding.type == 1) {

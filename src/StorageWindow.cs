@@ -366,7 +366,7 @@ public class StorageWindow : MonoBehaviour
 		List<UserBuildingData> list = SaveData.Instance.UserBuilding.data;
 		for(int i = 0, max = list.Count; i < max; i++)
 		{
-			if(list[i].itemNo == id && list[i].useFlag == -1)
+			if(list[i].itemNo == id && list[i].useFlag == (int)UseFlag.Inventory)
 			{
 				result += 1;
 			}
@@ -448,12 +448,12 @@ public class StorageWindow : MonoBehaviour
 					mstBuilding = MstData.GetMstBuilding(list[i].itemNo);
 				}
 				if(mstBuilding == null) continue;
-				if(mstBuilding.category >= 3) continue;
-				if(isHouse && list[i].useFlag == 0)
+				if(mstBuilding.category >= (int)BuildingCategory.Interior) continue;
+				if(isHouse && list[i].useFlag == (int)UseFlag.House)
 				{
 					putNum++;
 				}
-				else if(!isHouse && list[i].useFlag == 1)
+				else if(!isHouse && list[i].useFlag == (int)UseFlag.Studio)
 				{
 					putNum++;
 				}
@@ -527,7 +527,7 @@ public class StorageWindow : MonoBehaviour
 	/// <param name="userBuilding">所持データ</param>
 	public void SaleConfirm(MstBuilding mstBuilding, UserBuildingData userBuilding)
 	{
-		if(mstBuilding.moneyType != 0)
+		if(mstBuilding.moneyType != (int)BuyManager.CurrencyType.Coin)
 		{
 			OpenInformation("t408");
 			return;
@@ -552,7 +552,7 @@ public class StorageWindow : MonoBehaviour
 		var currencySprite = SpriteAtlasHolder.Instance.GetCurrencyIcon((BuyManager.CurrencyType)mstBuilding.moneyType);
 
 		currencyImage.sprite = currencySprite;
-		putImage.gameObject.SetActive(userBuilding.useFlag == 0 || userBuilding.useFlag == 1);
+		putImage.gameObject.SetActive(userBuilding.useFlag == (int)UseFlag.House || userBuilding.useFlag == (int)UseFlag.Studio);
 		if(putImage.gameObject.activeSelf)
 		{
 			putImage.sprite = SpriteAtlasHolder.Instance.GetUISprite("put_icon_" + (userBuilding.useFlag +1).ToString());
@@ -564,7 +564,7 @@ public class StorageWindow : MonoBehaviour
 
 	public void ClickConfirmSale()
 	{
-		if(isHouse && saleUserBuilding.useFlag == 0 || !isHouse && saleUserBuilding.useFlag == 1)
+		if(isHouse && saleUserBuilding.useFlag == (int)UseFlag.House || !isHouse && saleUserBuilding.useFlag == (int)UseFlag.Studio)
 		{
 			Placement(saleMstBuilding, saleUserBuilding);
 		}
@@ -616,7 +616,7 @@ public class StorageWindow : MonoBehaviour
 			}
 			else
 			{
-				if(userBuilding.useFlag == -1)
+				if(userBuilding.useFlag == (int)UseFlag.Inventory)
 				{
 					switch(mstBuilding.id)
 					{
@@ -648,7 +648,7 @@ public class StorageWindow : MonoBehaviour
 
 		if(!isContest)
 		{
-			if(userBuilding.useFlag == -1)
+			if(userBuilding.useFlag == (int)UseFlag.Inventory)
 			{
 
 				// 置数チェック
@@ -664,12 +664,12 @@ public class StorageWindow : MonoBehaviour
 						checkMstBuilding = MstData.GetMstBuilding(list[i].itemNo);
 					}
 					if(checkMstBuilding == null) continue;
-					if(checkMstBuilding.category >= 3) continue;
-					if(isHouse && list[i].useFlag == 0)
+					if(checkMstBuilding.category >= (int)BuildingCategory.Interior) continue;
+					if(isHouse && list[i].useFlag == (int)UseFlag.House)
 					{
 						putNum++;
 					}
-					else if(!isHouse && list[i].useFlag == 1)
+					else if(!isHouse && list[i].useFlag == (int)UseFlag.Studio)
 					{
 						putNum++;
 					}
@@ -694,13 +694,13 @@ public class StorageWindow : MonoBehaviour
 					return;
 				}
 				// 消す
-				if(isHouse && userBuilding.useFlag == 0 || !isHouse && userBuilding.useFlag == 1)
+				if(isHouse && userBuilding.useFlag == (int)UseFlag.House || !isHouse && userBuilding.useFlag == (int)UseFlag.Studio)
 				{
 					createFurniture.DeleteFurniture(mstBuilding, userBuilding);
 				}
 				else
 				{
-					userBuilding.useFlag = -1;
+					userBuilding.useFlag = (int)UseFlag.Inventory;
 				}
 				CreateNode();
 			}
@@ -753,9 +753,9 @@ public class StorageWindow : MonoBehaviour
 			List<UserBuildingData> list = SaveData.Instance.UserBuilding.data;
 			for(int i = 0, max = list.Count; i < max; i++)
 			{
-				if(isHouse && list[i].useFlag == 0 || !isHouse && list[i].useFlag == 1)
+				if(isHouse && list[i].useFlag == (int)UseFlag.House || !isHouse && list[i].useFlag == (int)UseFlag.Studio)
 				{
-					list[i].useFlag = -1;
+					list[i].useFlag = (int)UseFlag.Inventory;
 					MstBuilding mstBuilding = MstData.GetMstBuilding(list[i].itemNo);
 					createFurniture.DeleteFurniture(mstBuilding, list[i]);
 				}
@@ -903,7 +903,7 @@ public class StorageWindow : MonoBehaviour
 		bool flag1 = !maxCharmObject.activeSelf;	// maxCharm
 		bool flag2 = !favoriteObject.activeSelf;	// favorite
 
-		if(list.charm >= 50)
+		if(list.charm >= MstData.MaxCharm)
 		{
 			flag1 = true;
 		}
