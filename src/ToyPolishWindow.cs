@@ -154,18 +154,18 @@ public class ToyPolishWindow : MonoBehaviour
         upObject.SetActive(selectMaterialList.Count > 0);
         for (int i = 0, count = maxObjects.Length; i < count; i++)
         {
-            maxObjects[i].SetActive(userBuilding != null && userBuilding.charm >= 50);
+            maxObjects[i].SetActive(userBuilding != null && userBuilding.charm >= MstData.MaxCharm);
         }
         // The growth label appears while no base is chosen or the base is still under 50.
-        grownObject.SetActive(userBuilding == null || userBuilding.charm < 50);
+        grownObject.SetActive(userBuilding == null || userBuilding.charm < MstData.MaxCharm);
         if (userBuilding != null)
         {
             var add = GetPolishAddValue();
             // The shown gain is clipped to the room left: charm 42 with a summed gain of 12 shows
             // "+8".
-            if (add >= 50 - userBuilding.charm)
+            if (add >= MstData.MaxCharm - userBuilding.charm)
             {
-                add = 50 - userBuilding.charm;
+                add = MstData.MaxCharm - userBuilding.charm;
             }
             grownText.text = add > 0 ? "+" + add.ToString() : string.Empty;
         }
@@ -210,7 +210,7 @@ public class ToyPolishWindow : MonoBehaviour
             }
             for (int j = 0, countB = buildingList.Count; j < countB; j++)
             {
-                if(buildingList[j].useFlag == -2)
+                if(buildingList[j].useFlag == (int)UseFlag.Relinquish)
                 {
                     continue;
                 }
@@ -294,7 +294,7 @@ public class ToyPolishWindow : MonoBehaviour
             for (int j = 0, countB = buildingList.Count; j < countB; j++)
             {
                 // The base's own record is skipped so it cannot be consumed into itself.
-                if (buildingList[j].useFlag == -2 || buildingList[j] == userBuilding)
+                if (buildingList[j].useFlag == (int)UseFlag.Relinquish || buildingList[j] == userBuilding)
                 {
                     continue;
                 }
@@ -336,7 +336,7 @@ public class ToyPolishWindow : MonoBehaviour
                 return;
             }
             var addValue = GetPolishAddValue();
-            if (addValue >= 50)
+            if (addValue >= MstData.MaxCharm)
             {
                 return;
             }
@@ -371,9 +371,9 @@ public class ToyPolishWindow : MonoBehaviour
             // Preview example: with polished charm 42, a gain of 12 and master charm 30, 54 is
             // capped to 50 and the after text shows 80.
             add += userBuilding.charm;
-            if(add >= 50)
+            if(add >= MstData.MaxCharm)
             {
-                add = 50;
+                add = MstData.MaxCharm;
             }
             for (int i = 0, count = selectToyAfterTexts.Length; i < count; i++)
             {
@@ -398,8 +398,8 @@ public class ToyPolishWindow : MonoBehaviour
             // Unselected entries show max once the base's charm plus the current gain reaches 50.
             // They are filtered when that happens or when every slot is full. Selected entries
             // never get either marker, so they can still be removed.
-            selectMaterialNodeList[i].SetMax((addValue + userBuilding.charm >= 50) && !selectMaterialList.Contains(selectMaterialNodeList[i]));
-            selectMaterialNodeList[i].SetFilter(((addValue + userBuilding.charm >= 50) || selectMaterialList.Count >= selectToyNodes.Length) && !selectMaterialList.Contains(selectMaterialNodeList[i]));
+            selectMaterialNodeList[i].SetMax((addValue + userBuilding.charm >= MstData.MaxCharm) && !selectMaterialList.Contains(selectMaterialNodeList[i]));
+            selectMaterialNodeList[i].SetFilter(((addValue + userBuilding.charm >= MstData.MaxCharm) || selectMaterialList.Count >= selectToyNodes.Length) && !selectMaterialList.Contains(selectMaterialNodeList[i]));
         }
 
         // Shows the count as chosen over slots, for example 2/5.
@@ -465,9 +465,9 @@ public class ToyPolishWindow : MonoBehaviour
         var addValue = GetPolishAddValue();
         userBuilding.charm += addValue;
         // Charm is clamped to 50 after adding, so any gain beyond the cap is not kept.
-        if (userBuilding.charm > 50)
+        if (userBuilding.charm > MstData.MaxCharm)
         {
-            userBuilding.charm = 50;
+            userBuilding.charm = MstData.MaxCharm;
         }
         for (int i = 0, count = selectMaterialList.Count; i < count; i++)
         {
