@@ -29,7 +29,7 @@ public class CatSaleWindow : AutoOpenWindow
         for (int i = 0, n = list.Count; i < n; i++)
         {
             var userCatList = SaveData.Instance.GetUserCatDataFromCatNo(list[i].id);
-            if (userCatList.Count > 10)
+            if (userCatList.Count > MstData.CatTypeCapacityMax)
             {
                 autoData = userCatList[userCatList.Count - 1];
                 isLoadSuccess = true;
@@ -57,7 +57,7 @@ public class CatSaleWindow : AutoOpenWindow
 
         nodeBase.gameObject.SetActive(true);
 
-        salePriceText.text = "+" + 1;
+        salePriceText.text = "+" + MstData.CatSalePrice;
         
         userCat = null;
         for (int i = 0, n = list.Count; i < n; i++)

@@ -148,7 +148,7 @@ public class ContestStageManager : MonoBehaviour
     {
         bool active = (MainManager.Instance.twitterController != null);
         captureShareButton.SetActive(active);
-        captureShareRewardObject.SetActive(SaveData.Instance.shareContestCaptureRewardCount < 5);
+        captureShareRewardObject.SetActive(SaveData.Instance.shareContestCaptureRewardCount < MstData.ShareContestCaptureRewardLimit);
     }
 
     public void ClickCaptureShareButton()
@@ -166,7 +166,7 @@ public class ContestStageManager : MonoBehaviour
                 ShareResultWindow.Success(() =>
                 {
                     bool isGetReward = false;
-                    if (SaveData.Instance.shareContestCaptureRewardCount < 5 && captureShareRewardObject.activeSelf)
+                    if (SaveData.Instance.shareContestCaptureRewardCount < MstData.ShareContestCaptureRewardLimit && captureShareRewardObject.activeSelf)
                     {
                         SaveData.Instance.padPoint ++;
                         GetPadPointWindow.Open(1);

@@ -161,7 +161,7 @@ public class HouseHeader : MonoBehaviour
             lifeNumText.text = "0";
         }
 
-        if (lifeNum >= 20)
+        if (lifeNum >= MstData.LifeMax)
         {
             addLifeTimeText.text = "MAX!";
         }

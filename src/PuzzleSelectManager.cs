@@ -120,7 +120,7 @@ public class PuzzleSelectManager : MonoBehaviour {
 	void Start () {
 		mainTutorial.Initialize ();
 		if (MainTutorial.IsTutorial) {
-			SaveData.Instance.heart = 10;
+			SaveData.Instance.heart = MstData.HeartMax;
 			MainTutorial.SetData (MainTutorial.Phase.OpenPuzzleHelp);
 		}
 		jumpButton.transform.SetLocalScale (0.0f);
@@ -344,7 +344,7 @@ public class PuzzleSelectManager : MonoBehaviour {
 			heartNumText.text = "0";
 		}
 
-		if (heartNum >= 10) {
+		if (heartNum >= MstData.HeartMax) {
 			addHeartTimeText.text = "MAX!";
 		} else {
 			int timeNum = (int)SaveData.Instance.addHeartTimer;

@@ -180,7 +180,7 @@ public class ResultWindow : JALNEDOR.Ad.AdEventBase
 		bool useShare = MainManager.Instance.twitterController != null && !MainTutorial.IsTutorial;
 		shareButtonObject.SetActive(useShare);
 		shareButtonObject.transform.SetLocalScale(0f);
-		shareRewardObject.SetActive(SaveData.Instance.sharePuzzleRewardCount < 10);
+		shareRewardObject.SetActive(SaveData.Instance.sharePuzzleRewardCount < MstData.SharePuzzleRewardLimit);
 		dropShareButtonObject.SetActive(useShare);
 		dropShareRewardObject.SetActive(true);
 	}
@@ -396,7 +396,7 @@ public class ResultWindow : JALNEDOR.Ad.AdEventBase
 		if (stageDrop.itemCategory == BuyManager.Category.Cat)
 		{
 			// コレクションニーコではない
-			if (possesion < 10)
+			if (possesion < MstData.CatTypeCapacityMax)
 			{
 				BuyManager.AddItem(stageDrop.itemCategory, stageDrop.itemId);
 			}
@@ -404,7 +404,7 @@ public class ResultWindow : JALNEDOR.Ad.AdEventBase
 			{
 				isConvet = true;
 				// 変換上限未達
-				if (SaveData.Instance.convertDiamond < 3)
+				if (SaveData.Instance.convertDiamond < MstData.ConvertDiamondLimit)
 				{
 					// At most 3 cat conversions are counted in save data; each still adds the cat,
 					// and convertNum 1 makes DropCheck open the sale window.
@@ -418,7 +418,7 @@ public class ResultWindow : JALNEDOR.Ad.AdEventBase
 		else if (stageDrop.itemCategory == BuyManager.Category.Building)
 		{
 			// コレクションニーコではない
-			if (possesion < 10)
+			if (possesion < MstData.MaxPossesionBuilding)
 			{
 				BuyManager.AddItem(stageDrop.itemCategory, stageDrop.itemId);
 			}
@@ -426,15 +426,15 @@ public class ResultWindow : JALNEDOR.Ad.AdEventBase
 			{
 				isConvet = true;
 				// 変換上限未達
-				if (SaveData.Instance.convertPadPoint < 30)
+				if (SaveData.Instance.convertPadPoint < MstData.ConvertPadPointLimit)
 				{
 					// Building conversions are capped at 30 points in total: with 25 already
 					// converted and a value of 8, only 5 are given, reaching 30.
 					convertNum = MstData.GetConvertPadPoint(stageDrop.itemId);
 					// 変換数が30を超える場合
-					if (convertNum > 30 - SaveData.Instance.convertPadPoint)
+					if (convertNum > MstData.ConvertPadPointLimit - SaveData.Instance.convertPadPoint)
 					{
-						convertNum = 30 - SaveData.Instance.convertPadPoint;
+						convertNum = MstData.ConvertPadPointLimit - SaveData.Instance.convertPadPoint;
 					}
 					SaveData.Instance.convertPadPoint += convertNum;
 					SaveData.Instance.padPoint += convertNum;
@@ -666,14 +666,14 @@ public class ResultWindow : JALNEDOR.Ad.AdEventBase
 					{
 						bool flag = false;
 						//ペットポイント獲得
-						if (SaveData.Instance.sharePuzzleRewardCount < 10 && shareRewardObject.activeSelf)
+						if (SaveData.Instance.sharePuzzleRewardCount < MstData.SharePuzzleRewardLimit && shareRewardObject.activeSelf)
 						{
-							SaveData.Instance.padPoint += 3;
-							GetPadPointWindow.Open(3);
+							SaveData.Instance.padPoint += MstData.SharePuzzleReward;
+							GetPadPointWindow.Open(MstData.SharePuzzleReward);
 							flag = true;
 						}
 						SaveData.Instance.sharePuzzleRewardCount++;
-						MainManager.Instance.SendShareHst(3, SaveData.Instance.sharePuzzleRewardCount, 3, flag);
+						MainManager.Instance.SendShareHst(3, SaveData.Instance.sharePuzzleRewardCount, MstData.SharePuzzleReward, flag);
 						shareRewardObject.SetActive(false);
 						isShare = false;
 					}
@@ -729,11 +729,11 @@ public class ResultWindow : JALNEDOR.Ad.AdEventBase
 						//ペットポイント獲得
 						if (dropShareRewardObject.activeSelf)
 						{
-							SaveData.Instance.padPoint += 3;
-							GetPadPointWindow.Open(3);
+							SaveData.Instance.padPoint += MstData.ShareDropReward;
+							GetPadPointWindow.Open(MstData.ShareDropReward);
 							flag = true;
 						}
-						MainManager.Instance.SendShareHst(4, 0, 3, flag);
+						MainManager.Instance.SendShareHst(4, 0, MstData.ShareDropReward, flag);
 						dropShareRewardObject.SetActive(false);
 						isShare = false;
 					}
