@@ -625,7 +625,7 @@ public class BuyManager : MonoBehaviour {
 			Post.State( 1 ), state1,
 			Post.State( 2 ), state2,
 			Post.State( 3 ), state3,
-			"app_ver", 5
+			"app_ver", Post.AppVerCode
 		);
 	}
 	#endregion

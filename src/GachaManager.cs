@@ -95,7 +95,7 @@ public class GachaManager : MonoBehaviour {
 
                 if (gachaId == dataList[i].gacha_id)
                 {
-                    if(dataList[i].need_ver > 5) { continue; }
+                    if(dataList[i].need_ver > Post.AppVerCode) { continue; }
                     if(dataList[i].piece_id <= 0) { continue; }
 
                     CategoryPiece category = new CategoryPiece();
