@@ -44,7 +44,7 @@ public class BreathMoveColor : MonoBehaviour
 	private void UpdateColor()
 	{
         // Phase in radians grows by 2π·speed each second, so speed is full pulses per second.
-        animationCurve += Time.deltaTime * 3.14159274f * 2f * speed;
+        animationCurve += Time.deltaTime * Mathf.PI * 2f * speed;
     
         // 100π is fifty whole cycles, so the wrap leaves the cosine continuous.
         if (animationCurve > 314.15927f)
