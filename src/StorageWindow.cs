@@ -898,21 +898,21 @@ public class StorageWindow : MonoBehaviour
 		|| mstBuilding.rare == 3 && !rare3Objects.activeSelf;
 	}
 
-	private bool CheckBoxFilter(UserBuildingData list)
+	private bool CheckBoxFilter(UserBuildingData userBuilding)
 	{
-		bool flag1 = !maxCharmObject.activeSelf;	// maxCharm
-		bool flag2 = !favoriteObject.activeSelf;	// favorite
+		bool maxCheck = !maxCharmObject.activeSelf;
+		bool favoriteCheck = !favoriteObject.activeSelf;
 
-		if(list.charm >= MstData.MaxCharm)
+		if(userBuilding.charm >= MstData.MaxCharm)
 		{
-			flag1 = true;
+			maxCheck = true;
 		}
-		if(list.favorite == 1)
+		if(userBuilding.favorite == 1)
 		{
-			flag2 = true;
+			favoriteCheck = true;
 		}
 
-		return !flag1 || !flag2;
+		return !maxCheck || !favoriteCheck;
 	}
 
 	private static LimitPrice GetLimitPrice(int limit)
