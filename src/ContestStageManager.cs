@@ -101,8 +101,7 @@ public class ContestStageManager : MonoBehaviour
         }
 
         yield return new WaitForEndOfFrame();
-        var tex = ScreenShotManager.Capture();
-        captureImage.texture = tex;
+        captureImage.texture = ScreenShotManager.Capture();
 
         captureButton.Open(Window.AnimType.None);
 
@@ -146,8 +145,7 @@ public class ContestStageManager : MonoBehaviour
 
     void InitializeShareButton()
     {
-        bool active = (MainManager.Instance.twitterController != null);
-        captureShareButton.SetActive(active);
+        captureShareButton.SetActive(MainManager.Instance.twitterController != null);
         captureShareRewardObject.SetActive(SaveData.Instance.shareContestCaptureRewardCount < MstData.ShareContestCaptureRewardLimit);
     }
 

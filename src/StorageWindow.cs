@@ -549,9 +549,7 @@ public class StorageWindow : MonoBehaviour
 		saleConfirmCharmText.text = mstBuilding.charm.ToString();
 		saleConfirmElementImage.sprite = SpriteAtlasHolder.Instance.GetElementIcon(mstBuilding.element);
 
-		var currencySprite = SpriteAtlasHolder.Instance.GetCurrencyIcon((BuyManager.CurrencyType)mstBuilding.moneyType);
-
-		currencyImage.sprite = currencySprite;
+		currencyImage.sprite = SpriteAtlasHolder.Instance.GetCurrencyIcon((BuyManager.CurrencyType)mstBuilding.moneyType);
 		putImage.gameObject.SetActive(userBuilding.useFlag == (int)UseFlag.House || userBuilding.useFlag == (int)UseFlag.Studio);
 		if(putImage.gameObject.activeSelf)
 		{
@@ -829,8 +827,7 @@ public class StorageWindow : MonoBehaviour
 
 	private void ReverceActive(params GameObject[] gameobjects)
 	{
-		bool result = !gameobjects[0].activeSelf;
-		SetActive(result, gameobjects);
+		SetActive(!gameobjects[0].activeSelf, gameobjects);
 	}
 
 	private void SetActive(bool active, params GameObject[] gameobjects)
