@@ -196,7 +196,7 @@ public class ToyPolishWindow : MonoBehaviour
             return 0;
         });
 
-        var s = 0;
+        var nodeIndex = 0;
         // The template is shown while clones are made and hidden again once the pool is filled, so
         // it never appears as an entry itself.
         selectBaseNodeBase.gameObject.SetActive(true);
@@ -214,9 +214,9 @@ public class ToyPolishWindow : MonoBehaviour
                 {
                     continue;
                 }
-                // s counts the entries filled so far; a clone is made only when the pool has no
-                // entry at index s, so later opens reuse earlier clones.
-                if(selectBaseNodeList.Count <= s)
+                // nodeIndex counts the entries filled so far; a clone is made only when the pool has
+                // no entry at that index, so later opens reuse earlier clones.
+                if(selectBaseNodeList.Count <= nodeIndex)
                 {
                     var node = Instantiate(selectBaseNodeBase);
                     node.transform.SetParent(selectBaseNodeBase.transform.parent, false);
@@ -224,13 +224,13 @@ public class ToyPolishWindow : MonoBehaviour
                 }
                 // The entry is marked selected only when it holds the current base's master object
                 // and the same user record.
-                selectBaseNodeList[s].InitializeSelectBase(buildingBaseList[i], buildingList[j], (object)mstBuilding == buildingBaseList[i] && userBuilding == buildingList[j]);
-                selectBaseNodeList[s].gameObject.SetActive(true);
-                s++;
+                selectBaseNodeList[nodeIndex].InitializeSelectBase(buildingBaseList[i], buildingList[j], mstBuilding == buildingBaseList[i] && userBuilding == buildingList[j]);
+                selectBaseNodeList[nodeIndex].gameObject.SetActive(true);
+                nodeIndex++;
             }
         }
         // Pooled entries left over from a larger earlier list are hidden rather than destroyed.
-        for (int i = s, count = selectBaseNodeList.Count; i < count; i++)
+        for (int i = nodeIndex, count = selectBaseNodeList.Count; i < count; i++)
         {
             selectBaseNodeList[i].gameObject.SetActive(false);
         }
@@ -277,7 +277,7 @@ public class ToyPolishWindow : MonoBehaviour
             return 0;
         });
 
-        var s = 0;
+        var nodeIndex = 0;
         selectMaterialNodeBase.gameObject.SetActive(true);
         for (int i = 0, count = buildingBaseList.Count; i < count; i++)
         {
@@ -298,18 +298,18 @@ public class ToyPolishWindow : MonoBehaviour
                 {
                     continue;
                 }
-                if (selectMaterialNodeList.Count <= s)
+                if (selectMaterialNodeList.Count <= nodeIndex)
                 {
                     var node = Instantiate(selectMaterialNodeBase);
                     node.transform.SetParent(selectMaterialNodeBase.transform.parent, false);
                     selectMaterialNodeList.Add(node);
                 }
-                selectMaterialNodeList[s].InitializeSelectMaterial(buildingBaseList[i], buildingList[j], mstBuilding);
-                selectMaterialNodeList[s].gameObject.SetActive(true);
-                s++;
+                selectMaterialNodeList[nodeIndex].InitializeSelectMaterial(buildingBaseList[i], buildingList[j], mstBuilding);
+                selectMaterialNodeList[nodeIndex].gameObject.SetActive(true);
+                nodeIndex++;
             }
         }
-        for (int i = s, count = selectMaterialNodeList.Count; i < count; i++)
+        for (int i = nodeIndex, count = selectMaterialNodeList.Count; i < count; i++)
         {
             selectMaterialNodeList[i].gameObject.SetActive(false);
         }
@@ -409,13 +409,13 @@ public class ToyPolishWindow : MonoBehaviour
     /// <summary>現在の磨き値合計を取得</summary>
     private int GetPolishAddValue()
     {
-        var count = 0;
+        var addValue = 0;
         for (int i = 0, iCount = selectMaterialList.Count; i < iCount; i++)
         {
             // Each node computes its own gain against the base it was initialized with.
-            count += selectMaterialList[i].GetPolishAddValue();
+            addValue += selectMaterialList[i].GetPolishAddValue();
         }
-        return count;
+        return addValue;
     }
 
     public void OpenConfirm()
