@@ -664,16 +664,16 @@ public class ResultWindow : JALNEDOR.Ad.AdEventBase
 				ShareResultWindow.Success(
 					() =>
 					{
-						bool flag = false;
+						bool isGetReward = false;
 						//ペットポイント獲得
 						if (SaveData.Instance.sharePuzzleRewardCount < MstData.SharePuzzleRewardLimit && shareRewardObject.activeSelf)
 						{
 							SaveData.Instance.padPoint += MstData.SharePuzzleReward;
 							GetPadPointWindow.Open(MstData.SharePuzzleReward);
-							flag = true;
+							isGetReward = true;
 						}
 						SaveData.Instance.sharePuzzleRewardCount++;
-						MainManager.Instance.SendShareHst(3, SaveData.Instance.sharePuzzleRewardCount, MstData.SharePuzzleReward, flag);
+						MainManager.Instance.SendShareHst(3, SaveData.Instance.sharePuzzleRewardCount, MstData.SharePuzzleReward, isGetReward);
 						shareRewardObject.SetActive(false);
 						isShare = false;
 					}
@@ -725,15 +725,15 @@ public class ResultWindow : JALNEDOR.Ad.AdEventBase
 				ShareResultWindow.Success(
 					() =>
 					{
-						bool flag = false;
+						bool isGetReward = false;
 						//ペットポイント獲得
 						if (dropShareRewardObject.activeSelf)
 						{
 							SaveData.Instance.padPoint += MstData.ShareDropReward;
 							GetPadPointWindow.Open(MstData.ShareDropReward);
-							flag = true;
+							isGetReward = true;
 						}
-						MainManager.Instance.SendShareHst(4, 0, MstData.ShareDropReward, flag);
+						MainManager.Instance.SendShareHst(4, 0, MstData.ShareDropReward, isGetReward);
 						dropShareRewardObject.SetActive(false);
 						isShare = false;
 					}
