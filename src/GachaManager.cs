@@ -99,7 +99,7 @@ public class GachaManager : MonoBehaviour {
                     if(dataList[i].piece_id <= 0) { continue; }
 
                     CategoryPiece category = new CategoryPiece();
-                    int maxId = -1; 
+                    int pieceIndex = -1; 
                     for (int j = 0, jMax = categoryPiece.Count; j < jMax; j++)
                     {
                         //不具合対策
@@ -107,12 +107,12 @@ public class GachaManager : MonoBehaviour {
 
                         if (dataList[i].piece_id == categoryPiece[j].piece_id)
                         {
-                            maxId = j;
+                            pieceIndex = j;
                             break;
                         }
                     }
 
-                    if (maxId == -1)
+                    if (pieceIndex == -1)
                     {
                         category.id.Add(dataList[i].id);
                         category.gacha_id = dataList[i].gacha_id;
@@ -126,12 +126,12 @@ public class GachaManager : MonoBehaviour {
                     }
                     else
                     {
-                        categoryPiece[maxId].id.Add(dataList[i].id);
-                        categoryPiece[maxId].piece_weight.Add(dataList[i].piece_weight);
-                        categoryPiece[maxId].category.Add((BuyManager.Category)dataList[i].item_category);
-                        categoryPiece[maxId].itemId.Add(dataList[i].item_id); 
-                        categoryPiece[maxId].itemNum.Add(dataList[i].item_volume);
-                        categoryPiece[maxId].rare.Add(dataList[i].need_ver);
+                        categoryPiece[pieceIndex].id.Add(dataList[i].id);
+                        categoryPiece[pieceIndex].piece_weight.Add(dataList[i].piece_weight);
+                        categoryPiece[pieceIndex].category.Add((BuyManager.Category)dataList[i].item_category);
+                        categoryPiece[pieceIndex].itemId.Add(dataList[i].item_id); 
+                        categoryPiece[pieceIndex].itemNum.Add(dataList[i].item_volume);
+                        categoryPiece[pieceIndex].rare.Add(dataList[i].need_ver);
                     }
 
                 }
@@ -158,26 +158,26 @@ public class GachaManager : MonoBehaviour {
                         totalWeight += categoryPiece[pieceAmount].piece_weight[pieAmount];
                     }
 
-                    int maxId = 0;
+                    int drawnIndex = 0;
 
                     for (int pieAmount = 0, pieAmountMax = categoryPiece[pieceAmount].piece_weight.Count; pieAmount < pieAmountMax; pieAmount++)
                     {
                         if (categoryPiece[pieceAmount].piece_weight[pieAmount] > Random.Range(0, totalWeight))
                         {
-                            maxId = pieAmount;
+                            drawnIndex = pieAmount;
                             break;
                         }
                         totalWeight -= categoryPiece[pieceAmount].piece_weight[pieAmount];
                     }
 
                     categoryData = new GachaData();
-                    categoryData.id = categoryPiece[pieceAmount].id[maxId];
+                    categoryData.id = categoryPiece[pieceAmount].id[drawnIndex];
                     categoryData.gacha_id = gachaId;
-                    categoryData.item_category = (int)categoryPiece[pieceAmount].category[maxId];
-                    categoryData.item_id = categoryPiece[pieceAmount].itemId[maxId];
-                    categoryData.item_volume = categoryPiece[pieceAmount].itemNum[maxId];
+                    categoryData.item_category = (int)categoryPiece[pieceAmount].category[drawnIndex];
+                    categoryData.item_id = categoryPiece[pieceAmount].itemId[drawnIndex];
+                    categoryData.item_volume = categoryPiece[pieceAmount].itemNum[drawnIndex];
                     categoryData.piece_id = categoryPiece[pieceAmount].piece_id;
-                    categoryData.piece_weight = categoryPiece[pieceAmount].piece_weight[maxId];
+                    categoryData.piece_weight = categoryPiece[pieceAmount].piece_weight[drawnIndex];
                     categoryData.weight = (int)categoryPiece[pieceAmount].percentage;
                     categoryList.Add(categoryData);
                 
