@@ -278,45 +278,45 @@ public class ContestStageResultWindow : JALNEDOR.Ad.AdEventBase
 		}
 		this.wallCharm = new ContestStageResultWindow.BuildingCharm(wall, null, mstContest, bonus);
 		this.floorCharm = new ContestStageResultWindow.BuildingCharm(floor, null, mstContest, bonus);
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
-		int num5 = 0;
+		int catCharmSum = 0;
+		int toyCharmSum = 0;
+		int wallCharmSum = 0;
+		int floorCharmSum = 0;
+		int totalCharm = 0;
 		for (int k = 0; k < this.catCharmList.Count; k++)
 		{
-			num += this.catCharmList[k].totalCharm;
+			catCharmSum += this.catCharmList[k].totalCharm;
 		}
-		num5 += num;
+		totalCharm += catCharmSum;
 		for (int l = 0; l < this.toyCharmList.Count; l++)
 		{
-			num2 += this.toyCharmList[l].totalCharm;
+			toyCharmSum += this.toyCharmList[l].totalCharm;
 		}
-		num5 += num2;
-		num3 += this.wallCharm.totalCharm;
-		num5 += this.wallCharm.totalCharm;
-		num4 += this.floorCharm.totalCharm;
-		num5 += this.floorCharm.totalCharm;
-		int num6 = 0;
+		totalCharm += toyCharmSum;
+		wallCharmSum += this.wallCharm.totalCharm;
+		totalCharm += this.wallCharm.totalCharm;
+		floorCharmSum += this.floorCharm.totalCharm;
+		totalCharm += this.floorCharm.totalCharm;
+		int friendCharm = 0;
 		if (profile != null)
 		{
 			MstLevel mstLevelFromExp = MstData.GetMstLevelFromExp(profile.cat_exp);
-			num6 = mstLevelFromExp.charm;
+			friendCharm = mstLevelFromExp.charm;
 			MstCat mstCat = MstData.GetMstCat(profile.cat_no);
 			if (isFriend)
 			{
 				if (mstContest.bonus_element1 == mstCat.element1)
 				{
-					num6 += bonus.cat1;
+					friendCharm += bonus.cat1;
 				}
 				if (mstContest.bonus_element2 == mstCat.element2)
 				{
-					num6 += bonus.cat2;
+					friendCharm += bonus.cat2;
 				}
 			}
 		}
-		num5 += num6;
-		this.rank = mstContest.GetRank(num5);
+		totalCharm += friendCharm;
+		this.rank = mstContest.GetRank(totalCharm);
 		if (this.rank > 0)
 		{
 			this.firstClear = (SaveData.Instance.GetContestRank(mstContest.id) == 0);
@@ -331,18 +331,18 @@ public class ContestStageResultWindow : JALNEDOR.Ad.AdEventBase
 			SaveData.Instance.AddClearContest(mstContest.level);
 			this.LoadResultInterstitial();
 			MstContest lastMstContest = MstData.GetLastMstContest();
-			int num7 = mstContest.id + 1;
-			if (num7 > lastMstContest.id)
+			int nextStageId = mstContest.id + 1;
+			if (nextStageId > lastMstContest.id)
 			{
-				num7 = lastMstContest.id;
+				nextStageId = lastMstContest.id;
 			}
-			ContestSelectManager.StageId = num7;
+			ContestSelectManager.StageId = nextStageId;
 		}
 		else
 		{
 			ContestSelectManager.StageId = mstContest.id;
 		}
-		StageModeManager.SendHstStage((byte)2, (byte)this.rank, mstContest.id, num5, (short)num, (short)num2, (short)num3, (short)num4, (short)num6, 1, new string[0]);
+		StageModeManager.SendHstStage(2, (byte)this.rank, mstContest.id, totalCharm, (short)catCharmSum, (short)toyCharmSum, (short)wallCharmSum, (short)floorCharmSum, (short)friendCharm, 1, new string[0]);
 		this.curtain.openCompleteEvent.RemoveAllListeners();
 		this.curtain.openCompleteEvent.AddListener(delegate
 		{
@@ -402,20 +402,20 @@ public class ContestStageResultWindow : JALNEDOR.Ad.AdEventBase
 		{
 			this.rankImages[i].sprite = SpriteAtlasHolder.Instance.GetUISprite("star_6_2");
 		}
-		this.rankImages[0].transform.SetLocalPositionX(258f * Ease.InQuad(0f, 1f, (float)this.mstContest.bronze / (float)this.mstContest.gold));
-		this.rankImages[1].transform.SetLocalPositionX(258f * Ease.InQuad(0f, 1f, (float)this.mstContest.silver / (float)this.mstContest.gold));
+		this.rankImages[0].transform.SetLocalPositionX(ContestStageResultWindow.rankMeterLength * Ease.InQuad(0f, 1f, (float)this.mstContest.bronze / (float)this.mstContest.gold));
+		this.rankImages[1].transform.SetLocalPositionX(ContestStageResultWindow.rankMeterLength * Ease.InQuad(0f, 1f, (float)this.mstContest.silver / (float)this.mstContest.gold));
 	}
 
 	private void UpdateMeter()
 	{
 		if (this.TotalPoint != this.totalDisp)
 		{
-			int num = (this.TotalPoint - this.totalDisp) / 10;
-			if (num <= 0)
+			int step = (this.TotalPoint - this.totalDisp) / 10;
+			if (step <= 0)
 			{
-				num = 1;
+				step = 1;
 			}
-			this.totalDisp += num;
+			this.totalDisp += step;
 			if (this.totalDisp > this.TotalPoint)
 			{
 				this.totalDisp = this.TotalPoint;
@@ -434,25 +434,25 @@ public class ContestStageResultWindow : JALNEDOR.Ad.AdEventBase
 
 	private void CreateResultNode(List<ContestStageResultNode> list, ContestStageResultNode nodeBase, int count, float spanX, float spanY, int twinNum)
 	{
-		List<int> list2 = new List<int>();
+		List<int> rowCounts = new List<int>();
 		if (count > twinNum)
 		{
-			int num = count / 2;
-			list2.Add(count - num);
-			list2.Add(num);
+			int secondRowCount = count / 2;
+			rowCounts.Add(count - secondRowCount);
+			rowCounts.Add(secondRowCount);
 		}
 		else
 		{
-			list2.Add(count);
+			rowCounts.Add(count);
 		}
 		int i = 0;
 		nodeBase.gameObject.SetActive(true);
-		for (int j = 0; j < list2.Count; j++)
+		for (int j = 0; j < rowCounts.Count; j++)
 		{
-			float num2 = spanY / 2f * (float)(list2.Count - 1) - spanY * (float)j;
+			float y = spanY / 2f * (float)(rowCounts.Count - 1) - spanY * (float)j;
 			int k = 0;
-			int num3 = list2[j];
-			while (k < num3)
+			int rowCount = rowCounts[j];
+			while (k < rowCount)
 			{
 				if (list.Count <= i)
 				{
@@ -461,8 +461,8 @@ public class ContestStageResultWindow : JALNEDOR.Ad.AdEventBase
 					list.Add(contestStageResultNode);
 				}
 				list[i].gameObject.SetActive(true);
-				float x = -spanX / 2f * (float)(list2[j] - 1) + spanX * (float)k;
-				list[i].transform.SetLocalPosition(x, num2);
+				float x = -spanX / 2f * (float)(rowCounts[j] - 1) + spanX * (float)k;
+				list[i].transform.SetLocalPosition(x, y);
 				i++;
 				k++;
 			}
@@ -478,12 +478,12 @@ public class ContestStageResultWindow : JALNEDOR.Ad.AdEventBase
 	{
 		if (total != totalDisp)
 		{
-			int num = (total - totalDisp) / 10;
-			if (num <= 0)
+			int step = (total - totalDisp) / 10;
+			if (step <= 0)
 			{
-				num = 1;
+				step = 1;
 			}
-			totalDisp += num;
+			totalDisp += step;
 			if (totalDisp > total)
 			{
 				totalDisp = total;
@@ -978,8 +978,7 @@ public class ContestStageResultWindow : JALNEDOR.Ad.AdEventBase
 			}
 			this.addRewardObject.SetActive(this.firstClear || this.firstGold);
 			this.rankCoinText.text = this.mstStageCoin.GetCoin(this.rank, false).ToString();
-			bool active = MainManager.Instance.twitterController != null;
-			this.shareButton.SetActive(active);
+			this.shareButton.SetActive(MainManager.Instance.twitterController != null);
 			this.shareRewardObject.SetActive(SaveData.Instance.shareContestResultRewardCount < 10);
 		}
 		else
@@ -1123,16 +1122,16 @@ public class ContestStageResultWindow : JALNEDOR.Ad.AdEventBase
 			Debug.Log("成功");
 			ShareResultWindow.Success(delegate
 			{
-				bool flag = false;
+				bool getReward = false;
 				if (SaveData.Instance.shareContestResultRewardCount < 10 && this.shareRewardObject.activeSelf)
 				{
 					SaveData.Instance.padPoint += 3;
 					GetPadPointWindow.Open(3);
-					flag = true;
+					getReward = true;
 				}
 				this.shareRewardObject.SetActive(false);
 				SaveData.Instance.shareContestResultRewardCount++;
-				MainManager.Instance.SendShareHst((byte)8, SaveData.Instance.shareContestResultRewardCount, 3, flag);
+				MainManager.Instance.SendShareHst(8, SaveData.Instance.shareContestResultRewardCount, 3, getReward);
 				this.isShare = false;
 			});
 		}, delegate
