@@ -39,9 +39,9 @@ public class AchieveItem : MonoBehaviour
         this.achieveManager = achieveManager;
         this.achieve = achieve;
 
-        int num = AchieveManager.GetAchieveConditionNum(achieve.achieveType);
+        int currentNum = AchieveManager.GetAchieveConditionNum(achieve.achieveType);
         conditionText.text = AchieveManager.GetAchieveConditionText(achieve.achieveType);
-        progressText.text = Mathf.Min(num, achieve.conditionNum) + "/" + achieve.conditionNum;
+        progressText.text = Mathf.Min(currentNum, achieve.conditionNum) + "/" + achieve.conditionNum;
         itemImage.sprite = BuyManager.GetSprite(achieve.itemType, achieve.itemId);
         itemNumText.text = "x" + achieve.itemNum;
         getButton.SetActive(IsGetAchieve);

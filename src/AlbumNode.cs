@@ -13,12 +13,12 @@ public class AlbumNode : MonoBehaviour
     {
         imagePath = path;
         byte[] imageData = File.ReadAllBytes(path);
-		Texture2D t2 = new Texture2D(0, 0, TextureFormat.RGB24, false);
-		t2.Apply(true, true);
-        t2.LoadImage(imageData);
+		Texture2D texture = new Texture2D(0, 0, TextureFormat.RGB24, false);
+		texture.Apply(true, true);
+        texture.LoadImage(imageData);
         imageData = null;
         TextureRelease();
-        rawImage.texture = t2;
+        rawImage.texture = texture;
     }
 
     private void TextureRelease()

@@ -281,11 +281,11 @@ public class CatStrokeGauge : MonoBehaviour
             // Both points go through the same camera conversion, so their difference is a
             // local-space swipe vector. A vector shorter than needLength leaves judge false, which
             // gives the Good reward.
-            Vector3 localPos = ConvertToLocalPos(touchPos) - ConvertToLocalPos(startPos);
-            if (localPos.magnitude >= needLength)
+            Vector3 swipeVector = ConvertToLocalPos(touchPos) - ConvertToLocalPos(startPos);
+            if (swipeVector.magnitude >= needLength)
             {
                 //スワイプの距離を満たしている
-                float angle = Vector3.Angle(Vector3.up, localPos);
+                float angle = Vector3.Angle(Vector3.up, swipeVector);
 
                 // The angle from straight up sorts the swipe: within 45 degrees is up, 135 or more
                 // is down, and in between the sign of x picks right or left. For example, (120,
@@ -300,7 +300,7 @@ public class CatStrokeGauge : MonoBehaviour
                     //下
                     judge = direction == Direction.Down;
                 }
-                else if (localPos.x > 0f)
+                else if (swipeVector.x > 0f)
                 {
                     //右
                     judge = direction == Direction.Right;

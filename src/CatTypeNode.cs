@@ -47,9 +47,8 @@ public class CatTypeNode : MonoBehaviour
     {
         this.mstCat = mstCat;
 
-        // num is how many cats of this type the player owns. Zero disables the button, shows the
-        // lock and hides the count.
-        int num = SaveData.Instance.GetCatPossesionNum(mstCat.id);
+        // Owning no cat of this type disables the button, shows the lock and hides the count.
+        int ownedNum = SaveData.Instance.GetCatPossesionNum(mstCat.id);
 
         //アイコン設定
         Sprite sprite = SpriteAtlasHolder.Instance.GetCatIcon(mstCat.id);
@@ -65,19 +64,19 @@ public class CatTypeNode : MonoBehaviour
         element1Image.sprite = SpriteAtlasHolder.Instance.GetElementIcon(mstCat.element1);
         element2Image.sprite = SpriteAtlasHolder.Instance.GetElementIcon(mstCat.element2);
 
-        button.interactable = (num > 0);
+        button.interactable = (ownedNum > 0);
 
-        lockObject.SetActive(num == 0);
-        putInfoObject.SetActive((num > 0));
-        if (num > 0)
+        lockObject.SetActive(ownedNum == 0);
+        putInfoObject.SetActive((ownedNum > 0));
+        if (ownedNum > 0)
         {
             if (!isContest)
             {
                 // Outside a contest the count reads usable/owned, where usable subtracts cats of
                 // this type in the Get use state. For example, owning 3 with 1 in that state shows
                 // 2/3.
-                int usableNum = num - SaveData.Instance.GetCatNum(mstCat.id, UseFlag.Get);
-                putInfoText.text = usableNum.ToString() + "/" + num.ToString();
+                int usableNum = ownedNum - SaveData.Instance.GetCatNum(mstCat.id, UseFlag.Get);
+                putInfoText.text = usableNum.ToString() + "/" + ownedNum.ToString();
             }
             else
             {
@@ -85,7 +84,7 @@ public class CatTypeNode : MonoBehaviour
                 // through the dictionary window. Both fields must therefore be set when isContest
                 // is true.
                 int selectNum = catVisualDictionaryWindow.contestThemeWindow.GetSelectCatNum(mstCat.id);
-                putInfoText.text = selectNum.ToString() + "/" + num.ToString();
+                putInfoText.text = selectNum.ToString() + "/" + ownedNum.ToString();
             }
         }
 
@@ -101,7 +100,7 @@ public class CatTypeNode : MonoBehaviour
     {
         this.mstCat = mstCat;
 
-        int num = SaveData.Instance.GetCatPossesionNum(mstCat.id);
+        int ownedNum = SaveData.Instance.GetCatPossesionNum(mstCat.id);
 
         //アイコン設定
         Sprite sprite = SpriteAtlasHolder.Instance.GetCatIcon(mstCat.id);
@@ -117,14 +116,14 @@ public class CatTypeNode : MonoBehaviour
         element1Image.sprite = SpriteAtlasHolder.Instance.GetElementIcon(mstCat.element1);
         element2Image.sprite = SpriteAtlasHolder.Instance.GetElementIcon(mstCat.element2);
 
-        button.interactable = (num > 0);
+        button.interactable = (ownedNum > 0);
 
-        lockObject.SetActive(num == 0);
-        putInfoObject.SetActive((num > 0));
-        if (num > 0)
+        lockObject.SetActive(ownedNum == 0);
+        putInfoObject.SetActive((ownedNum > 0));
+        if (ownedNum > 0)
         {
-            int usableNum = num - SaveData.Instance.GetCatNum(mstCat.id, UseFlag.Get);
-            putInfoText.text = usableNum.ToString() + "/" + num.ToString();
+            int usableNum = ownedNum - SaveData.Instance.GetCatNum(mstCat.id, UseFlag.Get);
+            putInfoText.text = usableNum.ToString() + "/" + ownedNum.ToString();
         }
 
         favoriteObject.SetActive(false);

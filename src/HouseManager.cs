@@ -84,7 +84,7 @@ public class HouseManager : MonoBehaviour {
 
     private void CreateAllCat() {
         CreateCatObject(isVisit ? FriendWindow.houseJson.catList.Count : SaveData.Instance.catCapacityHouse);
-        int num = 0;
+        int placedCount = 0;
         List<UserCatData> datas = null;
         if (isVisit) {
             datas = FriendWindow.houseJson.catList;
@@ -92,12 +92,12 @@ public class HouseManager : MonoBehaviour {
             datas = SaveData.Instance.UserCat.data;
         }
         for (int i = 0, max = datas.Count; i < max; i++) {
-            if (datas[i].useFlag != 0 || MstData.GetMstCat(datas[i].catNo) == null) { continue; }
-            catList[num].Initialize(datas[i]);
-            catList[num].transform.SetLocalPosition(GetRandomPos());
-            catList[num].gameObject.SetActive(true);
-            num++;
-            if (num >= catList.Count) {
+            if (datas[i].useFlag != (int)UseFlag.House || MstData.GetMstCat(datas[i].catNo) == null) { continue; }
+            catList[placedCount].Initialize(datas[i]);
+            catList[placedCount].transform.SetLocalPosition(GetRandomPos());
+            catList[placedCount].gameObject.SetActive(true);
+            placedCount++;
+            if (placedCount >= catList.Count) {
                 break;
             }
         }
@@ -140,7 +140,7 @@ public class HouseManager : MonoBehaviour {
                 catList[i].Initialize(userCat);
                 catList[i].transform.SetLocalPosition(GetRandomPos());
                 catList[i].gameObject.SetActive(true);
-                userCat.useFlag = 0;
+                userCat.useFlag = (int)UseFlag.House;
                 // データ保存
                 SaveData.Instance.SaveCatData(true);
                 return true;
