@@ -47,7 +47,7 @@ public class ContestTutorial : MonoBehaviour
     float fingerAppearCount;
 
     readonly List<PhaseData> PhaseDataList = new List<PhaseData>() {
-        new PhaseData((int)Phase.Greeting, new MessageData("ct1", true, true), null, 2),
+        new PhaseData((int)Phase.Greeting, new MessageData("ct1", true, true), null, (int)Phase.SelectStage),
         new PhaseData((int)Phase.SelectStage, new MessageData("ct2", false, false), null),
 
         new PhaseData((int)Phase.ElementHelp, null, new Help(17, 1)),
@@ -85,7 +85,7 @@ public class ContestTutorial : MonoBehaviour
         new PhaseData((int)Phase.None5, null, null),
         new PhaseData((int)Phase.TotalCharm, new MessageData("ct19", true, -220), null),
 
-        new PhaseData((int)Phase.OpenReview, null, null, 1),
+        new PhaseData((int)Phase.OpenReview, null, null, (int)Phase.Finish),
     };
 
     public class PhaseData
@@ -220,8 +220,8 @@ public class ContestTutorial : MonoBehaviour
     void SetSort()
     {
         var data = PhaseDataList[0];
-        int num = 1;
-        data.sort = num;
+        int sort = 1;
+        data.sort = sort;
         while (true)
         {
             data = GetPhaseData(data.next);
@@ -229,8 +229,8 @@ public class ContestTutorial : MonoBehaviour
             {
                 break;
             }
-            num ++;
-            data.sort = num;
+            sort ++;
+            data.sort = sort;
         }
     }
 
@@ -389,8 +389,7 @@ public class ContestTutorial : MonoBehaviour
 
     void SetAction(int phase)
     {
-        var p = (Phase)phase;
-        switch (p)
+        switch ((Phase)phase)
         {
             case Phase.OpenReview:
                 reviewWindow.openFlag = true;
@@ -507,9 +506,8 @@ public class ContestTutorial : MonoBehaviour
         if (!dispFinger || fingerObject.activeSelf) return;
 
         fingerAppearCount -= Time.deltaTime;
-        bool active = (fingerAppearCount <= 0);
 
-        if (active)
+        if (fingerAppearCount <= 0)
         {
             fingerObject.SetActive(true);
             fingerObject.transform.AddLocalPositionX(1f);

@@ -215,7 +215,7 @@ public class MainTutorial : MonoBehaviour
 	private readonly List<PhaseData> PhaseDataList = new List<PhaseData>
 	{
 		// 最初.
-		new PhaseData((int)Phase.NameInput,               null,                                   null, 2),
+		new PhaseData((int)Phase.NameInput,               null,                                   null, (int)Phase.Greeting),
 		new PhaseData((int)Phase.Greeting,                new MessageData("mt1",  true,  true),   null),
 		new PhaseData((int)Phase.OpenCatList,             new MessageData("mt2",  false, false),  null),
 		new PhaseData((int)Phase.SelectMongrel,           new MessageData("mt3",  false, false),  null),
@@ -228,12 +228,12 @@ public class MainTutorial : MonoBehaviour
 		new PhaseData((int)Phase.StrokeRelease,           new MessageData("mt9",  false, true),   null),
 		new PhaseData((int)Phase.FinishStroke,            new MessageData("mt10", true,  true),   null),
 		new PhaseData((int)Phase.OpenShop,                new MessageData("mt11", false, true),   null),
-		new PhaseData((int)Phase.SelectPoduct,            new MessageData("mt12", true,  false),  null, 42),
+		new PhaseData((int)Phase.SelectPoduct,            new MessageData("mt12", true,  false),  null, (int)Phase.SelectShopDish),
 		new PhaseData((int)Phase.OpenInventoryConfirm,    new MessageData("mt18", false, true),   null),
 		new PhaseData((int)Phase.BuyItem,                 new MessageData("mt19", false, true),   null),
 		new PhaseData((int)Phase.CloseInventory,          new MessageData("mt20", false, false),  null),
 		new PhaseData((int)Phase.OpenStorage,             new MessageData("mt21", false, true),   null),
-		new PhaseData((int)Phase.PlacementFurniture,      new MessageData("mt22", true,  true),   null, 47),
+		new PhaseData((int)Phase.PlacementFurniture,      new MessageData("mt22", true,  true),   null, (int)Phase.SelectStorageDish),
 		new PhaseData((int)Phase.GoPuzzleSelect,          new MessageData("mt31", false, true),   null),
 		new PhaseData((int)Phase.OpenPuzzleHelp,          null,                                   new Help(20, 1)),
 		new PhaseData((int)Phase.SelectPuzzleStage,       new MessageData("mt32", false, true),   null),
@@ -255,12 +255,12 @@ public class MainTutorial : MonoBehaviour
 		new PhaseData((int)Phase.LastSpurt,               new MessageData("mt46", true,  false),  null),
 		new PhaseData((int)Phase.PresentFurniture,        new MessageData("mt47", true,  false),  null),
 		new PhaseData((int)Phase.ClosePresent,            new MessageData("mt48", false, false),  null),
-		new PhaseData((int)Phase.GoodLuck,                new MessageData("mt49", true,  false),  null, 1),
+		new PhaseData((int)Phase.GoodLuck,                new MessageData("mt49", true,  false),  null, (int)Phase.Finish),
 		new PhaseData((int)Phase.SelectShopDish,          new MessageData("mt13", false, false),  null),
 		new PhaseData((int)Phase.TouchShopInterior,       new MessageData("mt14", false, false),  null),
 		new PhaseData((int)Phase.SelectShopWall,          new MessageData("mt15", false, false),  null),
 		new PhaseData((int)Phase.TouchShopFloor,          new MessageData("mt16", false, false),  null),
-		new PhaseData((int)Phase.SelectShopFloor,         new MessageData("mt17", false, false),  null, 15),
+		new PhaseData((int)Phase.SelectShopFloor,         new MessageData("mt17", false, false),  null, (int)Phase.OpenInventoryConfirm),
 		new PhaseData((int)Phase.SelectStorageDish,       new MessageData("mt23", false, true),   null),
 		new PhaseData((int)Phase.PlacementDish,           new MessageData("mt24", false, true),   null),
 		new PhaseData((int)Phase.TouchStorageInterior,    new MessageData("mt25", false, true),   null),
@@ -268,7 +268,7 @@ public class MainTutorial : MonoBehaviour
 		new PhaseData((int)Phase.PlacementWall,           new MessageData("mt27", false, 0),      null),
 		new PhaseData((int)Phase.TouchStorageFloor,       new MessageData("mt28", false, true),   null),
 		new PhaseData((int)Phase.SelectStorageFloor,      new MessageData("mt29", false, true),   null),
-		new PhaseData((int)Phase.PlacementFloor,          new MessageData("mt30", false, true),   null, 20),
+		new PhaseData((int)Phase.PlacementFloor,          new MessageData("mt30", false, true),   null, (int)Phase.GoPuzzleSelect),
 	};
 
 	/// <summary>
