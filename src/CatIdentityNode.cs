@@ -36,23 +36,23 @@ public class CatIdentityNode : MonoBehaviour
         levelText.text = "Lv." + mstLv.level;
         if (!isContest)
         {
-            putObject.gameObject.SetActive(userCat.useFlag == 0 || userCat.useFlag == 1 || userCat.mix == 1);
+            putObject.gameObject.SetActive(userCat.useFlag == (int)UseFlag.House || userCat.useFlag == (int)UseFlag.Studio || userCat.mix == (int)MixType.Fusion);
             if (putObject.gameObject.activeSelf)
-                putObject.sprite = userCat.mix == 1
+                putObject.sprite = userCat.mix == (int)MixType.Fusion
                     ? SpriteAtlasHolder.Instance.GetUISprite("coupling_icon")
                     : SpriteAtlasHolder.Instance.GetUISprite("put_icon_" + (userCat.useFlag + 1));
         }
         else
         {
-            putObject.gameObject.SetActive(catVisualDictionaryWindow.contestThemeWindow.IsSelectCat(mstCat, userCat)||userCat.mix==1);
+            putObject.gameObject.SetActive(catVisualDictionaryWindow.contestThemeWindow.IsSelectCat(mstCat, userCat)||userCat.mix==(int)MixType.Fusion);
             if (putObject.gameObject.activeSelf)
-                putObject.sprite = userCat.mix == 1
+                putObject.sprite = userCat.mix == (int)MixType.Fusion
                     ? SpriteAtlasHolder.Instance.GetUISprite("coupling_icon")
                     : SpriteAtlasHolder.Instance.GetUISprite("check_1");
         }
 
-        babyObject.SetActive(userCat.mix == 2);
-        timerObject.SetActive(userCat.mix == 2);
+        babyObject.SetActive(userCat.mix == (int)MixType.Child);
+        timerObject.SetActive(userCat.mix == (int)MixType.Child);
         noticeObject.SetActive(false);
         
         favoriteObject.SetActive(mstCat.id==SaveData.Instance.favoriteNo
@@ -71,14 +71,14 @@ public class CatIdentityNode : MonoBehaviour
         var mstLv = MstData.GetMstLevelFromExp(userCat.stroke);
         levelText.text = "Lv." + mstLv.level;
         
-        putObject.gameObject.SetActive(userCat.useFlag == 0 || userCat.useFlag == 1 || userCat.mix == 1);
+        putObject.gameObject.SetActive(userCat.useFlag == (int)UseFlag.House || userCat.useFlag == (int)UseFlag.Studio || userCat.mix == (int)MixType.Fusion);
         if (putObject.gameObject.activeSelf)
-            putObject.sprite = userCat.mix == 1
+            putObject.sprite = userCat.mix == (int)MixType.Fusion
                 ? SpriteAtlasHolder.Instance.GetUISprite("coupling_icon")
                 : SpriteAtlasHolder.Instance.GetUISprite("put_icon_" + (userCat.useFlag + 1));
 
-        babyObject.SetActive(userCat.mix == 2);
-        timerObject.SetActive(userCat.mix == 2);
+        babyObject.SetActive(userCat.mix == (int)MixType.Child);
+        timerObject.SetActive(userCat.mix == (int)MixType.Child);
         noticeObject.SetActive(false);
         
         favoriteObject.SetActive(false);
@@ -106,7 +106,7 @@ public class CatIdentityNode : MonoBehaviour
 
     public void SetSelectCoupling(bool active)
     {
-        if (userCat.useFlag == 0 || userCat.useFlag == 1 || userCat.mix != 0) return;
+        if (userCat.useFlag == (int)UseFlag.House || userCat.useFlag == (int)UseFlag.Studio || userCat.mix != (int)MixType.None) return;
 
         putObject.gameObject.SetActive(active);
         if (putObject.gameObject.activeSelf) putObject.sprite = SpriteAtlasHolder.Instance.GetUISprite("check_1");
@@ -114,9 +114,9 @@ public class CatIdentityNode : MonoBehaviour
     
     public void Click()
     {
-        if (userCat.mix==2&&((isContest || (isCoupling && userCat.wait>0))) || userCat.mix == 1)
+        if (userCat.mix==(int)MixType.Child&&((isContest || (isCoupling && userCat.wait>0))) || userCat.mix == (int)MixType.Fusion)
         {
-            if(warningAction!=null) warningAction(userCat.mix == 1 ? "t305" : isContest ? "t306" : "t379");
+            if(warningAction!=null) warningAction(userCat.mix == (int)MixType.Fusion ? "t305" : isContest ? "t306" : "t379");
             return;
         }
         

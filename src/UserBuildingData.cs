@@ -92,8 +92,8 @@ public class UserBuildingData : UserDataBase
     /// </summary>
     public void Erase()
     {
-        // Uses -2, set apart from the -1 of Initialize, and also clears favorite.
-        this.useFlag = -2;
+        // Uses Relinquish, set apart from the -1 of Initialize, and also clears favorite.
+        this.useFlag = (int)UseFlag.Relinquish;
         this.x = 0;
         this.y = 0;
         this.r = 0;
