@@ -223,10 +223,8 @@ public class ScreenShotManager : MonoBehaviour
     protected void CreateFolder()
     {
         // A folder is created only on Android, and any creation error is ignored.
-        RuntimePlatform ret = Application.platform;
-
         // AndroidではDirectory.CreateDirectoryで作成する
-        if (ret == RuntimePlatform.Android)
+        if (Application.platform == RuntimePlatform.Android)
         {
             if (!Directory.Exists(AbsoluteFolderPath))
             {

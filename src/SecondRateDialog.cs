@@ -44,8 +44,7 @@ public class SecondRateDialog : MonoBehaviour {
 
     bool Initialize(bool clear) {
         if (!clear) return false;
-        int flg = SaveData.Instance.secondAppRateFlg;
-        if (flg == 1) return false;
+        if (SaveData.Instance.secondAppRateFlg == 1) return false;
         SaveData.Instance.secondAppRateFlg = 1;
 
         dialog1.gameObject.SetActive(true);
