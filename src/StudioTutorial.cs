@@ -315,8 +315,8 @@ public class StudioTutorial : MonoBehaviour
                 uData.useFlag = -1;
                 break;
             case StudioTutorial.Phase.SaveImage:
-                SaveData.Instance.padPoint += 3;
-                GetPadPointWindow.Open(3);
+                SaveData.Instance.padPoint += MstData.ShareAlbumReward;
+                GetPadPointWindow.Open(MstData.ShareAlbumReward);
                 SaveData.Instance.shareAlbumRewardCount++;
                 break;
         }
