@@ -177,13 +177,13 @@ public class StudioTutorial : MonoBehaviour
     private void SetSort()
     {
         PhaseData target = PhaseDataList[0];
-        int num = 1;
-        target.sort = num;
+        int sort = 1;
+        target.sort = sort;
 
         while ((target = GetPhaseData(target.next)) != null)
         {
-            num++;
-            target.sort = num;
+            sort++;
+            target.sort = sort;
         }
     }
 
@@ -311,8 +311,7 @@ public class StudioTutorial : MonoBehaviour
         switch ((StudioTutorial.Phase)phase)
         {
             case StudioTutorial.Phase.Greeting:
-                var uData = SaveData.Instance.GetUserCatDataFromTypeSort(1, 0);
-                uData.useFlag = -1;
+                SaveData.Instance.GetUserCatDataFromTypeSort(1, 0).useFlag = -1;
                 break;
             case StudioTutorial.Phase.SaveImage:
                 SaveData.Instance.padPoint += MstData.ShareAlbumReward;
@@ -448,8 +447,7 @@ public class StudioTutorial : MonoBehaviour
         }
 
         fingerAppearCount -= Time.deltaTime;
-        bool f = fingerAppearCount <= 0;
-        if (f)
+        if (fingerAppearCount <= 0)
         {
             fingerObject.SetActive(true);
             fingerObject.transform.AddLocalPositionX(1.0f);
