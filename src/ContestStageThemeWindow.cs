@@ -194,11 +194,11 @@ public class ContestStageThemeWindow : MonoBehaviour
         catBase.gameObject.SetActive(true);
         for (int i=0, max=mstContest.cat; i<max; ++i)
         {
-            CatManager m = Instantiate<CatManager>(catBase);
-            m.transform.SetParent(catBase.transform.parent, false);
-            m.gameObject.SetActive(false);
-            m.catManagerList = catList;
-            catList.Add(m);
+            CatManager cat = Instantiate<CatManager>(catBase);
+            cat.transform.SetParent(catBase.transform.parent, false);
+            cat.gameObject.SetActive(false);
+            cat.catManagerList = catList;
+            catList.Add(cat);
         }
         catBase.gameObject.SetActive(false);
         catVisualDictionaryWindow.placementFunc = CatPlacementFunc;
@@ -212,9 +212,9 @@ public class ContestStageThemeWindow : MonoBehaviour
         {
             if (nodeList.Count <= i)
             {
-                ContestStageNode n = Instantiate<ContestStageNode>(nodeBase);
-                n.transform.SetParent(nodeBase.transform.parent, false);
-                nodeList.Add(n);
+                ContestStageNode node = Instantiate<ContestStageNode>(nodeBase);
+                node.transform.SetParent(nodeBase.transform.parent, false);
+                nodeList.Add(node);
             }
             nodeList[i].Initialize();
             nodeList[i].gameObject.SetActive(true);
@@ -288,20 +288,20 @@ public class ContestStageThemeWindow : MonoBehaviour
     }
     void DoubleTouch (Vector3 pos)
     {
-        List<CatManager> l = new List<CatManager>();
+        List<CatManager> comeCatList = new List<CatManager>();
         for (int i=0, max=catList.Count; i<max; ++i)
         {
             if (catList[i].gameObject.activeSelf)
             {
                 if (catList[i].CheckDoubleTouchCome())
                 {
-                    l.Add(catList[i]);
+                    comeCatList.Add(catList[i]);
                 }
             }
         }
-        if (l.Count > 0)
+        if (comeCatList.Count > 0)
         {
-            l[UnityEngine.Random.Range(0, l.Count)].SetTouchVelocity(pos, false);
+            comeCatList[UnityEngine.Random.Range(0, comeCatList.Count)].SetTouchVelocity(pos, false);
         }
     }
     public bool IsSelectCat (MstCat mstCat, UserCatData userCat)
@@ -460,12 +460,12 @@ public class ContestStageThemeWindow : MonoBehaviour
             {
                 continue;
             }
-            RecommendCat r = RecommendCat.Create(catList[i], mstContest, bonus);
-            if (r == null)
+            RecommendCat recommendCat = RecommendCat.Create(catList[i], mstContest, bonus);
+            if (recommendCat == null)
             {
                 continue;
             }
-            recommendCatList.Add(r);
+            recommendCatList.Add(recommendCat);
         }
         // sort
         recommendCatList.Sort(RecommendCat.Compare);
@@ -479,25 +479,25 @@ public class ContestStageThemeWindow : MonoBehaviour
             {
                 continue;
             }
-            RecommendBuilding r = RecommendBuilding.Create(buildingList[i], mstContest, bonus);
-            if (r == null)
+            RecommendBuilding recommendBuilding = RecommendBuilding.Create(buildingList[i], mstContest, bonus);
+            if (recommendBuilding == null)
             {
                 continue;
             }
-            if (r.mstBuilding.category == 3)
+            if (recommendBuilding.mstBuilding.category == 3)
             {
-                if (r.mstBuilding.type == 1)
+                if (recommendBuilding.mstBuilding.type == 1)
                 {
-                    recommendWallList.Add(r);
+                    recommendWallList.Add(recommendBuilding);
                 }
-                else if (r.mstBuilding.type == 2)
+                else if (recommendBuilding.mstBuilding.type == 2)
                 {
-                    recommendFloorList.Add(r);
+                    recommendFloorList.Add(recommendBuilding);
                 }
             }
             else
             {
-                recommendToyList.Add(r);
+                recommendToyList.Add(recommendBuilding);
             }
         }
         // sort
