@@ -334,8 +334,7 @@ public class ContestStageThemeWindow : MonoBehaviour
 		float y_min = 0f;              //猫の画像が見切れるか見切れないかの大体の境目
 		float y_max = -300f;
 		float x = 200f;
-		Vector3 pos = new Vector3(UnityEngine.Random.Range(-x, x), UnityEngine.Random.Range(y_max, y_min));
-        return pos;
+		return new Vector3(UnityEngine.Random.Range(-x, x), UnityEngine.Random.Range(y_max, y_min));
     }
 
     // buildingの選択
