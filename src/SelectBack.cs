@@ -174,12 +174,12 @@ public class SelectBack : MonoBehaviour
 		}
 
 
-		bool nowSelect  = (category == oldSelect);
+		bool wasSelect  = (category == oldSelect);
 		bool newSelect = (category == currentSelect);
 
 		if(newSelect)
 		{
-			if(nowSelect != newSelect)
+			if(wasSelect != newSelect)
 			{
 				gridTimer = 0.0f;
 			}
