@@ -76,9 +76,9 @@ public class StationaryMove : MonoBehaviour
     /// <summary>
     /// 位置から並び順を決める(下にあるほど手前)。つかんでいる物は最前、床に敷く物は最奥。
     /// </summary>
-    public static void TileCheck(GameObject obj, List<SpriteRenderer> spriteRendererList, SpriteRenderer spriteRenderer, SortingGroup sortingGroup, StationaryMove stationaryMove, bool catchFlag, bool bottom, bool front)
+    public static void TileCheck(GameObject target, List<SpriteRenderer> spriteRendererList, SpriteRenderer spriteRenderer, SortingGroup sortingGroup, StationaryMove stationaryMove, bool catchFlag, bool bottom, bool front)
     {
-        int order = (catchFlag || front) ? FrontOrder : bottom ? BottomOrder : -Mathf.RoundToInt(obj.transform.localPosition.y);
+        int order = (catchFlag || front) ? FrontOrder : bottom ? BottomOrder : -Mathf.RoundToInt(target.transform.localPosition.y);
         if (sortingGroup != null)
         {
             sortingGroup.sortingOrder = order;
