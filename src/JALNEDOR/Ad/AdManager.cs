@@ -303,11 +303,11 @@ namespace JALNEDOR.Ad
 
                 AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-                AndroidJavaObject obj = cls.GetStatic<AndroidJavaObject>("currentActivity");
+                AndroidJavaObject currentActivity = cls.GetStatic<AndroidJavaObject>("currentActivity");
 
                 AndroidJavaClass clsClient = new AndroidJavaClass("com.google.android.gms.ads.identifier.AdvertisingIdClient");
 
-                AndroidJavaObject infoClient = clsClient.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo", obj);
+                AndroidJavaObject infoClient = clsClient.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo", currentActivity);
 
                 return infoClient.Call<string>("getId");
             }
