@@ -1189,13 +1189,13 @@ public class MstData {
     };
 
     public static int GetCouplingSkipDiamondNum(int time) {
-        int num = time / MstData.Hour + 1;
-        return MstData.CouplingSkipDiamond * num;
+        int hours = time / MstData.Hour + 1;
+        return MstData.CouplingSkipDiamond * hours;
     }
 
     public static int GetRouletteSkipDiamondNum(int time) {
-        int num = time / MstData.Hour + 1;
-        return MstData.RouletteShorter * num;
+        int hours = time / MstData.Hour + 1;
+        return MstData.RouletteShorter * hours;
     }
     
     /// <summary>
