@@ -188,7 +188,7 @@ public class SelectBack : MonoBehaviour
 			float	alpha	= 1.0f;
 			if( gridTimer > GridTime )
 			{
-				gridTimer -= 1.0f;
+				gridTimer -= GridTime;
 			}
 			if(  gridTimer <= GridHalfTime)
 			{
