@@ -218,11 +218,11 @@ public class FriendWindow : MonoBehaviour {
     public void BulkCancelOperation()
     {
         if (isConnecting || friendInfoJson.requestList.Count == 0) { return; }
-        string str = ConvertToString(friendInfoJson.requestList);
+        string userIds = ConvertToString(friendInfoJson.requestList);
 
-        if (!string.IsNullOrEmpty(str))
+        if (!string.IsNullOrEmpty(userIds))
         {
-            CancelOperation(str);
+            CancelOperation(userIds);
         }
 
     }
@@ -257,11 +257,11 @@ public class FriendWindow : MonoBehaviour {
     public void BulkRejectionOperation()
     {
         if (isConnecting || friendInfoJson.unapprovedList.Count == 0) { return; }
-        string str = ConvertToString(friendInfoJson.unapprovedList);
+        string userIds = ConvertToString(friendInfoJson.unapprovedList);
 
-        if (!string.IsNullOrEmpty(str))
+        if (!string.IsNullOrEmpty(userIds))
         {
-            RejectionOperation(str);
+            RejectionOperation(userIds);
         }
     }
 
