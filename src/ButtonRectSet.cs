@@ -11,7 +11,7 @@ public class ButtonRectSet : Button
     private Vector3 mousePos = new Vector3();
     private float rangeSize = 40.0f;
     private bool isPressing = false;
-    private PointerEventData ed;
+    private PointerEventData pressEventData;
     public UnityEngine.Events.UnityEvent onLongPress = new UnityEngine.Events.UnityEvent();
 
     void Update()
@@ -22,7 +22,7 @@ public class ButtonRectSet : Button
             if (isPressing && distance < rangeSize)
             {
                 // Calls the base handler with the press's event data, which invokes onClick.
-                base.OnPointerClick(ed);
+                base.OnPointerClick(pressEventData);
             }
             isPressing = false;
         }
@@ -32,7 +32,7 @@ public class ButtonRectSet : Button
     {
         isPressing = true;//クリックイベント成立条件の確認に移行したことを知らす
         mousePos = Input.mousePosition;//クリックイベント成立条件の１つの目である、マウスのクリックされた位置を記録
-        ed = eventData;//ボタンを押したい場合にEventSystem（Standalone InputModule）が送る引数を記録
+        pressEventData = eventData;//ボタンを押したい場合にEventSystem（Standalone InputModule）が送る引数を記録
     }
 
     /// <summary>
