@@ -23,7 +23,7 @@ public class BuildingIdentityNode : MonoBehaviour
         charmText.text = (mstBuilding.charm + userBuilding.charm).ToString();
         if (!isContest)
         {
-            putObject.gameObject.SetActive(userBuilding.useFlag==0||userBuilding.useFlag==1);
+            putObject.gameObject.SetActive(userBuilding.useFlag==(int)UseFlag.House||userBuilding.useFlag==(int)UseFlag.Studio);
             if (putObject.gameObject.activeSelf) putObject.sprite = SpriteAtlasHolder.Instance.GetUISprite("put_icon_" + (userBuilding.useFlag + 1));
         }
         else

@@ -62,7 +62,7 @@ public class CatStatusWindow : MonoBehaviour
         charmText.text = mstLevel.charm.ToString() + " point";
 
         //設置アイコン
-        putIcon.gameObject.SetActive(userCat.useFlag == 0 || userCat.useFlag == 1);
+        putIcon.gameObject.SetActive(userCat.useFlag == (int)UseFlag.House || userCat.useFlag == (int)UseFlag.Studio);
         // Only useFlag 0 or 1 shows an icon. The sprite is put_icon_1 or put_icon_2, found by
         // adding one to the flag.
         if (putIcon.gameObject.activeSelf)

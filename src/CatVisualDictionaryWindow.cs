@@ -384,7 +384,7 @@ public class CatVisualDictionaryWindow : MonoBehaviour
                 {
                     // Setting -1 unplaces the cat. ClickTypeIcon then redraws the counts, and the
                     // method returns without calling placementFunc.
-                    userCat.useFlag = -1;
+                    userCat.useFlag = (int)UseFlag.Inventory;
 
                     //戻す
                     ClickTypeIcon(mstCat);

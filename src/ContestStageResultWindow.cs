@@ -979,7 +979,7 @@ public class ContestStageResultWindow : JALNEDOR.Ad.AdEventBase
 			this.addRewardObject.SetActive(this.firstClear || this.firstGold);
 			this.rankCoinText.text = this.mstStageCoin.GetCoin(this.rank, false).ToString();
 			this.shareButton.SetActive(MainManager.Instance.twitterController != null);
-			this.shareRewardObject.SetActive(SaveData.Instance.shareContestResultRewardCount < 10);
+			this.shareRewardObject.SetActive(SaveData.Instance.shareContestResultRewardCount < MstData.ShareContestResultRewardLimit);
 		}
 		else
 		{
@@ -1123,15 +1123,15 @@ public class ContestStageResultWindow : JALNEDOR.Ad.AdEventBase
 			ShareResultWindow.Success(delegate
 			{
 				bool getReward = false;
-				if (SaveData.Instance.shareContestResultRewardCount < 10 && this.shareRewardObject.activeSelf)
+				if (SaveData.Instance.shareContestResultRewardCount < MstData.ShareContestResultRewardLimit && this.shareRewardObject.activeSelf)
 				{
-					SaveData.Instance.padPoint += 3;
-					GetPadPointWindow.Open(3);
+					SaveData.Instance.padPoint += MstData.ShareContestResultReward;
+					GetPadPointWindow.Open(MstData.ShareContestResultReward);
 					getReward = true;
 				}
 				this.shareRewardObject.SetActive(false);
 				SaveData.Instance.shareContestResultRewardCount++;
-				MainManager.Instance.SendShareHst(8, SaveData.Instance.shareContestResultRewardCount, 3, getReward);
+				MainManager.Instance.SendShareHst(8, SaveData.Instance.shareContestResultRewardCount, MstData.ShareContestResultReward, getReward);
 				this.isShare = false;
 			});
 		}, delegate

@@ -455,7 +455,7 @@ public class ContestStageThemeWindow : MonoBehaviour
         List<UserCatData> catList = SaveData.Instance.UserCat.data;
         for (int i=0, max=catList.Count; i<max; ++i)
         {
-            if (catList[i].useFlag == -2 || catList[i].mix != 0)
+            if (catList[i].useFlag == (int)UseFlag.Relinquish || catList[i].mix != (int)MixType.None)
             {
                 continue;
             }
@@ -474,7 +474,7 @@ public class ContestStageThemeWindow : MonoBehaviour
         List<UserBuildingData> buildingList = SaveData.Instance.UserBuilding.data;
         for (int i=0, max=buildingList.Count; i<max; ++i)
         {
-            if (buildingList[i].useFlag == -2)
+            if (buildingList[i].useFlag == (int)UseFlag.Relinquish)
             {
                 continue;
             }
@@ -483,7 +483,7 @@ public class ContestStageThemeWindow : MonoBehaviour
             {
                 continue;
             }
-            if (recommendBuilding.mstBuilding.category == 3)
+            if (recommendBuilding.mstBuilding.category == (int)BuildingCategory.Interior)
             {
                 if (recommendBuilding.mstBuilding.type == 1)
                 {

@@ -124,7 +124,7 @@ public class HouseManager : MonoBehaviour {
             if (catList[i].gameObject.activeSelf && catList[i].userCat.catNo == userCat.catNo && catList[i].userCat.identity == userCat.identity) {
                 // いた場合は退勤させる
                 catList[i].gameObject.SetActive(false);
-                userCat.useFlag = -1;
+                userCat.useFlag = (int)UseFlag.Inventory;
                 // データ保存
                 SaveData.Instance.SaveCatData(true);
                 return true;

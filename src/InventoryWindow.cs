@@ -959,7 +959,7 @@ public class InventoryWindow : MonoBehaviour
 
         if (!isContest)
         {
-            if (userBuilding.useFlag == -1)
+            if (userBuilding.useFlag == (int)UseFlag.Inventory)
             {
                 createFurniture.Create(mstBuilding, userBuilding, false, false);
                 listWindow.openFlag = false;
@@ -968,13 +968,13 @@ public class InventoryWindow : MonoBehaviour
             else
             {
                 // 取り出し
-                if ((isHouse && userBuilding.useFlag == 0) || (!isHouse && userBuilding.useFlag == 1))
+                if ((isHouse && userBuilding.useFlag == (int)UseFlag.House) || (!isHouse && userBuilding.useFlag == (int)UseFlag.Studio))
                 {
                     createFurniture.DeleteFurniture(mstBuilding, userBuilding);
                 }
                 else
                 {
-                    userBuilding.useFlag = -1;
+                    userBuilding.useFlag = (int)UseFlag.Inventory;
                 }
 
                 OpenBox();
@@ -1117,9 +1117,9 @@ public class InventoryWindow : MonoBehaviour
             var userBuildingList = SaveData.Instance.UserBuilding.data;
             for (int i = 0, length = userBuildingList.Count; i < length; i++)
             {
-                if ((houseToggle.isOn && userBuildingList[i].useFlag == 0) || (studioToggle.isOn && userBuildingList[i].useFlag == 1))
+                if ((houseToggle.isOn && userBuildingList[i].useFlag == (int)UseFlag.House) || (studioToggle.isOn && userBuildingList[i].useFlag == (int)UseFlag.Studio))
                 {
-                    userBuildingList[i].useFlag = -1;
+                    userBuildingList[i].useFlag = (int)UseFlag.Inventory;
                     if ((isHouse && houseToggle.isOn) || (!isHouse && studioToggle.isOn))
                     {
                         var mst = MstData.GetMstBuilding(userBuildingList[i].itemNo);
@@ -1419,7 +1419,7 @@ public class InventoryWindow : MonoBehaviour
 
             for (int indexUserBuilding = 0, userLength = userBuildingList.Count; indexUserBuilding < userLength; indexUserBuilding++)
             {
-                if (userBuildingList[indexUserBuilding].useFlag != -1)
+                if (userBuildingList[indexUserBuilding].useFlag != (int)UseFlag.Inventory)
                 {
                     continue;
                 }

@@ -393,7 +393,7 @@ public class MainTutorial : MonoBehaviour
 				List<UserBuildingData> dataList = SaveData.Instance.UserBuilding.data;
 				for(int i = 0, max = dataList.Count; i < max; i++)
 				{
-					dataList[i].useFlag = -1;
+					dataList[i].useFlag = (int)UseFlag.Inventory;
 				}
 				SaveData.Instance.mainTutorial = (int)Phase.OpenStorage;
 				break;

@@ -66,7 +66,7 @@ public class ProfileWindow : MonoBehaviour
 		shareButton.SetActive(MainManager.Instance.twitterController != null);
 		// The reward marker shows only while fewer than 3 shares have been counted; Share reads
 		// this marker again before paying out.
-		shareRewardObject.SetActive(SaveData.Instance.shareProfileRewardCount < 3);
+		shareRewardObject.SetActive(SaveData.Instance.shareProfileRewardCount < MstData.ShareProfileRewardLimit);
 
 		window.openFlag = true;
 	}
@@ -227,7 +227,7 @@ public class ProfileWindow : MonoBehaviour
 					// A pad point is paid only while the count is under 3 and the marker is still
 					// shown. The count rises on every success, even past 3. For example, the third
 					// success finds the count at 2, pays, raises it to 3 and hides the marker.
-					if(SaveData.Instance.shareProfileRewardCount < 3 && shareRewardObject.activeSelf)
+					if(SaveData.Instance.shareProfileRewardCount < MstData.ShareProfileRewardLimit && shareRewardObject.activeSelf)
 					{
 						SaveData.Instance.padPoint++;
 						GetPadPointWindow.Open(1);

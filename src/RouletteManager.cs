@@ -493,7 +493,7 @@ public class RouletteManager : MonoBehaviour
 			List<UserCatData> userCatList = new List<UserCatData>();
 			for(int i = 0, max = SaveData.Instance.UserCat.data.Count; i < max; i++)
 			{
-				if(SaveData.Instance.UserCat.data[i].useFlag != -2)
+				if(SaveData.Instance.UserCat.data[i].useFlag != (int)UseFlag.Relinquish)
 				{
 					userCatList.Add(SaveData.Instance.UserCat.data[i]);
 				}

@@ -64,14 +64,14 @@ public class StorageNode : MonoBehaviour
         // 配置
         if (!isContest)
         {
-            var isPut = userBuilding.useFlag == 0 || userBuilding.useFlag == 1;
+            var isPut = userBuilding.useFlag == (int)UseFlag.House || userBuilding.useFlag == (int)UseFlag.Studio;
 
             putObject.gameObject.SetActive(isPut);
             putFrameImage.gameObject.SetActive(isPut);
             if (isPut)
             {
                 putObject.sprite = SpriteAtlasHolder.Instance.GetUISprite("put_icon_" + (userBuilding.useFlag + 1).ToString());
-                putFrameImage.color = userBuilding.useFlag == 0 ? houseFrameColor : studioFrameColor;
+                putFrameImage.color = userBuilding.useFlag == (int)UseFlag.House ? houseFrameColor : studioFrameColor;
             }
         }
         else

@@ -311,7 +311,7 @@ public class StudioTutorial : MonoBehaviour
         switch ((StudioTutorial.Phase)phase)
         {
             case StudioTutorial.Phase.Greeting:
-                SaveData.Instance.GetUserCatDataFromTypeSort(1, 0).useFlag = -1;
+                SaveData.Instance.GetUserCatDataFromTypeSort(1, 0).useFlag = (int)UseFlag.Inventory;
                 break;
             case StudioTutorial.Phase.SaveImage:
                 SaveData.Instance.padPoint += MstData.ShareAlbumReward;

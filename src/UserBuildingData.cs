@@ -64,7 +64,7 @@ public class UserBuildingData : UserDataBase
     {
         // Marks the building unused with -1 and clears placement and charm. Unlike Erase, it keeps
         // favorite.
-        this.useFlag = -1;
+        this.useFlag = (int)UseFlag.Inventory;
         this.x = 0;
         this.y = 0;
         this.r = 0;

@@ -74,7 +74,7 @@ public class UserCatData : UserDataBase
     {
         // Marks the cat unused with -1 and clears name, stroke, charm, size, mix, wait and both
         // effect fields.
-        this.useFlag = -1;
+        this.useFlag = (int)UseFlag.Inventory;
         this.name = string.Empty;
         this.stroke = 0;
         this.charm = 0;
@@ -110,7 +110,7 @@ public class UserCatData : UserDataBase
     public void Erase()
     {
         // Clears the same fields as Initialize, but sets useFlag to -2 instead of -1.
-        this.useFlag = -2;
+        this.useFlag = (int)UseFlag.Relinquish;
         this.name = string.Empty;
         this.stroke = 0;
         this.charm = 0;
