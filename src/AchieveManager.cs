@@ -299,7 +299,7 @@ public class AchieveManager : MonoBehaviour {
 
     void InitAchieveNotice()
     {
-        UINotice.SetNotice(UINoticeType.Achieve, GetAchieveNoticeNum());
+        UINotice.SetNotice(UINoticeType.Achieve, HasAchieveNotice());
     }
     void CreateAchieveItem(Achieve achieve,int index)
     {
@@ -318,7 +318,7 @@ public class AchieveManager : MonoBehaviour {
         ai.gameObject.SetActive(true);
     }
 
-    public static bool GetAchieveNoticeNum()
+    public static bool HasAchieveNotice()
     {
         AchieveType achieveType = 0;
         int achieveStep = 0;

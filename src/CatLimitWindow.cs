@@ -61,7 +61,7 @@ public class CatLimitWindow : MonoBehaviour
         return null;
     }
     
-    public static bool GetLimitMax(bool isHouse)
+    public static bool IsLimitMax(bool isHouse)
     {
         var capacity = (isHouse ? SaveData.Instance.catCapacityHouse : SaveData.Instance.catCapacityStudio);
         var max = LimitPriceList[LimitPriceList.Count - 1];

@@ -27,7 +27,7 @@ public class CatPutAwayWindow : MonoBehaviour
         var useFlag = isHouse ? UseFlag.House : UseFlag.Studio;
         
         //猫数制限
-        limitButtonObject.SetActive(!CatLimitWindow.GetLimitMax(isHouse));
+        limitButtonObject.SetActive(!CatLimitWindow.IsLimitMax(isHouse));
         if (limitButtonObject.activeSelf)
         {
             var limit = isHouse ? SaveData.Instance.catCapacityHouse : SaveData.Instance.catCapacityStudio;

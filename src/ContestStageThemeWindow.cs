@@ -402,9 +402,9 @@ public class ContestStageThemeWindow : MonoBehaviour
         return (mstContest.building > selectBuildingList.Count);
     }
     // buildingの変更
-    public void UpdateBack (MstBuilding mstBuilding, int category)
+    public void UpdateBack (MstBuilding mstBuilding, int type)
     {
-        if (category == 1)
+        if (type == 1)
         {
             selectWall = mstBuilding;
             if (selectWall == null)
@@ -416,7 +416,7 @@ public class ContestStageThemeWindow : MonoBehaviour
                 wallNode.InitializeBack(selectWall, mstContest);
             }
         }
-        else if (category == 2)
+        else if (type == 2)
         {
             selectFloor = mstBuilding;
             if (selectFloor == null)
