@@ -83,7 +83,7 @@ public class CoinShop : MonoBehaviour
         for (int i = 0, max = ProductList.Count; i < max; i++)
         {
             //生成
-            CoinShopNode node = (Instantiate(nodeBase) as CoinShopNode);
+            CoinShopNode node = Instantiate(nodeBase);
             // Clones are placed under the template's parent without keeping world position. They
             // are not stored anywhere; each tile holds its own product.
             node.transform.SetParent(nodeBase.transform.parent, false);
