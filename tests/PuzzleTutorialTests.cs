@@ -300,6 +300,7 @@ public class PuzzleTutorialTests
         Assert.False(StudioTutorial.IsTutorial);
         // over: the studio's windows no longer move it
         Play.Do("tap CatVisualDictionaryWindow.OpenAllList false");
+        Assert.Contains("CatVisualDictionaryWindow: allListWindow=open capacityTexts[0]=\"1/1\"", Play.Do("show"));   // the studio's own list: placed/capacity
         Assert.Equal(1, SD.studioTutorial);
         Assert.Equal(pad + 4, SD.padPoint);
     }

@@ -27,9 +27,9 @@ static class Scenes
         EngineHost.ArrayLengths["PuzzleSelectStageGroup.stageNodes"] = 100;
         foreach (var pair in new[] { "couplingCatImages", "couplingNameTexts", "couplingLevelTexts", "confirmCatImages", "completeCatImages" })
             EngineHost.ArrayLengths["CouplingWindow." + pair] = 2;
-        // 交配ウィンドウのプレハブにある自前の一覧テンプレート
-        EngineHost.PartFields["CouplingWindow.typeNodeBase"] = new() { ["active"] = false };
-        EngineHost.PartFields["CouplingWindow.catIdentityNodeBase"] = new() { ["active"] = false };
+        // 交配ウィンドウと猫一覧のプレハブにある自前の一覧テンプレート
+        foreach (var node in new[] { "CouplingWindow.typeNodeBase", "CouplingWindow.catIdentityNodeBase", "CatVisualDictionaryWindow.catTypeNodeBase", "CatVisualDictionaryWindow.catIdentityNodeBase" })
+            EngineHost.PartFields[node] = new() { ["active"] = false };
         // 家具のアニメーション親（遊ぶ猫が入る）はプレハブで表示されている
         EngineHost.PartFields["FurnitureManager.animationParent"] = new() { ["active"] = true };
         // プレハブで表示されていた部品、開く時にアニメーションするウィンドウ
@@ -72,14 +72,16 @@ static class Scenes
             new O("buildingTrigger", true, typeof(CollisionCheck), typeof(BoxCollider2D)) { Parent = "Building", Fields = { ["cat"] = null, ["size"] = new Vector2(100, 100), ["isTrigger"] = true } }));
         EngineHost.AddScene("Studio", With(new O(typeof(StudioManager)), new O(typeof(StudioFooter)), new O(typeof(StudioScreenShotManager)),
             new O(typeof(TouchManager)), Empty, new O(typeof(InventoryWindow)), new O(typeof(StorageWindow)), new O(typeof(SelectBack)), Escape("House"), new O(typeof(StudioTutorial)),
-            new O(typeof(LackWindow)), new O("Room", true, typeof(CreateFurniture)) { Fields = { ["useFlag"] = UseFlag.Studio } }, Building(false)));
+            new O(typeof(LackWindow)), new O("Room", true, typeof(CreateFurniture)) { Fields = { ["useFlag"] = UseFlag.Studio } }, Building(false),
+            new O(typeof(CatVisualDictionaryWindow)), new O(typeof(CatStatusWindow)), new O(typeof(CatSizeWindow)), new O(typeof(CatLimitWindow)), new O(typeof(HelpWindow))));
         EngineHost.AddScene("PuzzleSelect", With(new O(typeof(PuzzleSelectManager)), new O(typeof(PuzzleStageSelectFooter)), Escape("House"), new O(typeof(MainTutorial)),
             new O(typeof(PuzzleSelectReadyWindow)), new O(typeof(LackWindow)), new O(typeof(LifeRecoveryWindow)) { Fields = { ["type"] = LifeRecoveryWindow.Type.Heart } }, new O(typeof(DiamondShop))));
-        EngineHost.AddScene("PuzzleStage", With(Ad(typeof(ResultWindow), 2), new O(typeof(SecondRateDialog)), new O(typeof(MainTutorial)), new O(typeof(PuzzleBoard))));
+        EngineHost.AddScene("PuzzleStage", With(Ad(typeof(ResultWindow), 2), new O(typeof(SecondRateDialog)), new O(typeof(MainTutorial)), new O(typeof(PuzzleBoard)),
+            new O(typeof(RateDialog)), new O(typeof(CatSaleWindow))));
         EngineHost.AddScene("ContestSelect", With(new O(typeof(ContestSelectManager)), Escape("House"), new O(typeof(ContestTutorial))));
         EngineHost.AddScene("ContestStage", With(new O(typeof(ContestStageManager)), new O(typeof(TouchManager)), Empty, new O(typeof(ContestTutorial)),
             new O(typeof(ContestStageThemeWindow)), Ad(typeof(ContestStageResultWindow), 2), new O(typeof(CatVisualDictionaryWindow)), new O(typeof(StorageWindow)),
-            new O(typeof(SelectBack)),
+            new O(typeof(SelectBack)), new O(typeof(HelpWindow)), new O(typeof(CatStatusWindow)), new O(typeof(CatSizeWindow)),
             // おすすめ配置のおもちゃを置く範囲 (部屋の見える所: 猫を置く範囲と同じ)
             new O("Room", true, typeof(CreateFurniture)) { Fields = { ["isContest"] = true, ["leftTopLimit"] = new Vector2(-200, 0), ["rightBottomLimit"] = new Vector2(200, -300) } },
             new O("Building", false, typeof(FurnitureManager), typeof(StationaryMove), typeof(BoxCollider)) { Parent = "Room", Fields = { ["isContest"] = true, ["size"] = new Vector3(100, 100, 1) } }));
